@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DDOL : MonoBehaviour
+{
+    private void Awake()
+    {
+        // Keeps the object across scene loads.
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class MeshDisabler : MonoBehaviour
+{
+    /// <summary>
+    /// Switches the renderer and every BoxCollider on the object together, so the object is seen
+    /// and solid at the same time.
+    /// </summary>
+    public void MeshIsEnabled(bool isEnabled)
+    {
+        gameObject.GetComponent<MeshRenderer>().enabled = isEnabled;
+        BoxCollider[] col = GetComponents<BoxCollider>();
+        foreach (BoxCollider i in col)
+            i.enabled = isEnabled;
+    }
+}
