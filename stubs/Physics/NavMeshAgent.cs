@@ -1,0 +1,64 @@
+// Stand-in for Unity's NavMeshAgent (UnityEngine.AI): no navigation mesh. Each frame the agent
+// moves straight toward its destination over the ground plane (x/z; its height is kept) at its
+// speed, stops at stoppingDistance, turns toward its movement at angularSpeed when
+// updateRotation is set, and reports that movement as its velocity. No acceleration, avoidance
+// or off-mesh links (isOnOffMeshLink stays false unless the stand-in sets it).
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public float angularSpeed = 120f;
+        public float stoppingDistance = 0f;
+        public bool updateRotation = true;
+        public bool autoTraverseOffMeshLink = true;
+        public int avoidancePriority = 50;   // kept; no avoidance here
+
+        Vector3 m_Destination;
+        bool m_HasPath;
+        Vector3 m_Velocity;
+
+        public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
+
+        public bool SetDestination(Vector3 target)
+        {
+            m_Destination = target;
+            m_HasPath = true;
+            return true;
+        }
+
+        // Setting it overrides the velocity until the next update recomputes it, as a push.
+        public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+
+        public bool isOnOffMeshLink { get; internal set; }
+
+        internal override void EngineUpdate()
+        {
+            float dt = Time.deltaTime;
+            m_Velocity = Vector3.zero;
+            if (!m_HasPath || dt <= 0f) return;
+
+            Vector3 position = transform.position;
+            Vector3 toTarget = m_Destination - position;
+            toTarget.y = 0f;
+            float remaining = toTarget.magnitude;
+            if (remaining <= stoppingDistance || remaining < 1e-5f) return;
+
+            float step = System.Math.Min(speed * dt, remaining - stoppingDistance);
+            if (step <= 0f) return;
+            Vector3 dir = toTarget / remaining;
+            transform.position = position + dir * step;
+            m_Velocity = dir * (step / dt);
+
+            if (updateRotation)
+            {
+                Vector3 euler = transform.eulerAngles;
+                float targetYaw = (float)System.Math.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+                float delta = Mathf.DeltaAngle(euler.y, targetYaw);
+                float turn = angularSpeed * dt;
+                euler.y += System.Math.Max(-turn, System.Math.Min(turn, delta));
+                transform.eulerAngles = euler;
+            }
+        }
+    }
+}

@@ -1,0 +1,88 @@
+// Stand-in for Unity's Rigidbody: keeps velocity and the forces added to it; each fixed step
+// (Physics.EngineStep) a non-kinematic body takes its pending forces and moves its transform by
+// its velocity. No gravity, no collision response, no inertia tensor (torque divides by mass).
+namespace UnityEngine
+{
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag = 0f;
+        public float angularDrag = 0.05f;
+        public bool useGravity = true;       // kept; the stand-in applies no gravity
+        public bool isKinematic;
+        public float maxAngularVelocity = 7f;
+        public float sleepThreshold = 0.005f; // kept; bodies never sleep here
+        public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
+
+        // Applied at the next fixed step, as Unity applies added forces in its simulation step.
+        Vector3 pendingAcceleration, pendingVelocityChange;
+        Vector3 pendingAngularAcceleration, pendingAngularVelocityChange;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            Accumulate(force, mode, ref pendingAcceleration, ref pendingVelocityChange);
+        }
+
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            Accumulate(transform.rotation * torque, mode, ref pendingAngularAcceleration, ref pendingAngularVelocityChange);
+        }
+
+        // Pushes away from explosionPosition (lowered by upwardsModifier), falling off linearly to
+        // nothing at explosionRadius (a radius of 0 gives the full force at any distance).
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        {
+            Vector3 from = explosionPosition - new Vector3(0f, upwardsModifier, 0f);
+            Vector3 offset = transform.position - from;
+            float distance = offset.magnitude;
+            if (explosionRadius > 0f && distance > explosionRadius) return;
+            float scale = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
+            Vector3 dir = distance > 1e-6f ? offset / distance : Vector3.up;
+            AddForce(dir * (explosionForce * scale), mode);
+        }
+
+        void Accumulate(Vector3 amount, ForceMode mode, ref Vector3 perSecond, ref Vector3 instant)
+        {
+            float m = mass > 0f ? mass : 1f;
+            switch (mode)
+            {
+                case ForceMode.Force: perSecond += amount / m; break;
+                case ForceMode.Acceleration: perSecond += amount; break;
+                case ForceMode.Impulse: instant += amount / m; break;
+                case ForceMode.VelocityChange: instant += amount; break;
+            }
+        }
+
+        // One fixed step: pending forces, drag, then the move.
+        internal void Step(float dt)
+        {
+            if (isKinematic)
+            {
+                pendingAcceleration = pendingVelocityChange = Vector3.zero;
+                pendingAngularAcceleration = pendingAngularVelocityChange = Vector3.zero;
+                return;
+            }
+            velocity += pendingAcceleration * dt + pendingVelocityChange;
+            angularVelocity += pendingAngularAcceleration * dt + pendingAngularVelocityChange;
+            pendingAcceleration = pendingVelocityChange = Vector3.zero;
+            pendingAngularAcceleration = pendingAngularVelocityChange = Vector3.zero;
+
+            if (drag > 0f) velocity *= 1f / (1f + drag * dt);
+            if (angularDrag > 0f) angularVelocity *= 1f / (1f + angularDrag * dt);
+            if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+
+            if (velocity != Vector3.zero) transform.position += velocity * dt;
+            float spin = angularVelocity.magnitude;
+            if (spin > 1e-6f)
+                transform.rotation = Quaternion.AngleAxis(spin * dt * Mathf.Rad2Deg, angularVelocity / spin) * transform.rotation;
+        }
+    }
+
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+}

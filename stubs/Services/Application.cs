@@ -1,0 +1,40 @@
+// Stand-in for Unity's Application: persistentDataPath (a folder of this process under the temp
+// folder unless the host sets one), Quit (only recorded) and isPlaying.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        private static string persistentPath;
+
+        // Set when a script calls Quit; nothing else happens (the host decides what to do).
+        internal static bool quitRequested;
+
+        // As in Unity, the folder exists and the path uses forward slashes and no trailing slash.
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (persistentPath == null)
+                    SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId));
+                Directory.CreateDirectory(persistentPath);
+                return persistentPath;
+            }
+        }
+
+        public static bool isPlaying { get { return true; } }
+
+        public static void Quit() { quitRequested = true; }
+
+        internal static void SetPersistentDataPath(string path)
+        {
+            persistentPath = Path.GetFullPath(path).Replace('\\', '/').TrimEnd('/');
+            PlayerPrefs.EngineReset();
+        }
+
+        // Clears quitRequested; the persistentDataPath is kept.
+        internal static void EngineReset() { quitRequested = false; }
+    }
+}

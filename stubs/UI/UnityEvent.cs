@@ -1,0 +1,69 @@
+// Stand-in for Unity's UnityEvent / UnityAction (UnityEngine.Events): holds runtime listeners and calls them in order.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>Listener list shared by every UnityEvent. The scene builders add the inspector's
+    /// persistent calls as runtime listeners, so there is no separate persistent list.</summary>
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        private readonly List<Delegate> listeners = new List<Delegate>();
+
+        protected void AddCall(Delegate call)
+        {
+            if (call != null) listeners.Add(call);
+        }
+
+        protected void RemoveCall(Delegate call)
+        {
+            // Unity removes every call with the same target and method.
+            listeners.RemoveAll(d => d.Equals(call));
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        /// <summary>Calls each listener present when Invoke starts. A listener whose target is a
+        /// destroyed Unity Object is skipped, and one that throws is logged with
+        /// Debug.LogException while the rest still run.</summary>
+        protected void InvokeAll(Action<Delegate> call)
+        {
+            foreach (Delegate d in listeners.ToArray())
+            {
+                Object unityTarget = d.Target as Object;
+                if (!ReferenceEquals(unityTarget, null) && unityTarget == null) continue;
+                try
+                {
+                    call(d);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddCall(call); }
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+        public void Invoke() { InvokeAll(d => ((UnityAction)d)()); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+        public void Invoke(T0 arg0) { InvokeAll(d => ((UnityAction<T0>)d)(arg0)); }
+    }
+}

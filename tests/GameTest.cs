@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh world, fresh save folder and the game's static fields as they were at launch.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    static List<KeyValuePair<FieldInfo, object>> launchStatics;
+    protected readonly string dataPath;
+
+    protected GameTest()
+    {
+        Host.Reset();
+        RestoreStatics();
+        dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Host.SetPersistentDataPath(dataPath);
+    }
+
+    public virtual void Dispose()
+    {
+        Host.Reset();
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+
+    /// <summary>Puts every static field of the game's classes back to its value at launch (singletons, flags).</summary>
+    static void RestoreStatics()
+    {
+        if (launchStatics == null)
+        {
+            launchStatics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            {
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (f.IsLiteral || f.IsInitOnly) continue;
+                    launchStatics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> s in launchStatics) s.Key.SetValue(null, s.Value);
+    }
+
+    /// <summary>Boots the game: scene 0, whose Loader opens the main menu.</summary>
+    protected static void Boot()
+    {
+        Scenes.Register();
+        Host.LoadScene(0);
+        Host.Frames(3);
+    }
+
+    /// <summary>Boots, then opens the first level as the menu's new game does.</summary>
+    protected static void StartLevel()
+    {
+        Boot();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        Host.Frames(3);
+    }
+
+    protected static void NoExceptions()
+    {
+        Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions.Select(e => e.ToString())));
+    }
+}
