@@ -345,6 +345,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (GameObject g in objects)
+            {
+                foreach (Component c in g.components) c.destroyed = true;
+                g.destroyed = true;
+            }
             objects.Clear();
             pendingWake.Clear();
             destroyQueue.Clear();

@@ -32,7 +32,7 @@ namespace UnityEngine.Events
 
         /// <summary>Calls each listener present when Invoke starts. A listener whose target is a
         /// destroyed Unity Object is skipped, and one that throws is logged with
-        /// Debug.LogException while the rest still run.</summary>
+        /// Debug.LogException (through the core's World.Report) while the rest still run.</summary>
         protected void InvokeAll(Action<Delegate> call)
         {
             foreach (Delegate d in listeners.ToArray())
@@ -45,7 +45,8 @@ namespace UnityEngine.Events
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    // Logged with Debug.LogException and kept in Host.Exceptions.
+                    World.Report(e);
                 }
             }
         }
