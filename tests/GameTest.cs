@@ -44,11 +44,15 @@ public abstract class GameTest : IDisposable
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (f.IsLiteral || f.IsInitOnly) continue;
-                    launchStatics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+                    object v = f.GetValue(null);
+                    launchStatics.Add(new KeyValuePair<FieldInfo, object>(f, v is Array a ? a.Clone() : v));
                 }
             }
         }
-        foreach (KeyValuePair<FieldInfo, object> s in launchStatics) s.Key.SetValue(null, s.Value);
+        foreach (KeyValuePair<FieldInfo, object> s in launchStatics)
+        {
+            s.Key.SetValue(null, s.Value is Array a ? a.Clone() : s.Value);
+        }
     }
 
     /// <summary>Boots the game: scene 0, whose Loader opens the main menu.</summary>

@@ -85,6 +85,7 @@ namespace UnityEngine
                 return t;
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            World.InitSerializedFields(c);
             AttachComponent(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {

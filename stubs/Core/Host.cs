@@ -66,6 +66,8 @@ namespace UnityEngine
             Cursor.EngineReset();
             Application.EngineReset();
             Debug.EngineReset();
+            EventSystems.EventSystem.EngineReset();
+            Event.EngineReset();
         }
     }
 }

@@ -451,6 +451,31 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As Unity's serializer does for a new script: null serialized strings, arrays, lists and
+        /// serializable classes (UnityEvent among them) get an empty value.</summary>
+        internal static void InitSerializedFields(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            Type type = target.GetType();
+            if (type.Assembly == engineAssembly) return;
+            foreach (FieldInfo f in type.GetFields(flags))
+            {
+                if (f.DeclaringType.Assembly == engineAssembly || !IsSerialized(f) || f.GetValue(target) != null) continue;
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (typeof(Object).IsAssignableFrom(t) || t.IsValueType) continue;
+                else if (t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    value = Activator.CreateInstance(t);
+                    InitSerializedFields(value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
+        }
+
         static bool IsSerialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;

@@ -20,7 +20,12 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current
         {
-            get { return systems.Count > 0 ? systems[0] : null; }
+            get
+            {
+                // Destroyed systems drop out even if no OnDisable reached them.
+                systems.RemoveAll(s => s == null);
+                return systems.Count > 0 ? systems[0] : null;
+            }
             set
             {
                 int index = systems.IndexOf(value);
