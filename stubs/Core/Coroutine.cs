@@ -107,7 +107,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    World.Report(e);
                     Stop();
                     break;
                 }

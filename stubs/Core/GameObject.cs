@@ -121,8 +121,9 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            var list = new List<T>();
-            CollectInChildren(list, includeInactive);
+            // The object itself is always searched, as Unity documents; includeInactive decides for the children.
+            var list = new List<T>(components.OfType<T>());
+            foreach (Transform child in transform.children) child.gameObject.CollectInChildren(list, includeInactive);
             return list.ToArray();
         }
 

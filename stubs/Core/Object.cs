@@ -108,6 +108,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            World.InitSerializedFields(so);
             so.name = "";
             World.SendLifecycle(so, "Awake");
             World.SendLifecycle(so, "OnEnable");
