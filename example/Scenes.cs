@@ -13,5 +13,7 @@ public static partial class Scenes
         Host.RegisterScene(Folder + "Boot.unity", BuildBoot);
         Host.RegisterScene(Folder + "MainMenu.unity", BuildMainMenu);
         Host.RegisterScene(Folder + "Level1.unity", BuildLevel1);
+        // Levels 2 to 4 are scene files of their own, which are not written: they open on the first level's layout.
+        for (int level = 2; level <= 4; level++) Host.RegisterScene(Folder + "Level" + level + ".unity", BuildLevel1);
     }
 }

@@ -71,6 +71,14 @@ public abstract class GameTest : IDisposable
         Host.Frames(3);
     }
 
+    /// <summary>Clicks a UI button as a player does: the active button object of that name.</summary>
+    protected static void Click(string name)
+    {
+        GameObject button = GameObject.Find(name);
+        Assert.True(button != null, "no active button " + name);
+        button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+
     protected static void NoExceptions()
     {
         Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions.Select(e => e.ToString())));
