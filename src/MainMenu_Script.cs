@@ -779,6 +779,7 @@ public class MainMenu_Script : MonoBehaviour {
                 // The confirm screen is activated directly on top of options, not faded in;
                 // Validation hides it again.
                 screenModes[(int)ScreenModesManager.EXIT].SetActive(true);
+                screenModes[(int)ScreenModesManager.EXIT].GetComponentInChildren<Localizer>().SetNewText("ValSave");
 
                 // Adjust selecting box on button (Only for Gamepad)
                 if (evSys != null && InputManager.Instance.GetInputController(PlayerID.One) == ControllerType.Gamepad) {
@@ -1084,7 +1085,9 @@ public class MainMenu_Script : MonoBehaviour {
                 playTwo = unsavedConfig;
             }
         }
-        SaveLayoutOfButtons(inputControllerIsGamepad);
+        if (_save) {
+            SaveLayoutOfButtons(inputControllerIsGamepad);
+        }
 
         // Cleared so no player counts as being edited.
         selectedPlay = 0;
