@@ -111,9 +111,11 @@ public static partial class Scenes
 
         GameObject target = L1Child("CameraTarget", hero.transform, new Vector3(0.4f, 1.6f, 0f));
         target.layer = layer;
-        GameObject left = L1Child("MainGauche", hero.transform, new Vector3(-0.4f, 1.2f, 0.3f));
+        // The hands reach out past the body's bounds (the stand-in has no layer collision matrix),
+        // so that a launched spell or AOE orb does not strike its own caster.
+        GameObject left = L1Child("MainGauche", hero.transform, new Vector3(-0.4f, 1.2f, 0.9f));
         left.layer = layer;
-        GameObject right = L1Child("MainDroite", hero.transform, new Vector3(0.4f, 1.2f, 0.3f));
+        GameObject right = L1Child("MainDroite", hero.transform, new Vector3(0.4f, 1.2f, 0.9f));
         right.layer = layer;
 
         if (id == 'G')
@@ -199,6 +201,8 @@ public static partial class Scenes
 
         // CameraController.Awake puts the virtual camera at -orbitalRadius on local z.
         GameObject vcamGo = L1Child("VirtualCamera_" + targetId, rig.transform, new Vector3(0f, 0f, -3f));
+        // The lens's sphere is the MainCamera collider that fading occluders (IFadable) react to.
+        vcamGo.tag = "MainCamera";
         CinemachineVirtualCamera vcam = vcamGo.AddComponent<CinemachineVirtualCamera>();
         vcam.m_Lens.FieldOfView = 55f;
         SphereCollider sphere = vcamGo.AddComponent<SphereCollider>();
@@ -278,7 +282,13 @@ public static partial class Scenes
         pm.fxCharge2 = L1Vfx("FX_Charge2", true, false);
         pm.fxCharge3 = L1Vfx("FX_Charge3", true, false);
         pm.fxCharge4 = L1Vfx("FX_Charge4", true, false);
-        pm.fxLightning = L1Vfx("FX_Lightning", false, true);
+        // The lightning strike: LightningController plays its looping particles after half a
+        // second and removes it after its difficulty's lifetime.
+        GameObject lightning = new GameObject("FX_Lightning");
+        lightning.SetActive(false);
+        lightning.AddComponent<ParticleSystem>();
+        lightning.AddComponent<LightningController>();
+        pm.fxLightning = Host.MakePrefab(lightning);
         pm.fxPortalBlue = L1Vfx("FX_PortalBlue", true, false);
         pm.fxPortalGreen = L1Vfx("FX_PortalGreen", true, false);
 

@@ -224,7 +224,7 @@ public class MovingPlatform : MonoBehaviour
                         stayTime = stayTimeAtLastAndFirstPosition;
                         lerpTime = 0;
                         speed *= -1;
-                        phase = true;
+                        phase = false;
                         atIndex = 1;
                     }
                 }
@@ -235,7 +235,7 @@ public class MovingPlatform : MonoBehaviour
                     {
                         lerpTime = length;
                         speed *= -1;
-                        phase = false;
+                        phase = true;
                         // Next waypoint to pause at on the way back is one before the last path
                         // unit.
                         atIndex = length - 2;

@@ -67,6 +67,7 @@ public abstract class GameTest : IDisposable
     protected static void StartLevel()
     {
         Boot();
+        GameManager.instance.NextLevel();
         UnityEngine.SceneManagement.SceneManager.LoadScene(2);
         Host.Frames(3);
     }

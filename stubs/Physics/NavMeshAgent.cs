@@ -1,8 +1,9 @@
 // Stand-in for Unity's NavMeshAgent (UnityEngine.AI): no navigation mesh. Each frame the agent
 // moves straight toward its destination over the ground plane (x/z; its height is kept) at its
 // speed, stops at stoppingDistance, turns toward its movement at angularSpeed when
-// updateRotation is set, and reports that movement as its velocity. No acceleration, avoidance
-// or off-mesh links (isOnOffMeshLink stays false unless the stand-in sets it).
+// updateRotation is set, and reports that movement as its velocity. No acceleration or
+// avoidance; the host puts it on an off-mesh link (Host.SetOnOffMeshLink), where it waits
+// unless autoTraverseOffMeshLink.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
@@ -36,7 +37,8 @@ namespace UnityEngine.AI
         {
             float dt = Time.deltaTime;
             m_Velocity = Vector3.zero;
-            if (!m_HasPath || dt <= 0f) return;
+            // Without auto-traverse the agent waits at the off-mesh link it reached.
+            if (!m_HasPath || dt <= 0f || (isOnOffMeshLink && !autoTraverseOffMeshLink)) return;
 
             Vector3 position = transform.position;
             Vector3 toTarget = m_Destination - position;
@@ -60,5 +62,14 @@ namespace UnityEngine.AI
                 transform.eulerAngles = euler;
             }
         }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        /// <summary>Stand-in only: puts the agent on an off-mesh link (or takes it off), as its path would.</summary>
+        public static void SetOnOffMeshLink(AI.NavMeshAgent agent, bool onLink) { agent.isOnOffMeshLink = onLink; }
     }
 }
