@@ -214,7 +214,8 @@ public class LevelTests : GameTest
     {
         StartLevel();
         Transform respawn = new GameObject("RespawnHere").transform;
-        respawn.SetPositionAndRotation(V(3f, 0f, 3f), Quaternion.Euler(0f, 90f, 0f));
+        respawn.position = V(3f, 0f, 3f);
+        respawn.rotation = Quaternion.Euler(0f, 90f, 0f);
         RedZonePlatform red = Box("RedZone", V(0f, 0f, 40f), V(6f, 1f, 6f), true).AddComponent<RedZonePlatform>();
         Set(red, "respawnHere", respawn);
         Set(red, "damage", 10);
@@ -241,7 +242,8 @@ public class LevelTests : GameTest
         Host.Frames(1);
         foreach (GameObject crate in new[] { puzzle, other })
         {
-            crate.transform.SetPositionAndRotation(V(crate == puzzle ? 0f : 3f, -5f, 60f), Quaternion.Euler(30f, 0f, 0f));
+            crate.transform.position = V(crate == puzzle ? 0f : 3f, -5f, 60f);
+            crate.transform.rotation = Quaternion.Euler(30f, 0f, 0f);
             crate.GetComponent<Rigidbody>().velocity = Vector3.down;
         }
         Host.Frames(2);
@@ -390,7 +392,8 @@ public class LevelTests : GameTest
         crate.AddComponent<MeshRenderer>();
         crate.AddComponent<ResetPos>();
         Host.Frames(1);
-        crate.transform.SetPositionAndRotation(V(9f, 9f, 9f), Quaternion.Euler(0f, 45f, 0f));
+        crate.transform.position = V(9f, 9f, 9f);
+        crate.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
         crate.GetComponent<ResetPos>().ResetPosition();
         Assert.Equal(V(1f, 2f, 3f), crate.transform.position);
         Assert.Equal(Quaternion.identity, crate.transform.rotation);

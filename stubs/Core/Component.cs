@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 
-        public bool TryGetComponent<T>(out T component) { return gameObject.TryGetComponent(out component); }
-
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -40,8 +38,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-
-        public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
 
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 
@@ -87,23 +83,12 @@ namespace UnityEngine
         internal readonly List<World.PendingInvoke> invokes = new List<World.PendingInvoke>();
         internal bool awoken, started;
 
-        public bool useGUILayout = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var co = new Coroutine(this, routine);
             coroutines.Add(co);
             co.Step();
             return co;
-        }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = World.FindMethod(GetType(), methodName, value != null ? 1 : 0);
-            var routine = (IEnumerator)m.Invoke(this, value != null ? new[] { value } : new object[0]);
-            return StartCoroutine(routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -122,35 +107,13 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-            {
-                if (co.methodName == methodName) StopCoroutine(co);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray()) co.Stop();
             coroutines.Clear();
         }
 
-        public void Invoke(string methodName, float time) { invokes.Add(new World.PendingInvoke(methodName, Time.time + time, -1f)); }
+        public void Invoke(string methodName, float time) { invokes.Add(new World.PendingInvoke(methodName, Time.time + time)); }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new World.PendingInvoke(methodName, Time.time + time, repeatRate));
-        }
-
-        public void CancelInvoke() { invokes.Clear(); }
-
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-
-        public bool IsInvoking() { return invokes.Count > 0; }
-
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -43,28 +41,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wake { Frame, EndOfFrame, Fixed }
+        internal enum Wake { Frame, EndOfFrame }
 
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly IEnumerator root;
-        internal string methodName;
         internal bool done;
         internal Wake wake = Wake.Frame;
         float resumeAt = -1f;
@@ -125,7 +108,6 @@ namespace UnityEngine
                 }
                 if (y is WaitForSeconds wfs) resumeAt = Time.time + wfs.seconds;
                 else if (y is WaitForEndOfFrame) wake = Wake.EndOfFrame;
-                else if (y is WaitForFixedUpdate) wake = Wake.Fixed;
                 else if (y is Coroutine other) waitingFor = other;
                 else if (y is AsyncOperation op) waitingOp = op;
                 return;

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
-        internal int sceneHandle;
         bool active = true;
 
         public string tag = "Untagged";
@@ -21,7 +20,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            sceneHandle = SceneManagement.SceneManager.activeHandle;
             World.Register(this);
             AttachComponent(new Transform());
             foreach (Type t in components) AddComponent(t);
@@ -30,11 +28,6 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
 
         public GameObject gameObject { get { return this; } }
-
-        public SceneManagement.Scene scene
-        {
-            get { return SceneManagement.SceneManager.SceneOf(transform.root.gameObject); }
-        }
 
         public bool activeSelf { get { return active; } }
 
@@ -104,12 +97,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -145,18 +132,6 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            }
-            return list.ToArray();
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }

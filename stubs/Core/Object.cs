@@ -74,18 +74,12 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return FindObjectsOfType<T>(includeInactive).FirstOrDefault(); }
-
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
 
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
             return World.FindAll(typeof(T), includeInactive).Cast<T>().ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) { return World.FindAll(type, false).ToArray(); }
     }
 
     [Flags]
@@ -98,8 +92,6 @@ namespace UnityEngine
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
-
-    public enum Space { World = 0, Self = 1 }
 
     public class ScriptableObject : Object
     {

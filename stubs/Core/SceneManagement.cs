@@ -10,22 +10,16 @@ namespace UnityEngine
         public bool allowSceneActivation = true;
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
-        public int priority;
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
     public struct Scene
     {
         internal int handle;
@@ -33,12 +27,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return handle - 1; } }
         public string path { get { return SceneManager.PathOf(buildIndex); } }
         public string name { get { return Path.GetFileNameWithoutExtension(path); } }
-        public bool isLoaded { get { return handle != 0 && SceneManager.activeHandle == handle; } }
-        public bool IsValid() { return handle != 0; }
-        public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
-        public override bool Equals(object o) { return o is Scene s && s.handle == handle; }
-        public override int GetHashCode() { return handle; }
     }
 
     public static class SceneManager
@@ -48,18 +36,11 @@ namespace UnityEngine.SceneManagement
         static int pendingLoad = -1;
         static AsyncOperation pendingAsync;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
         public static int sceneCountInBuildSettings { get { return buildList.Count; } }
 
         public static Scene GetActiveScene() { return new Scene { handle = activeHandle }; }
 
         internal static string PathOf(int index) { return index >= 0 && index < buildList.Count ? buildList[index].Key : ""; }
-
-        internal static Scene SceneOf(GameObject root)
-        {
-            return new Scene { handle = root.dontDestroyOnLoad ? -1 : root.sceneHandle };
-        }
 
         internal static int IndexOf(string sceneName)
         {
@@ -71,9 +52,7 @@ namespace UnityEngine.SceneManagement
             return -1;
         }
 
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= buildList.Count)
             {
@@ -83,18 +62,14 @@ namespace UnityEngine.SceneManagement
             pendingLoad = sceneBuildIndex;
         }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName)
         {
             int index = IndexOf(sceneName);
             if (index < 0) Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it is not in the build list");
             else pendingLoad = index;
         }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= buildList.Count)
             {
@@ -104,12 +79,6 @@ namespace UnityEngine.SceneManagement
             pendingAsync = new AsyncOperation();
             asyncIndex = sceneBuildIndex;
             return pendingAsync;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            int index = IndexOf(sceneName);
-            return LoadSceneAsync(index);
         }
 
         static int asyncIndex;
@@ -141,7 +110,6 @@ namespace UnityEngine.SceneManagement
         {
             World.UnloadScene();
             activeHandle = index + 1;
-            Time.levelLoadTime = Time.time;
             World.Suspend();
             try
             {
@@ -151,7 +119,6 @@ namespace UnityEngine.SceneManagement
             {
                 World.Resume();
             }
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
 
         internal static void Reset()
@@ -160,7 +127,6 @@ namespace UnityEngine.SceneManagement
             activeHandle = 0;
             pendingLoad = -1;
             pendingAsync = null;
-            sceneLoaded = null;
         }
     }
 

@@ -13,9 +13,8 @@ namespace UnityEngine
         internal sealed class PendingInvoke
         {
             public readonly string method;
-            public float at;
-            public readonly float repeat;
-            public PendingInvoke(string method, float at, float repeat) { this.method = method; this.at = at; this.repeat = repeat; }
+            public readonly float at;
+            public PendingInvoke(string method, float at) { this.method = method; this.at = at; }
         }
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -292,8 +291,7 @@ namespace UnityEngine
                     foreach (PendingInvoke inv in mb.invokes.ToArray())
                     {
                         if (mb.destroyed || Time.time < inv.at || !mb.invokes.Contains(inv)) continue;
-                        if (inv.repeat > 0f) inv.at += inv.repeat;
-                        else mb.invokes.Remove(inv);
+                        mb.invokes.Remove(inv);
                         Call(mb, inv.method);
                     }
                 }
@@ -316,11 +314,9 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 float frameDelta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Message("FixedUpdate");
                 foreach (Component c in Live<Component>()) if (Runs(c)) c.EngineFixedUpdate();
                 Physics.EngineStep(Time.fixedDeltaTime);
-                RunCoroutines(Coroutine.Wake.Fixed);
                 Time.deltaTime = frameDelta;
             }
 
