@@ -786,10 +786,12 @@ public static partial class Scenes
     /// <summary>A Dropdown whose options are the given localization keys, with a LocalizeDropdown.</summary>
     static Dropdown L1Dropdown(string name, Transform parent, string[] keys, bool changesCulture)
     {
-        GameObject go = L1Image(name, parent, new Vector2(400f, 60f));
+        // The caption is the dropdown object's own Text: LocalizeDropdown relabels it through
+        // GetComponentInChildren<Text>(), also while its screen is hidden (a culture change made by
+        // Option_Values.LoadSettings), when a child's Text would not be found.
+        GameObject go = L1Ui(name, parent, new Vector2(400f, 60f));
         Dropdown d = go.AddComponent<Dropdown>();
-        Text caption = L1Text("Label", go.transform, "", null);
-        d.captionText = caption;
+        d.captionText = go.AddComponent<Text>();
         List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
         foreach (string key in keys) options.Add(new Dropdown.OptionData(key));
         d.options = options;
