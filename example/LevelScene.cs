@@ -190,6 +190,11 @@ public static partial class Scenes
     static GameObject BuildCameraRig(string name, Transform parent, CameraMaster master, char targetId)
     {
         GameObject rig = L1Child(name, parent);
+        // The rig's sphere is the MainCamera collider that fading occluders (IFadable) react to.
+        rig.tag = "MainCamera";
+        SphereCollider body = rig.AddComponent<SphereCollider>();
+        body.radius = 0.2f;
+        body.isTrigger = true;
 
         CameraNoise noise = rig.AddComponent<CameraNoise>();
         Noise.NoiseRotationalPreset preset = ScriptableObject.CreateInstance<Noise.NoiseRotationalPreset>();
@@ -201,8 +206,6 @@ public static partial class Scenes
 
         // CameraController.Awake puts the virtual camera at -orbitalRadius on local z.
         GameObject vcamGo = L1Child("VirtualCamera_" + targetId, rig.transform, new Vector3(0f, 0f, -3f));
-        // The lens's sphere is the MainCamera collider that fading occluders (IFadable) react to.
-        vcamGo.tag = "MainCamera";
         CinemachineVirtualCamera vcam = vcamGo.AddComponent<CinemachineVirtualCamera>();
         vcam.m_Lens.FieldOfView = 55f;
         SphereCollider sphere = vcamGo.AddComponent<SphereCollider>();

@@ -114,8 +114,8 @@ public class IFadable : MonoBehaviour
         if (other.CompareTag("MainCamera"))
         {
             SetTransparence();
-            // The collider tagged MainCamera is the rig's lens; its CameraController is on the rig above it.
-            CameraController cameraController = other.GetComponentInParent<CameraController>();
+            // This assumes the collider tagged MainCamera carries a CameraController.
+            CameraController cameraController = other.GetComponent<CameraController>();
             cameraController.transparenceOn = true;
         }
     }
@@ -125,7 +125,7 @@ public class IFadable : MonoBehaviour
         if (other.CompareTag("MainCamera"))
         {
             RevertTransparence();
-            CameraController cameraController = other.GetComponentInParent<CameraController>();
+            CameraController cameraController = other.GetComponent<CameraController>();
             cameraController.transparenceOn = false;
         }
     }

@@ -291,7 +291,7 @@ public class CameraTests : GameTest
         pillar.AddComponent<IFadable>();
         Host.Frame();
 
-        pillar.transform.position = Lens(rig).transform.position;
+        pillar.transform.position = rig.transform.position;
         Host.Seconds(0.5f);
         Material[] mats = renderer.materials;
         Assert.True(rig.transparenceOn);
