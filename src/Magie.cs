@@ -134,7 +134,7 @@ public class Magie : MonoBehaviour {
                 portalzone.SetPortal();
                 DestroyMagic(false);
             }
-            else if (other.GetComponent<PortalCooldown>() == null || other.GetComponent<PortalCooldown>().lastPortal != portalzone)
+            else if (GetComponent<PortalCooldown>() == null || GetComponent<PortalCooldown>().lastPortal != portalzone)
             {
                 // Passing needs both portals placed; otherwise the spell dies on contact.
                 if (Portal.portal1 != null && Portal.portal2 != null)

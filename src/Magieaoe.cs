@@ -63,7 +63,7 @@ public class Magieaoe : MonoBehaviour
             {
                 Portal portalzone = other.gameObject.GetComponentInParent<Portal>();
                 // Unlike Magie, this spell is kept when a portal pass is not possible.
-                if (other.GetComponent<PortalCooldown>() == null || other.GetComponent<PortalCooldown>().lastPortal != portalzone)
+                if (GetComponent<PortalCooldown>() == null || GetComponent<PortalCooldown>().lastPortal != portalzone)
                 {
                     if (Portal.portal1 != null && Portal.portal2 != null)
                     {

@@ -728,7 +728,7 @@ public class PlayerController : MonoBehaviour
         float haight = origin.y;
         // Rays start 1.5 units up, around chest height, so low ground bumps don't block the dash.
         origin.y += 1.5f;
-        if (transform.GetComponent<Rigidbody>().velocity != Vector3.zero)
+        if (velocity != Vector3.zero)
             ray = new Ray(origin, velocity);
         else
             ray = new Ray(origin, transform.forward);

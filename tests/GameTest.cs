@@ -67,6 +67,7 @@ public abstract class GameTest : IDisposable
     protected static void StartLevel()
     {
         Boot();
+        ValueManager.instance.level = 0;
         GameManager.instance.NextLevel();
         UnityEngine.SceneManagement.SceneManager.LoadScene(2);
         Host.Frames(3);
