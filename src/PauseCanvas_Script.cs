@@ -1538,21 +1538,19 @@ public class PauseCanvas_Script : MonoBehaviour
 
         if (savingTo == 1)
         {
-            shallowConfig = InputConfig.Duplicate(playOne);
-
             playerOne = contOne == ControllerType.Gamepad;
 
             // InitPlayer runs before the labels are refreshed, so they show what InputManager
             // holds after the reset.
             InputManager.Instance.InitPlayer(PlayerID.One, contOne);
+            shallowConfig = InputConfig.Duplicate(InputManager.Instance.PlayerOneConfig);
         }
         else
         {
-            shallowConfig = InputConfig.Duplicate(playTwo);
-
             playerOne = contTwo == ControllerType.Gamepad;
 
             InputManager.Instance.InitPlayer(PlayerID.Two, contTwo);
+            shallowConfig = InputConfig.Duplicate(InputManager.Instance.PlayerTwoConfig);
         }
 
         UpdateLayoutButtonsUI(playerOne);
@@ -2186,14 +2184,14 @@ public class PauseCanvas_Script : MonoBehaviour
         if (_nbRoom >= 0)
         {
             tutoSign.SetActive(true);
-            (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>()[1]).gameObject.SetActive(true);
+            (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>(true)[1]).gameObject.SetActive(true);
 
             // The localization key is "TutoField" plus the room, so room 3 uses "TutoField3". The
             // pause screen's image 1 mirrors it.
             string roomText = "TutoField" + _nbRoom.ToString();
             timeTuto = 3;
 
-            GameObject resRoom = (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>()[1]).gameObject;
+            GameObject resRoom = (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>(true)[1]).gameObject;
             if (resRoom != null)
             {
                 Localizer resLoc = resRoom.GetComponentInChildren<Localizer>();
@@ -2208,7 +2206,7 @@ public class PauseCanvas_Script : MonoBehaviour
         else
         {
             tutoSign.SetActive(false);
-            (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>()[1]).gameObject.SetActive(false);
+            (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>(true)[1]).gameObject.SetActive(false);
         }
     }
 
