@@ -35,7 +35,7 @@ public class BossTests : GameTest
     public void BossChasesSwingsItsHammerAndJumpsOffMeshLinks()
     {
         StartLevel();
-        PlayerController mage = EnemyTests.Hero('M');
+        PlayerController mage = Hero('M');
         BossController boss = Boss(new Vector3(8f, 0f, 0f));
         NavMeshAgent agent = boss.GetComponent<NavMeshAgent>();
         Host.Seconds(0.5f);
@@ -85,7 +85,7 @@ public class BossTests : GameTest
         BossController boss = Boss(new Vector3(30f, 0f, 0f));
         Host.Frame();
         Collider body = boss.GetComponent<CapsuleCollider>();
-        GameObject sword = EnemyTests.Hero('G').GetComponentInChildren<playerWeapon>(true).gameObject;
+        GameObject sword = Hero('G').GetComponentInChildren<playerWeapon>(true).gameObject;
         sword.SendMessage("OnTriggerEnter", body);
         Assert.Equal(150, boss.GetHP());
 

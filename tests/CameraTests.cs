@@ -5,17 +5,8 @@ using Xunit;
 public class CameraTests : GameTest
 {
     static CameraMaster Master { get { return Object.FindObjectOfType<CameraMaster>(); } }
-    static PlayerController Hero(char id) { return GameObject.Find(id == 'M' ? "Mage" : "Warrior").GetComponent<PlayerController>(); }
     static Transform Target(char id) { return Hero(id).transform.Find("CameraTarget"); }
     static CinemachineVirtualCamera Lens(CameraController rig) { return rig.GetComponentInChildren<CinemachineVirtualCamera>(); }
-
-    static void Press(KeyCode key)
-    {
-        Host.HoldKey(key);
-        Host.Frame();
-        Host.ReleaseKey(key);
-        Host.Frame();
-    }
 
     // Job 1: the rig follows the hero's CameraTarget, turns with the mouse, and the lens narrows
     // while the hero runs and eases back when it stops.

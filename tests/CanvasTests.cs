@@ -39,14 +39,6 @@ public abstract class CanvasTest : GameTest
         Host.Seconds(1);
     }
 
-    protected static void Press(KeyCode key)
-    {
-        Host.HoldKey(key);
-        Host.Frame();
-        Host.ReleaseKey(key);
-        Host.Frame();
-    }
-
     protected static void PauseWithEscape()
     {
         Press(KeyCode.Escape);

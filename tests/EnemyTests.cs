@@ -9,11 +9,6 @@ using static SceneTools;
 /// <summary>The enemies' jobs: goblins, ranged goblin, spectres, spawner, boss arena, lightning (the boss is in BossTests).</summary>
 public class EnemyTests : GameTest
 {
-    internal static PlayerController Hero(char id)
-    {
-        return UnityEngine.Object.FindObjectsOfType<PlayerController>(true).First(p => p.id == id);
-    }
-
     internal static Spawner GoblinSpawner()
     {
         return GameObject.Find("Spawner_Gobelin").GetComponent<Spawner>();

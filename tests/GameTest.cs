@@ -81,6 +81,20 @@ public abstract class GameTest : IDisposable
         button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
     }
 
+    /// <summary>A key pressed for one frame, then released.</summary>
+    protected static void Press(KeyCode key)
+    {
+        Host.HoldKey(key);
+        Host.Frame();
+        Host.ReleaseKey(key);
+    }
+
+    /// <summary>The hero of that id ('M' the mage, 'G' the warrior), active or not.</summary>
+    protected static PlayerController Hero(char id)
+    {
+        return UnityEngine.Object.FindObjectsOfType<PlayerController>(true).First(p => p.id == id);
+    }
+
     protected static void NoExceptions()
     {
         Assert.True(Host.Exceptions.Count == 0, string.Join("\n", Host.Exceptions.Select(e => e.ToString())));

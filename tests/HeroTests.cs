@@ -5,20 +5,12 @@ using Xunit;
 /// <summary>Look-ups and small props shared by the heroes' tests (mage, warrior, portals).</summary>
 static class Heroes
 {
-    public static PlayerController Hero(char id) { return Object.FindObjectsOfType<PlayerController>(true).First(p => p.id == id); }
     public static T Get<T>(object o, string field) { return (T)SceneTools.Get(o, field); }
     public static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
     public static Rigidbody Body(Component c) { return c.GetComponent<Rigidbody>(); }
     public static GameObject AimCamera() { return Object.FindObjectOfType<CameraMaster>().GetCamera(PlayerID.One); }
 
     /// <summary>A key held for one frame, then released.</summary>
-    public static void Press(KeyCode key)
-    {
-        Host.HoldKey(key);
-        Host.Frame();
-        Host.ReleaseKey(key);
-    }
-
     /// <summary>A box collider at pos; a crate adds a Rigidbody (and a Telekinable).</summary>
     public static BoxCollider Box(string name, Vector3 pos, Vector3 size, string tag = "Untagged", bool trigger = false)
     {
@@ -64,7 +56,7 @@ public class HeroTests : GameTest
     public void TheActiveHeroRunsTowardItsCameraAndNothingMovesWhilePaused()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M'), warrior = Heroes.Hero('G');
+        PlayerController mage = Hero('M'), warrior = Hero('G');
         Heroes.AimCamera().transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         Host.HoldKey(KeyCode.W);
         float trauma = 0f;
@@ -95,12 +87,12 @@ public class HeroTests : GameTest
     public void TheWarriorJumpsOnlyFromTheGroundAndLands()
     {
         StartLevel();
-        Heroes.Press(KeyCode.Tab);
-        PlayerController warrior = Heroes.Hero('G');
+        Press(KeyCode.Tab);
+        PlayerController warrior = Hero('G');
         Animator anim = Heroes.Anim(warrior);
         Host.Frame();
         Assert.True(anim.GetBool("Grounded"));
-        Heroes.Press(KeyCode.Space);
+        Press(KeyCode.Space);
         Assert.True(anim.GetBool("Jump"));
         Assert.Equal(6f, Heroes.Body(warrior).velocity.y);
         Host.Seconds(0.5f);
@@ -108,7 +100,7 @@ public class HeroTests : GameTest
         Assert.True(warrior.transform.position.y > 1f);
 
         anim.ResetTrigger("Jump");
-        Heroes.Press(KeyCode.Space);        // not from the air
+        Press(KeyCode.Space);        // not from the air
         Assert.False(anim.GetBool("Jump"));
         warrior.transform.position = Vector3.zero;
         Heroes.Body(warrior).velocity = Vector3.zero;
@@ -121,26 +113,26 @@ public class HeroTests : GameTest
     public void SwitchSwapsTheHeroesInPlaceOncePerSecondInSinglePlayerOnly()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M'), warrior = Heroes.Hero('G');
+        PlayerController mage = Hero('M'), warrior = Hero('G');
         mage.transform.position = new Vector3(3f, 0f, 4f);
-        Heroes.Press(KeyCode.Tab);
+        Press(KeyCode.Tab);
         Assert.True(!mage.IsActif && warrior.IsActif);
         Assert.Equal(new Vector3(3f, 0f, 4f), warrior.transform.position);
         Assert.True(Heroes.Body(mage).isKinematic && !mage.GetComponent<CapsuleCollider>().enabled);
-        Heroes.Press(KeyCode.Tab);          // within the 1 s lock
+        Press(KeyCode.Tab);          // within the 1 s lock
         Assert.True(warrior.IsActif);
         Host.Seconds(1f);
-        Heroes.Press(KeyCode.Tab);
+        Press(KeyCode.Tab);
         Assert.True(mage.IsActif);
 
         Host.Seconds(1f);
         GameManager.instance.isMultiplayer = true;
-        Heroes.Press(KeyCode.Tab);
+        Press(KeyCode.Tab);
         Assert.True(mage.IsActif);
         GameManager.instance.isMultiplayer = false;
         warrior.SetLife(0);                 // the other hero goes down
         Host.Frame();
-        Heroes.Press(KeyCode.Tab);
+        Press(KeyCode.Tab);
         Assert.True(mage.IsActif);
         NoExceptions();
     }
@@ -149,7 +141,7 @@ public class HeroTests : GameTest
     public void DamageHasAGraceTimeAndADeadHeroHandsOverAndRespawnsBesideTheOther()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M'), warrior = Heroes.Hero('G');
+        PlayerController mage = Hero('M'), warrior = Hero('G');
         mage.TakeDamage(30);
         mage.TakeDamage(30);
         Assert.Equal(70, ValueManager.instance.healthMage);

@@ -34,7 +34,6 @@ public class LevelTests : GameTest
         return door;
     }
 
-    static PlayerController Hero(char id) { return System.Array.Find(Object.FindObjectsOfType<PlayerController>(), p => p.id == id); }
 
     static Vector3 V(float x, float y, float z) { return new Vector3(x, y, z); }
 

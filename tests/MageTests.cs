@@ -8,7 +8,7 @@ public class MageTests : GameTest
     public void EachHandChargesAnOrbAndLaunchesItTowardTheAim()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         Host.Seconds(1.05f);
         GameObject left = Heroes.Get<GameObject>(mage, "goMagieG");
         Assert.Equal(1, left.GetComponent<Magie>().side);
@@ -43,7 +43,7 @@ public class MageTests : GameTest
     public void ASpellHurtsBouncesDiesCollectsSpendsAndGrabs()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         GobelinController goblin = Heroes.Goblin(new Vector3(0f, 0f, 20f));
         Hit(goblin.GetComponent<CapsuleCollider>());
         goblin.hitted = false;
@@ -75,7 +75,7 @@ public class MageTests : GameTest
     public void BothChargedHandsMakeTheAoeWhoseExplosionHurtsAndPushes()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         Host.Seconds(1.05f);
         Host.HoldKey(KeyCode.Mouse0);
         Host.HoldKey(KeyCode.Mouse1);
@@ -125,27 +125,27 @@ public class MageTests : GameTest
     public void TeleportDashesFiveUnitsOncePerSecondShortOfWallsEvenWhenFalling()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         Vector3 from = Vector3.one, to = Vector3.one;
         mage.TeleportMage += (a, b) => { from = a; to = b; };
-        Heroes.Press(KeyCode.Space);
+        Press(KeyCode.Space);
         Assert.Equal(new Vector3(0f, 0f, 5f), mage.transform.position);
         Assert.True(from == Vector3.zero && to == mage.transform.position);
-        Heroes.Press(KeyCode.Space);        // cooling down
+        Press(KeyCode.Space);        // cooling down
         Assert.Equal(5f, mage.transform.position.z);
 
         Heroes.Box("Wall", new Vector3(0f, 4f, 9f), new Vector3(4f, 8f, 1f));
         Host.Seconds(1f);
-        Heroes.Press(KeyCode.Space);        // the box cast meets the wall: one unit short of it
+        Press(KeyCode.Space);        // the box cast meets the wall: one unit short of it
         Assert.Equal(7.5f, mage.transform.position.z, 2);
         Host.Seconds(1f);
-        Heroes.Press(KeyCode.Space);        // the wall is within 1.2
+        Press(KeyCode.Space);        // the wall is within 1.2
         Assert.Equal(7.5f, mage.transform.position.z, 2);
 
         Host.Seconds(1f);
         mage.transform.position = new Vector3(0f, 3f, 7.5f);
         Heroes.Body(mage).velocity = new Vector3(0f, -5f, 0f);   // falling straight down
-        Heroes.Press(KeyCode.Space);
+        Press(KeyCode.Space);
         Assert.Equal(7.5f, mage.transform.position.z, 2);
         NoExceptions();
     }
@@ -154,7 +154,7 @@ public class MageTests : GameTest
     public void TelekinesisHoldsDropsAndThrows()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         Rigidbody crate = Heroes.Crate(new Vector3(2f, 0.5f, 2f), true);
         Telekinable telek = crate.GetComponent<Telekinable>();
         Host.Frame();
@@ -166,11 +166,11 @@ public class MageTests : GameTest
         Vector3 hold = aim.GetPoint(5f + Vector3.Distance(aim.origin, mage.transform.position));
         Assert.True(Vector3.Distance(hold, crate.transform.position) <= 1.01f);
 
-        Heroes.Press(KeyCode.Mouse1);       // drop
+        Press(KeyCode.Mouse1);       // drop
         Assert.True(!telek.isUsed && telek.player == null && crate.useGravity && crate.velocity == Vector3.zero);
 
         mage.SetTelekin(crate.gameObject);
-        Heroes.Press(KeyCode.Mouse0);       // throw
+        Press(KeyCode.Mouse0);       // throw
         Assert.True(!telek.isUsed && Heroes.Get<GameObject>(mage, "telekin") == null);
         Assert.Equal(20f, crate.velocity.magnitude, 2);
         NoExceptions();
@@ -180,7 +180,7 @@ public class MageTests : GameTest
     public void AHeldObjectIsLetGoByAntiMagicZonesSpeedAndTheMageAndHitsOnceThrown()
     {
         StartLevel();
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         Rigidbody crate = Heroes.Crate(new Vector3(0f, 5f, 5f), true);
         Telekinable telek = crate.GetComponent<Telekinable>();
         Host.Frame();

@@ -7,7 +7,6 @@ using Xunit;
 /// <summary>The main menu's screens, quitting, new game, loading a save, its mage and localization.</summary>
 public class MenuTests : GameTest
 {
-    internal static void Press(KeyCode key) { Host.HoldKey(key); Host.Frame(); Host.ReleaseKey(key); }
 
     /// <summary>Long enough for any screen change, with its wait at screen 0 or 6.</summary>
     internal static void Settle() { Host.Seconds(2.5f); }

@@ -61,7 +61,7 @@ public class PortalTests : GameTest
         Vector3 after = crate.transform.position;
         b.SendMessage("OnTriggerStay", crate.GetComponent<Collider>());
         Assert.Equal(after, crate.transform.position);
-        PlayerController mage = Heroes.Hero('M');
+        PlayerController mage = Hero('M');
         mage.SetTelekin(crate.gameObject);  // a held object is let go on its way through
         a.SendMessage("OnTriggerStay", crate.GetComponent<Collider>());
         Assert.False(crate.GetComponent<Telekinable>().isUsed);

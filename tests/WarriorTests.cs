@@ -7,8 +7,8 @@ public class WarriorTests : GameTest
     static PlayerController Warrior()
     {
         StartLevel();
-        Heroes.Press(KeyCode.Tab);
-        return Heroes.Hero('G');
+        Press(KeyCode.Tab);
+        return Hero('G');
     }
 
     [Fact]
@@ -19,7 +19,7 @@ public class WarriorTests : GameTest
         Animator anim = Heroes.Anim(warrior);
         GobelinController goblin = Heroes.Goblin(new Vector3(0f, 0f, 1.5f));   // within the blade's reach
         Host.SetAnimatorClip(anim, 1, new AnimationClip { name = "War_Attack1" });
-        Heroes.Press(KeyCode.Mouse0);       // Attack left on the keyboard
+        Press(KeyCode.Mouse0);       // Attack left on the keyboard
         Assert.True(anim.GetBool("nextAttack"));
 
         for (int swing = 0; swing < 3; swing++)

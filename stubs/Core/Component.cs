@@ -51,9 +51,6 @@ namespace UnityEngine
         /// <summary>Engine work done each fixed step (after the FixedUpdate messages).</summary>
         internal virtual void EngineFixedUpdate() { }
 
-        /// <summary>Called when the component is destroyed.</summary>
-        internal virtual void EngineOnDestroy() { }
-
         internal virtual bool EngineRuns { get { return true; } }
     }
 

@@ -62,12 +62,9 @@ namespace UnityEngine
             Input.EngineReset();
             Physics.EngineReset();
             PlayerPrefs.EngineReset();
-            Screen.EngineReset();
             Cursor.EngineReset();
             Application.EngineReset();
-            Debug.EngineReset();
             EventSystems.EventSystem.EngineReset();
-            Event.EngineReset();
         }
     }
 }

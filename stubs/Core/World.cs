@@ -218,7 +218,6 @@ namespace UnityEngine
                 mb.StopAllCoroutines();
                 mb.invokes.Clear();
             }
-            try { c.EngineOnDestroy(); } catch (Exception e) { Report(e); }
             c.destroyed = true;
         }
 

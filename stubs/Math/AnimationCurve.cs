@@ -1,92 +1,27 @@
-// Stand-in for Unity's AnimationCurve and Keyframe: keys sorted by time, Hermite interpolation
-// with each key's tangents, clamped to the first and last values outside the keys.
-using System;
-using System.Collections.Generic;
-using Newtonsoft.Json;
-
+// Stand-in for Unity's AnimationCurve, for the straight-line curves the callers build (Linear and
+// Constant): the line between the first and last keys, held at their values outside them.
 namespace UnityEngine
 {
-    public struct Keyframe
-    {
-        float m_Time, m_Value, m_InTangent, m_OutTangent;
-
-        public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent;
-        }
-
-        public float time { get => m_Time; set => m_Time = value; }
-        public float value { get => m_Value; set => m_Value = value; }
-        public float inTangent { get => m_InTangent; set => m_InTangent = value; }
-        public float outTangent { get => m_OutTangent; set => m_OutTangent = value; }
-    }
-
-    [Serializable]
     public class AnimationCurve
     {
-        readonly List<Keyframe> m_Keys = new List<Keyframe>();
+        readonly int m_KeyCount;
+        readonly float m_TimeStart, m_ValueStart, m_TimeEnd, m_ValueEnd;
 
+        // A curve with no keys (evaluates to 0); the engine gives new scripts' curve fields one.
         public AnimationCurve() { }
 
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
+        AnimationCurve(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            get => m_Keys.ToArray();
-            set
-            {
-                m_Keys.Clear();
-                if (value != null) m_Keys.AddRange(value);
-                m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-            }
+            m_KeyCount = timeStart == timeEnd ? 1 : 2;
+            m_TimeStart = timeStart; m_ValueStart = valueStart; m_TimeEnd = timeEnd; m_ValueEnd = valueEnd;
         }
-
-        [JsonIgnore] public int length => m_Keys.Count;
-
-        public Keyframe this[int index] => m_Keys[index];
-
-        // Index of the new key, or -1 when a key already sits at that time.
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < m_Keys.Count && m_Keys[i].time < key.time) i++;
-            if (i < m_Keys.Count && m_Keys[i].time == key.time) return -1;
-            m_Keys.Insert(i, key);
-            return i;
-        }
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
 
         public float Evaluate(float time)
         {
-            int n = m_Keys.Count;
-            if (n == 0) return 0f;
-            if (n == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
-            if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
-            int i = 1;
-            while (m_Keys[i].time < time) i++;
-            Keyframe k0 = m_Keys[i - 1], k1 = m_Keys[i];
-            float dt = k1.time - k0.time;
-            if (dt <= 0f) return k1.value;
-            // Infinite tangents make a stepped (constant) segment.
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
-            float s = (time - k0.time) / dt;
-            float s2 = s * s, s3 = s2 * s;
-            float h00 = 2f * s3 - 3f * s2 + 1f;
-            float h10 = s3 - 2f * s2 + s;
-            float h01 = -2f * s3 + 3f * s2;
-            float h11 = s3 - s2;
-            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+            if (m_KeyCount == 0) return 0f;
+            if (m_KeyCount == 1 || time <= m_TimeStart) return m_ValueStart;
+            if (time >= m_TimeEnd) return m_ValueEnd;
+            return m_ValueStart + (m_ValueEnd - m_ValueStart) * (time - m_TimeStart) / (m_TimeEnd - m_TimeStart);
         }
 
         public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
@@ -94,17 +29,10 @@ namespace UnityEngine
             return Linear(timeStart, value, timeEnd, value);
         }
 
+        // timeStart before timeEnd, as the callers give them.
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+            return new AnimationCurve(timeStart, valueStart, timeEnd, valueEnd);
         }
     }
 }

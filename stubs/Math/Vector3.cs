@@ -1,14 +1,12 @@
 // Stand-in for Unity's Vector3: 3D vector (left-handed, Y up) with Unity's documented operations.
 using System;
 using System.Globalization;
-using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
-        public const float kEpsilon = 0.00001f;
-        public const float kEpsilonNormalSqrt = 1e-15f;
+        const float kEpsilon = 0.00001f;
 
         public float x;
         public float y;
@@ -48,13 +46,12 @@ namespace UnityEngine
         public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
         public static Vector3 positiveInfinity => new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
         public static Vector3 negativeInfinity => new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
-        [JsonIgnore] public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        [JsonIgnore] public float sqrMagnitude => x * x + y * y + z * z;
-        [JsonIgnore] public Vector3 normalized => Normalize(this);
+        public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+        public float sqrMagnitude => x * x + y * y + z * z;
+        public Vector3 normalized => Normalize(this);
 
         public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
         public void Normalize() { this = Normalize(this); }
@@ -62,12 +59,11 @@ namespace UnityEngine
 
         public static Vector3 Normalize(Vector3 value)
         {
-            float mag = Magnitude(value);
+            float mag = value.magnitude;
             return mag > kEpsilon ? value / mag : zero;
         }
 
-        public static float Magnitude(Vector3 vector) => (float)Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z);
-        public static float SqrMagnitude(Vector3 vector) => vector.x * vector.x + vector.y * vector.y + vector.z * vector.z;
+        public static float Magnitude(Vector3 vector) => vector.magnitude;
         public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
 
         public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
@@ -80,18 +76,10 @@ namespace UnityEngine
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
+            t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 delta = target - current;
-            float sqr = delta.sqrMagnitude;
-            if (sqr == 0f || (maxDistanceDelta >= 0f && sqr <= maxDistanceDelta * maxDistanceDelta)) return target;
-            return current + delta / (float)Math.Sqrt(sqr) * maxDistanceDelta;
         }
 
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
@@ -106,23 +94,11 @@ namespace UnityEngine
             return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
         }
 
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqr = Dot(onNormal, onNormal);
-            if (sqr < Mathf.Epsilon) return zero;
-            return onNormal * (Dot(vector, onNormal) / sqr);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            return vector - Project(vector, planeNormal);
-        }
-
         // Unsigned angle in degrees (0..180).
         public static float Angle(Vector3 from, Vector3 to)
         {
             float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < kEpsilonNormalSqrt) return 0f;
+            if (denominator < 1e-15f) return 0f;
             float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
             return (float)Math.Acos(dot) * Mathf.Rad2Deg;
         }
@@ -131,32 +107,20 @@ namespace UnityEngine
         // around 'axis' seen from its tip (left-handed).
         public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
         {
-            float unsigned = Angle(from, to);
-            float sign = Mathf.Sign(Dot(axis, Cross(from, to)));
-            return unsigned * sign;
+            return Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
         }
 
+        // Critically damped spring as in Mathf.SmoothDamp, on the whole vector over Time.deltaTime
+        // (the result never overshoots the target).
         public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-
-        // Critically damped spring as in Mathf.SmoothDamp, on the whole vector (maxSpeed clamps the
-        // length of the change; the result never overshoots the target).
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
+            float deltaTime = Time.deltaTime;
             smoothTime = Math.Max(0.0001f, smoothTime);
             float omega = 2f / smoothTime;
             float x = omega * deltaTime;
             float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
             Vector3 change = current - target;
             Vector3 originalTo = target;
-            change = ClampMagnitude(change, maxSpeed * smoothTime);
             target = current - change;
             Vector3 temp = (currentVelocity + omega * change) * deltaTime;
             currentVelocity = (currentVelocity - omega * temp) * exp;
@@ -164,7 +128,7 @@ namespace UnityEngine
             if (Dot(originalTo - current, output - originalTo) > 0f)
             {
                 output = originalTo;
-                currentVelocity = deltaTime > 0f ? (output - originalTo) / deltaTime : zero;
+                currentVelocity = zero;
             }
             return output;
         }
@@ -177,16 +141,10 @@ namespace UnityEngine
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         // Unity compares vectors approximately: equal when the squared distance is below 1e-10.
-        public static bool operator ==(Vector3 lhs, Vector3 rhs)
-        {
-            float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y, dz = lhs.z - rhs.z;
-            return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
-        }
-
+        public static bool operator ==(Vector3 lhs, Vector3 rhs) => (lhs - rhs).sqrMagnitude < kEpsilon * kEpsilon;
         public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
 
-        public bool Equals(Vector3 other) => x == other.x && y == other.y && z == other.z;
-        public override bool Equals(object other) => other is Vector3 v && Equals(v);
+        public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 
         public override string ToString() => ToString("F2");

@@ -3,32 +3,26 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AnimationClip : Object
-    {
-        public AnimationClip() { }
-    }
+    public class AnimationClip : Object { }
 
     public struct AnimatorClipInfo
     {
         readonly AnimationClip clipValue;
-        readonly float weightValue;
 
-        internal AnimatorClipInfo(AnimationClip clip, float weight) { clipValue = clip; weightValue = weight; }
+        internal AnimatorClipInfo(AnimationClip clip) { clipValue = clip; }
 
         public AnimationClip clip { get { return clipValue; } }
-        public float weight { get { return weightValue; } }
     }
 
     /// <summary>
-    /// Keeps bool, float, int and trigger parameters by name. A trigger stays set until
-    /// ResetTrigger (no state machine consumes it); GetBool reads a trigger as Unity does. Nothing
-    /// plays, so the clip reported per layer is whatever the host's part set (none by default).
+    /// Keeps bool, float and trigger parameters by name. A trigger stays set until ResetTrigger
+    /// (no state machine consumes it); GetBool reads a trigger as Unity does. Nothing plays, so
+    /// the clip reported per layer is whatever the host's part set (none by default).
     /// </summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<int, AnimationClip> layerClips = new Dictionary<int, AnimationClip>();
 
         public void SetBool(string name, bool value) { bools[name] = value; }
@@ -36,9 +30,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 
         public void SetTrigger(string name) { bools[name] = true; }
         public void ResetTrigger(string name) { bools[name] = false; }
@@ -51,13 +42,12 @@ namespace UnityEngine
         {
             bools.Clear();
             floats.Clear();
-            ints.Clear();
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
             AnimationClip c;
-            if (layerClips.TryGetValue(layerIndex, out c) && c != null) return new[] { new AnimatorClipInfo(c, 1f) };
+            if (layerClips.TryGetValue(layerIndex, out c) && c != null) return new[] { new AnimatorClipInfo(c) };
             return new AnimatorClipInfo[0];
         }
 

@@ -8,14 +8,11 @@ namespace UnityEngine
     {
         AudioClip() { }
 
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-        public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
+        public float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
         }
     }
 
@@ -40,9 +37,6 @@ namespace UnityEngine
         public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
 
         public bool isPlaying { get { Sync(); return run.playing && Liveness.IsLive(this); } }
-
-        /// <summary>Playback position in seconds.</summary>
-        public float time { get { return run.position; } set { run.position = Mathf.Max(0f, value); } }
 
         public void Play() { PlayDelayed(0f); }
 
@@ -95,35 +89,27 @@ namespace UnityEngine
 namespace UnityEngine.Audio
 {
     /// <summary>
-    /// Keeps the exposed float parameters. A mixer made with no names accepts any name; one made
-    /// with names exposes only those, and SetFloat/GetFloat return false for the others, as Unity
-    /// does for a parameter that is not exposed.
+    /// Keeps the float parameters it was made to expose; SetFloat/GetFloat return false for any
+    /// other name, as Unity does for a parameter that is not exposed.
     /// </summary>
     public class AudioMixer : Object
     {
         readonly HashSet<string> exposed;
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
 
-        public AudioMixer() { }
-
-        public AudioMixer(params string[] exposedParameters)
-        {
-            if (exposedParameters != null && exposedParameters.Length > 0) exposed = new HashSet<string>(exposedParameters);
-        }
+        public AudioMixer(params string[] exposedParameters) { exposed = new HashSet<string>(exposedParameters); }
 
         public bool SetFloat(string name, float value)
         {
-            if (name == null || (exposed != null && !exposed.Contains(name))) return false;
+            if (!exposed.Contains(name)) return false;
             values[name] = value;
             return true;
         }
 
         public bool GetFloat(string name, out float value)
         {
-            value = 0f;
-            if (name == null) return false;
-            if (values.TryGetValue(name, out value)) return true;
-            return exposed != null && exposed.Contains(name);
+            values.TryGetValue(name, out value);
+            return exposed.Contains(name);
         }
     }
 }

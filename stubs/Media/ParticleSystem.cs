@@ -44,9 +44,6 @@ namespace UnityEngine
         public bool isPlaying { get { Sync(); return run.playing && Liveness.IsLive(this); } }
         public bool isStopped { get { return !isPlaying; } }
 
-        /// <summary>Seconds since Play.</summary>
-        public float time { get { return run.elapsed; } }
-
         public void Play() { Play(true); }
 
         public void Play(bool withChildren)

@@ -22,52 +22,29 @@ namespace UnityEngine.Playables
         public bool playOnAwake = true;
 
         // Playback state is not serialized, so Instantiate does not copy it (readonly fields are skipped).
-        sealed class Playback { public bool running, paused; public double time; }
+        sealed class Playback { public bool running; public double time; }
         readonly Playback run = new Playback();
         readonly Liveness liveness = new Liveness();
 
-        public event Action<PlayableDirector> played;
-        public event Action<PlayableDirector> paused;
         public event Action<PlayableDirector> stopped;
 
         public PlayState state
         {
-            get { Sync(); return run.running && !run.paused && Liveness.IsLive(this) ? PlayState.Playing : PlayState.Paused; }
+            get { Sync(); return run.running && Liveness.IsLive(this) ? PlayState.Playing : PlayState.Paused; }
         }
-
-        public double time { get { return run.time; } set { run.time = value; } }
-        public double duration { get { return playableAsset != null ? playableAsset.duration : 0d; } }
 
         public void Play()
         {
             Sync();
             if (playableAsset == null || !Liveness.IsLive(this)) return;
             run.running = true;
-            run.paused = false;
-            played?.Invoke(this);
-        }
-
-        public void Pause()
-        {
-            Sync();
-            if (!run.running || run.paused) return;
-            run.paused = true;
-            paused?.Invoke(this);
-        }
-
-        public void Resume()
-        {
-            Sync();
-            if (!run.running || !run.paused) return;
-            run.paused = false;
-            played?.Invoke(this);
         }
 
         public void Stop()
         {
             Sync();
             bool was = run.running;
-            run.running = run.paused = false;
+            run.running = false;
             run.time = 0d;
             if (was) stopped?.Invoke(this);
         }
@@ -75,7 +52,7 @@ namespace UnityEngine.Playables
         void Sync()
         {
             if (!liveness.Appeared(this)) return;
-            run.running = run.paused = false;
+            run.running = false;
             run.time = 0d;
             if (playOnAwake) Play();
         }
@@ -83,9 +60,9 @@ namespace UnityEngine.Playables
         internal override void EngineUpdate()
         {
             Sync();
-            if (!run.running || run.paused) return;
+            if (!run.running) return;
             run.time += Time.deltaTime;
-            if (run.time >= duration) Stop();
+            if (playableAsset == null || run.time >= playableAsset.duration) Stop();
         }
     }
 }

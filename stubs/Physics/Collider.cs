@@ -30,16 +30,9 @@ namespace UnityEngine
 
         public static Aabb Around(Vector3 center, Vector3 extents) { return new Aabb(center - extents, center + extents); }
 
-        public Vector3 Center { get { return (min + max) * 0.5f; } }
-
         public Aabb Expanded(Vector3 extents) { return new Aabb(min - extents, max + extents); }
 
         public void Encapsulate(Vector3 p) { min = Vector3.Min(min, p); max = Vector3.Max(max, p); }
-
-        public bool Contains(Vector3 p)
-        {
-            return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        }
 
         public bool Overlaps(Aabb o)
         {
@@ -75,13 +68,12 @@ namespace UnityEngine
                 System.Math.Abs(ax.z) + System.Math.Abs(ay.z) + System.Math.Abs(az.z));
         }
 
-        // Slab test of a ray (unit direction) against the box. Entering distance and the face
-        // normal it enters through; false when missed, behind, or when the origin is inside.
-        public bool RayEnter(Vector3 origin, Vector3 dir, out float enter, out Vector3 normal)
+        // Slab test of a ray (unit direction) against the box: the entering distance; false when
+        // missed, behind, or when the origin is inside.
+        public bool RayEnter(Vector3 origin, Vector3 dir, out float enter)
         {
             enter = float.NegativeInfinity;
             float exit = float.PositiveInfinity;
-            normal = Vector3.zero;
             for (int axis = 0; axis < 3; axis++)
             {
                 float o = origin[axis], d = dir[axis], lo = min[axis], hi = max[axis];
@@ -92,12 +84,7 @@ namespace UnityEngine
                 }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
                 float near = System.Math.Min(t1, t2), far = System.Math.Max(t1, t2);
-                if (near > enter)
-                {
-                    enter = near;
-                    normal = Vector3.zero;
-                    normal[axis] = d > 0f ? -1f : 1f;
-                }
+                if (near > enter) enter = near;
                 if (far < exit) exit = far;
                 if (enter > exit) return false;
             }

@@ -1,25 +1,22 @@
 // Stand-in for Unity's NavMeshAgent (UnityEngine.AI): no navigation mesh. Each frame the agent
 // moves straight toward its destination over the ground plane (x/z; its height is kept) at its
-// speed, stops at stoppingDistance, turns toward its movement at angularSpeed when
-// updateRotation is set, and reports that movement as its velocity. No acceleration or
-// avoidance; the host puts it on an off-mesh link (Host.SetOnOffMeshLink), where it waits
-// unless autoTraverseOffMeshLink.
+// speed, stops at stoppingDistance, turns toward its movement at Unity's default angular speed
+// (120 degrees/s), and reports that movement as its velocity. No acceleration or avoidance; the
+// host puts it on an off-mesh link (Host.SetOnOffMeshLink), where it waits unless
+// autoTraverseOffMeshLink.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
         public float speed = 3.5f;
-        public float angularSpeed = 120f;
         public float stoppingDistance = 0f;
-        public bool updateRotation = true;
         public bool autoTraverseOffMeshLink = true;
         public int avoidancePriority = 50;   // kept; no avoidance here
 
         Vector3 m_Destination;
         bool m_HasPath;
         Vector3 m_Velocity;
-
-        public Vector3 destination { get { return m_HasPath ? m_Destination : transform.position; } set { SetDestination(value); } }
+        const float AngularSpeed = 120f;
 
         public bool SetDestination(Vector3 target)
         {
@@ -52,15 +49,12 @@ namespace UnityEngine.AI
             transform.position = position + dir * step;
             m_Velocity = dir * (step / dt);
 
-            if (updateRotation)
-            {
-                Vector3 euler = transform.eulerAngles;
-                float targetYaw = (float)System.Math.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
-                float delta = Mathf.DeltaAngle(euler.y, targetYaw);
-                float turn = angularSpeed * dt;
-                euler.y += System.Math.Max(-turn, System.Math.Min(turn, delta));
-                transform.eulerAngles = euler;
-            }
+            Vector3 euler = transform.eulerAngles;
+            float targetYaw = (float)System.Math.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
+            float delta = Mathf.DeltaAngle(euler.y, targetYaw);
+            float turn = AngularSpeed * dt;
+            euler.y += System.Math.Max(-turn, System.Math.Min(turn, delta));
+            transform.eulerAngles = euler;
         }
     }
 }

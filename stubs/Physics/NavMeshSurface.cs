@@ -1,5 +1,5 @@
 // Stand-in for Unity's NavMeshSurface (NavMeshComponents, namespace UnityEngine.AI): no
-// navigation mesh is built; BuildNavMesh only records the bake (how many, when, which volume).
+// navigation mesh is built; BuildNavMesh only records the bake (how many, and where).
 namespace UnityEngine.AI
 {
     public class NavMeshSurface : MonoBehaviour
@@ -9,16 +9,12 @@ namespace UnityEngine.AI
 
         // Stand-in only: the record of the bakes.
         public int bakeCount;
-        public float lastBakeTime = -1f;
         public Vector3 lastBakeCenter;
-        public Vector3 lastBakeSize;
 
         public void BuildNavMesh()
         {
             bakeCount++;
-            lastBakeTime = Time.time;
             lastBakeCenter = center;
-            lastBakeSize = size;
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Physics: no physics engine. Queries test rays, swept spheres and boxes
 // against the world-space axis-aligned bounds of the enabled colliders on active objects, with
-// layer masks and QueryTriggerInteraction (UseGlobal hits triggers, as queriesHitTriggers = true).
+// layer masks and QueryTriggerInteraction.Ignore (the only mode the scripts pass).
 // EngineStep (called by the core each fixed step) moves bodies and sends the trigger/collision
 // messages for collider bounds that begin, keep or stop overlapping.
 using System.Collections.Generic;
@@ -8,54 +8,45 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum QueryTriggerInteraction { Ignore = 1 }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5; // every layer but Ignore Raycast (2)
-        public const int AllLayers = -1;
-
         // ---- queries ----
 
         // A ray starting inside a collider does not hit it, as in Unity.
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
+            return Sweep(origin, direction, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, false).Count > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
-            return Nearest(Sweep(origin, direction, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, false), out hitInfo);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
+            return Nearest(Sweep(ray.origin, ray.direction, Vector3.zero, maxDistance, layerMask, queryTriggerInteraction, false), out hitInfo);
         }
 
         // Unsorted, as in Unity. Colliders the sphere overlaps at the start come back with
-        // distance 0, point zero and the normal opposite to the sweep.
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        // distance 0 and point zero.
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             return Sweep(ray.origin, ray.direction, new Vector3(radius, radius, radius), maxDistance, layerMask, queryTriggerInteraction, true).ToArray();
         }
 
         // Colliders the box overlaps at the start are not reported, as in Unity.
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, out RaycastHit hitInfo, Quaternion orientation, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             Vector3 ext = Aabb.RotatedExtents(halfExtents, orientation);
             return Nearest(Sweep(center, direction, ext, maxDistance, layerMask, queryTriggerInteraction, false), out hitInfo);
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             return Candidates(layerMask, queryTriggerInteraction)
                 .Where(c => (c.GetWorldBounds().Clamp(position) - position).sqrMagnitude <= radius * radius)
                 .ToArray();
         }
 
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             Aabb box = Aabb.Around(center, Aabb.RotatedExtents(halfExtents, orientation));
             return Candidates(layerMask, queryTriggerInteraction).Where(c => c.GetWorldBounds().Overlaps(box)).ToArray();
@@ -86,15 +77,14 @@ namespace UnityEngine
                 Aabb grown = bounds.Expanded(ext);
                 if (StrictlyInside(grown, origin))
                 {
-                    if (startOverlaps) hits.Add(new RaycastHit { m_Collider = c, m_Distance = 0f, m_Point = Vector3.zero, m_Normal = -dir });
+                    if (startOverlaps) hits.Add(new RaycastHit { m_Collider = c, m_Distance = 0f, m_Point = Vector3.zero });
                     continue;
                 }
                 float enter;
-                Vector3 normal;
-                if (!grown.RayEnter(origin, dir, out enter, out normal) || enter > maxDistance) continue;
+                if (!grown.RayEnter(origin, dir, out enter) || enter > maxDistance) continue;
                 // The touching point: the swept shape's centre at contact, brought onto the collider.
                 Vector3 point = bounds.Clamp(origin + dir * enter);
-                hits.Add(new RaycastHit { m_Collider = c, m_Distance = enter, m_Point = point, m_Normal = normal });
+                hits.Add(new RaycastHit { m_Collider = c, m_Distance = enter, m_Point = point });
             }
             return hits;
         }
@@ -179,8 +169,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Send(c.a, "OnCollision" + phase, MakeCollision(c.a, c.b, phase != "Exit"));
-                    Send(c.b, "OnCollision" + phase, MakeCollision(c.b, c.a, phase != "Exit"));
+                    Send(c.a, "OnCollision" + phase, new Collision { m_Collider = c.b, m_Body = c.b.attachedRigidbody });
+                    Send(c.b, "OnCollision" + phase, new Collision { m_Collider = c.a, m_Body = c.a.attachedRigidbody });
                 }
             }
         }
@@ -194,37 +184,6 @@ namespace UnityEngine
             own.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
             if (body != null && body.gameObject != null && body.gameObject != own)
                 body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
-        }
-
-        // The Collision that self's object receives about other: one contact at the middle of the
-        // bounds' overlap, its normal along the axis of least penetration, pointing toward self.
-        static Collision MakeCollision(Collider self, Collider other, bool withContact)
-        {
-            Rigidbody selfBody = self.attachedRigidbody, otherBody = other.attachedRigidbody;
-            Collision collision = new Collision
-            {
-                m_Collider = other,
-                m_Body = otherBody,
-                m_RelativeVelocity = (otherBody != null ? otherBody.velocity : Vector3.zero) - (selfBody != null ? selfBody.velocity : Vector3.zero),
-            };
-            if (!withContact) return collision;
-
-            Aabb a = self.GetWorldBounds(), b = other.GetWorldBounds();
-            Aabb overlap = new Aabb(Vector3.Max(a.min, b.min), Vector3.Min(a.max, b.max));
-            int axis = 0;
-            float depth = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                float d = overlap.max[i] - overlap.min[i];
-                if (d < depth) { depth = d; axis = i; }
-            }
-            Vector3 normal = Vector3.zero;
-            normal[axis] = a.Center[axis] >= b.Center[axis] ? 1f : -1f;
-            collision.m_Contacts = new[]
-            {
-                new ContactPoint { m_Point = overlap.Center, m_Normal = normal, m_ThisCollider = self, m_OtherCollider = other, m_Separation = -depth },
-            };
-            return collision;
         }
     }
 }

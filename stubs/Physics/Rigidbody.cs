@@ -8,7 +8,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1f;
-        public float drag = 0f;
         public float angularDrag = 0.05f;
         public bool useGravity = true;       // kept; the stand-in applies no gravity
         public bool isKinematic;
@@ -26,23 +25,22 @@ namespace UnityEngine
             Accumulate(force, mode, ref pendingAcceleration, ref pendingVelocityChange);
         }
 
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic) return;
             Accumulate(transform.rotation * torque, mode, ref pendingAngularAcceleration, ref pendingAngularVelocityChange);
         }
 
-        // Pushes away from explosionPosition (lowered by upwardsModifier), falling off linearly to
-        // nothing at explosionRadius (a radius of 0 gives the full force at any distance).
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
+        // Pushes away from explosionPosition, falling off linearly to nothing at explosionRadius
+        // (a radius of 0 gives the full force at any distance).
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
-            Vector3 from = explosionPosition - new Vector3(0f, upwardsModifier, 0f);
-            Vector3 offset = transform.position - from;
+            Vector3 offset = transform.position - explosionPosition;
             float distance = offset.magnitude;
             if (explosionRadius > 0f && distance > explosionRadius) return;
             float scale = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
             Vector3 dir = distance > 1e-6f ? offset / distance : Vector3.up;
-            AddForce(dir * (explosionForce * scale), mode);
+            AddForce(dir * (explosionForce * scale));
         }
 
         void Accumulate(Vector3 amount, ForceMode mode, ref Vector3 perSecond, ref Vector3 instant)
@@ -53,11 +51,10 @@ namespace UnityEngine
                 case ForceMode.Force: perSecond += amount / m; break;
                 case ForceMode.Acceleration: perSecond += amount; break;
                 case ForceMode.Impulse: instant += amount / m; break;
-                case ForceMode.VelocityChange: instant += amount; break;
             }
         }
 
-        // One fixed step: pending forces, drag, then the move.
+        // One fixed step: pending forces, angular drag, then the move.
         internal void Step(float dt)
         {
             if (isKinematic)
@@ -71,7 +68,6 @@ namespace UnityEngine
             pendingAcceleration = pendingVelocityChange = Vector3.zero;
             pendingAngularAcceleration = pendingAngularVelocityChange = Vector3.zero;
 
-            if (drag > 0f) velocity *= 1f / (1f + drag * dt);
             if (angularDrag > 0f) angularVelocity *= 1f / (1f + angularDrag * dt);
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 
@@ -82,7 +78,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
 }

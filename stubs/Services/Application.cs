@@ -1,5 +1,5 @@
 // Stand-in for Unity's Application: persistentDataPath (a folder of this process under the temp
-// folder unless the host sets one), Quit (only recorded) and isPlaying.
+// folder unless the host sets one) and Quit (only recorded).
 using System;
 using System.IO;
 
@@ -23,8 +23,6 @@ namespace UnityEngine
                 return persistentPath;
             }
         }
-
-        public static bool isPlaying { get { return true; } }
 
         public static void Quit() { quitRequested = true; }
 

@@ -32,7 +32,7 @@ namespace UnityEngine
         // Sets what Input.GetJoystickNames returns (one entry per connected joystick).
         public static void SetJoysticks(params string[] names)
         {
-            Input.joystickNames = names == null ? new string[0] : (string[])names.Clone();
+            Input.joystickNames = names;
         }
 
         public static void SetMousePosition(Vector3 position)

@@ -33,9 +33,6 @@ namespace UnityEngine
         // As in Unity, true while any key or mouse button is held.
         public static bool anyKey { get { return held.Count > 0; } }
 
-        // True in the frame a key or mouse button was pressed.
-        public static bool anyKeyDown { get { return downThisFrame.Count > 0; } }
-
         // Unity's JoystickButtonK answers for button K of any joystick.
         private static bool Test(HashSet<KeyCode> set, KeyCode key)
         {

@@ -1,6 +1,5 @@
-// Stand-in for Unity's JsonUtility: hands on to Newtonsoft.Json, serializing what Unity's
-// serializer does: public fields and [SerializeField] non-public fields (not static, const,
-// readonly or [NonSerialized]), never properties.
+// Stand-in for Unity's JsonUtility: hands on to Newtonsoft.Json, serializing the public instance
+// fields only (never properties), as Unity's serializer does for the game's plain classes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,56 +11,29 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        private sealed class UnityFieldsResolver : DefaultContractResolver
+        private sealed class PublicFieldsResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
                 var members = new List<MemberInfo>();
-                var seen = new HashSet<string>();
-                // Base class fields first, as Unity orders them.
-                var chain = new List<Type>();
-                for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    // Of a script deriving from Object, only the script's own classes hold data.
-                    if (typeof(Object).IsAssignableFrom(t) && t.Assembly == typeof(Object).Assembly) break;
-                    chain.Insert(0, t);
-                }
-                foreach (Type t in chain)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                        if (!f.IsPublic && !f.IsDefined(typeof(UnityEngine.SerializeField), true)) continue;
-                        if (f.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) continue;
-                        if (!seen.Add(f.Name)) continue;
-                        members.Add(f);
-                    }
-                }
+                foreach (FieldInfo f in objectType.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)) members.Add(f);
                 return members;
-            }
-
-            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
-            {
-                JsonProperty p = base.CreateProperty(member, memberSerialization);
-                p.Readable = true;
-                p.Writable = true;
-                return p;
             }
         }
 
         private static readonly JsonSerializerSettings settings = new JsonSerializerSettings
         {
-            ContractResolver = new UnityFieldsResolver(),
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
-            MissingMemberHandling = MissingMemberHandling.Ignore,
+            ContractResolver = new PublicFieldsResolver(),
+            // A list a field starts with is replaced, not added to.
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
         public static string ToJson(object obj) { return ToJson(obj, false); }
 
+        // Pretty printing indents by 4 spaces, as Unity does.
         public static string ToJson(object obj, bool prettyPrint)
         {
-            if (obj == null) return "";
             var serializer = JsonSerializer.Create(settings);
             using (var sw = new StringWriter())
             using (var writer = new JsonTextWriter(sw))
@@ -77,27 +49,11 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity: null or "" gives default(T); malformed JSON throws ArgumentException.
         public static T FromJson<T>(string json)
         {
-            object result = FromJson(json, typeof(T));
-            return result == null ? default(T) : (T)result;
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (type == null) throw new ArgumentNullException("type");
-            if (typeof(Object).IsAssignableFrom(type))
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            try { return JsonConvert.DeserializeObject(json, type, settings); }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            if (objectToOverwrite == null) throw new ArgumentNullException("objectToOverwrite");
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
+            if (string.IsNullOrEmpty(json)) return default(T);
+            try { return JsonConvert.DeserializeObject<T>(json, settings); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's LayerMask: a bit mask of layers that converts to and from int (so ~ | & ^
 // and |= &= ^= work through int), and the layer table shipped next to the program (Layers.json,
-// a flat JSON object of layer name -> number).
+// a flat JSON object of layer name -> number, Unity's built-in layers included).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,64 +10,27 @@ namespace UnityEngine
 {
     public struct LayerMask
     {
-        [SerializeField] private int m_Mask;
+        private int mask;
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
+        public int value { get { return mask; } }
 
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+        public static implicit operator int(LayerMask mask) { return mask.mask; }
+        public static implicit operator LayerMask(int intVal) { LayerMask m; m.mask = intVal; return m; }
 
         private static Dictionary<string, int> table;
-
-        private static Dictionary<string, int> Table
-        {
-            get
-            {
-                if (table == null)
-                {
-                    // Unity's built-in layers, then the game's table.
-                    var t = new Dictionary<string, int>
-                    {
-                        { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
-                    };
-                    string file = Path.Combine(AppContext.BaseDirectory, "Layers.json");
-                    if (File.Exists(file))
-                    {
-                        var loaded = JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file));
-                        if (loaded != null)
-                            foreach (var kv in loaded) t[kv.Key] = kv.Value;
-                    }
-                    table = t;
-                }
-                return table;
-            }
-        }
 
         // The layer's number, or -1 when no layer has that name.
         public static int NameToLayer(string layerName)
         {
-            int layer;
-            return layerName != null && Table.TryGetValue(layerName, out layer) ? layer : -1;
-        }
-
-        // The layer's name, or "" when the layer has none.
-        public static string LayerToName(int layer)
-        {
-            foreach (var kv in Table)
-                if (kv.Value == layer) return kv.Key;
-            return "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null) throw new ArgumentNullException("layerNames");
-            int mask = 0;
-            foreach (string n in layerNames)
+            if (table == null)
             {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
+                string file = Path.Combine(AppContext.BaseDirectory, "Layers.json");
+                table = File.Exists(file)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file))
+                    : new Dictionary<string, int>();
             }
-            return mask;
+            int layer;
+            return layerName != null && table.TryGetValue(layerName, out layer) ? layer : -1;
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's PlayerPrefs: int, float and string values kept in a JSON file
 // (PlayerPrefs.json) under Application.persistentDataPath, read lazily and written on each change.
-using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -10,7 +9,6 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         private static JObject cache;
-        private static string cachePath;
 
         private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
@@ -18,10 +16,9 @@ namespace UnityEngine
         {
             get
             {
-                string path = FilePath;
-                if (cache == null || cachePath != path)
+                if (cache == null)
                 {
-                    cachePath = path;
+                    string path = FilePath;
                     cache = File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
                 }
                 return cache;
@@ -51,25 +48,18 @@ namespace UnityEngine
             return t != null && t.Type == JTokenType.String ? t.Value<string>() : defaultValue;
         }
 
-        public static bool HasKey(string key) { return Prefs[key] != null; }
-
-        public static void DeleteKey(string key) { Prefs.Remove(key); Write(); }
-
-        public static void DeleteAll() { Prefs.RemoveAll(); Write(); }
-
         public static void Save() { Write(); }
 
         private static void Write()
         {
-            JObject prefs = Prefs;
-            File.WriteAllText(cachePath, prefs.ToString(Formatting.Indented));
+            File.WriteAllText(FilePath, Prefs.ToString(Formatting.Indented));
         }
 
-        // Drops the cached values, so the next call reads the file again.
+        // Drops the cached values, so the next call reads the file again (Application calls it
+        // when the persistentDataPath changes).
         internal static void EngineReset()
         {
             cache = null;
-            cachePath = null;
         }
     }
 }

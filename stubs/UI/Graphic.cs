@@ -1,37 +1,25 @@
-// Stand-in for Unity's Graphic, MaskableGraphic, Text and Image (UnityEngine.UI): they keep what is set on them and draw nothing.
-using UnityEngine.EventSystems;
-
+// Stand-in for Unity's Graphic, Text and Image (UnityEngine.UI): they keep what is set on them and draw nothing.
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
-        private Color m_Color = Color.white;
-
-        public virtual Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
+        public Color color { get; set; } = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         private string m_Text = string.Empty;
 
         /// <summary>Null is stored as an empty string, as in Unity.</summary>
-        public virtual string text
+        public string text
         {
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         private float m_FillAmount = 1f;
 

@@ -1,16 +1,10 @@
-// Stand-in for TextMesh Pro's text component (TMPro): it keeps its text and draws nothing.
+// Stand-in for TextMesh Pro's text component (TMPro): PauseCanvas_Script imports the namespace,
+// and nothing uses the component's members, so it holds none.
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TextMeshProUGUI : MaskableGraphic
+    public class TextMeshProUGUI : Graphic
     {
-        private string m_Text = string.Empty;
-
-        public string text
-        {
-            get { return m_Text; }
-            set { m_Text = value ?? string.Empty; }
-        }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 
     /// <summary>Listener list shared by every UnityEvent. The scene builders add the inspector's
     /// persistent calls as runtime listeners, so there is no separate persistent list.</summary>
-    [Serializable]
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
@@ -17,17 +16,6 @@ namespace UnityEngine.Events
         protected void AddCall(Delegate call)
         {
             if (call != null) listeners.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            // Unity removes every call with the same target and method.
-            listeners.RemoveAll(d => d.Equals(call));
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
         }
 
         /// <summary>Calls each listener present when Invoke starts. A listener whose target is a
@@ -52,19 +40,15 @@ namespace UnityEngine.Events
         }
     }
 
-    [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { InvokeAll(d => ((UnityAction)d)()); }
     }
 
-    [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { InvokeAll(d => ((UnityAction<T0>)d)(arg0)); }
     }
 }
