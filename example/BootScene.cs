@@ -122,7 +122,7 @@ public static partial class Scenes
         // The loading object: a canvas with its animated image, hidden by SceneLoader.Start.
         GameObject loading = UI(root, LoadingName);
         loading.AddComponent<Canvas>();
-        UI(loading, "LoadingAnim").AddComponent<Image>().sprite = BlankSprite("LoadingAnim");
+        Image(loading, "LoadingAnim", BlankSprite("LoadingAnim"));
         LocalizedLabel(loading, "LoadingText", "Loading");
         Set(loader, "loadingAnim", loading);
     }

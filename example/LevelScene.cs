@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.AI;
@@ -53,12 +52,12 @@ public static partial class Scenes
 
         // The canvas comes first: its Start sets which hero is active (and, in split screen, which
         // hero is player one) before CameraMaster's Start hands out the player ids.
-        BuildInGameCanvas(root.transform);
+        BuildInGameCanvas(root);
         BuildCameras(root.transform);
         BuildLights(root.transform);
         BuildPrefabManager(root.transform, layerMagic);
 
-        GameObject respawn = L1Child("RespawnManager", root.transform);
+        GameObject respawn = Child(root, "RespawnManager");
         RespawnManager respawnManager = respawn.AddComponent<RespawnManager>();
         Set(respawnManager, "mage", mage);
         Set(respawnManager, "warrior", warrior);
@@ -105,40 +104,38 @@ public static partial class Scenes
         capsule.height = 2f;
         hero.AddComponent<Animator>();
 
-        GameObject mesh = L1Child("Mesh", hero.transform);
-        mesh.layer = layer;
-        mesh.AddComponent<SkinnedMeshRenderer>().material = BlankMaterial();
+        // The hero's parts are on its layer.
+        GameObject Part(GameObject parent, string partName, Vector3 localPosition = default)
+        {
+            GameObject part = Child(parent, partName, localPosition);
+            part.layer = layer;
+            return part;
+        }
 
-        GameObject target = L1Child("CameraTarget", hero.transform, new Vector3(0.4f, 1.6f, 0f));
-        target.layer = layer;
+        Part(hero, "Mesh").AddComponent<SkinnedMeshRenderer>().material = BlankMaterial();
+        Part(hero, "CameraTarget", new Vector3(0.4f, 1.6f, 0f));
         // The hands reach out past the body's bounds (the stand-in has no layer collision matrix),
         // so that a launched spell or AOE orb does not strike its own caster.
-        GameObject left = L1Child("MainGauche", hero.transform, new Vector3(-0.4f, 1.2f, 0.9f));
-        left.layer = layer;
-        GameObject right = L1Child("MainDroite", hero.transform, new Vector3(0.4f, 1.2f, 0.9f));
-        right.layer = layer;
+        GameObject left = Part(hero, "MainGauche", new Vector3(-0.4f, 1.2f, 0.9f));
+        GameObject right = Part(hero, "MainDroite", new Vector3(0.4f, 1.2f, 0.9f));
 
         if (id == 'G')
         {
-            GameObject shield = L1Child("Shield", left.transform, new Vector3(0f, 0f, 0.1f));
-            shield.layer = layer;
+            GameObject shield = Part(left, "Shield", new Vector3(0f, 0f, 0.1f));
             BoxCollider shieldBox = shield.AddComponent<BoxCollider>();
             shieldBox.isTrigger = true;
             shieldBox.size = new Vector3(0.1f, 0.8f, 0.6f);
             playerShield ps = shield.AddComponent<playerShield>();
             Set(ps, "dmg", 10);
 
-            GameObject sword = L1Child("Sword", right.transform, new Vector3(0f, 0f, 0.5f));
-            sword.layer = layer;
+            GameObject sword = Part(right, "Sword", new Vector3(0f, 0f, 0.5f));
             BoxCollider swordBox = sword.AddComponent<BoxCollider>();
             swordBox.isTrigger = true;
             swordBox.size = new Vector3(0.1f, 0.1f, 1.1f);
             playerWeapon pw = sword.AddComponent<playerWeapon>();
             Set(pw, "dmg", 30);
             // playerWeapon shows its child 0 (the blade trail) while the hurt box is on.
-            GameObject trail = L1Child("Sword_Trail", sword.transform);
-            trail.layer = layer;
-            trail.SetActive(false);
+            Part(sword, "Sword_Trail").SetActive(false);
         }
 
         PlayerController pc = hero.AddComponent<PlayerController>();
@@ -162,16 +159,16 @@ public static partial class Scenes
     /// </summary>
     static void BuildCameras(Transform parent)
     {
-        GameObject masterGo = L1Child("CameraMaster", parent);
+        GameObject masterGo = Child(parent, "CameraMaster");
         CameraMaster master = masterGo.AddComponent<CameraMaster>();
 
-        GameObject camOne = L1Child("Camera_One", masterGo.transform, new Vector3(0f, 1.6f, -3f));
+        GameObject camOne = Child(masterGo, "Camera_One", new Vector3(0f, 1.6f, -3f));
         camOne.tag = "MainCamera";
         Camera c1 = camOne.AddComponent<Camera>();
         c1.rect = new Rect(0f, 0f, 1f, 1f);
         c1.fieldOfView = 55f;
 
-        GameObject camTwo = L1Child("Camera_Two", masterGo.transform, new Vector3(0f, 1.6f, -3f));
+        GameObject camTwo = Child(masterGo, "Camera_Two", new Vector3(0f, 1.6f, -3f));
         Camera c2 = camTwo.AddComponent<Camera>();
         c2.rect = new Rect(0.5f, 0f, 0.5f, 1f);
         c2.fieldOfView = 55f;
@@ -189,7 +186,7 @@ public static partial class Scenes
 
     static GameObject BuildCameraRig(string name, Transform parent, CameraMaster master, char targetId)
     {
-        GameObject rig = L1Child(name, parent);
+        GameObject rig = Child(parent, name);
         // The rig's sphere is the MainCamera collider that fading occluders (IFadable) react to.
         rig.tag = "MainCamera";
         SphereCollider body = rig.AddComponent<SphereCollider>();
@@ -205,7 +202,7 @@ public static partial class Scenes
         Set(noise, "properties", preset);
 
         // CameraController.Awake puts the virtual camera at -orbitalRadius on local z.
-        GameObject vcamGo = L1Child("VirtualCamera_" + targetId, rig.transform, new Vector3(0f, 0f, -3f));
+        GameObject vcamGo = Child(rig, "VirtualCamera_" + targetId, new Vector3(0f, 0f, -3f));
         CinemachineVirtualCamera vcam = vcamGo.AddComponent<CinemachineVirtualCamera>();
         vcam.m_Lens.FieldOfView = 55f;
         SphereCollider sphere = vcamGo.AddComponent<SphereCollider>();
@@ -233,11 +230,11 @@ public static partial class Scenes
     /// <summary>LightsManager: one child per zone (checkpoint), each a light group.</summary>
     static void BuildLights(Transform parent)
     {
-        GameObject lights = L1Child("LightsManager", parent);
+        GameObject lights = Child(parent, "LightsManager");
         for (int i = 0; i < 3; i++)
         {
-            GameObject zone = L1Child("Lights_Zone_" + i, lights.transform);
-            GameObject lamp = L1Child("Torch_" + i, zone.transform, new Vector3(0f, 3f, i * 20f));
+            GameObject zone = Child(lights, "Lights_Zone_" + i);
+            GameObject lamp = Child(zone, "Torch_" + i, new Vector3(0f, 3f, i * 20f));
             Light light = lamp.AddComponent<Light>();
             light.intensity = 1.5f;
             light.range = 15f;
@@ -254,7 +251,7 @@ public static partial class Scenes
     /// </summary>
     static void BuildPrefabManager(Transform parent, int layerMagic)
     {
-        GameObject go = L1Child("PrefabManager", parent);
+        GameObject go = Child(parent, "PrefabManager");
         PrefabManager pm = go.AddComponent<PrefabManager>();
 
         GameObject shockwave = L1Vfx("FX_Shockwave", false, false);
@@ -287,23 +284,21 @@ public static partial class Scenes
         pm.fxCharge4 = L1Vfx("FX_Charge4", true, false);
         // The lightning strike: LightningController plays its looping particles after half a
         // second and removes it after its difficulty's lifetime.
-        GameObject lightning = new GameObject("FX_Lightning");
-        lightning.SetActive(false);
-        lightning.AddComponent<ParticleSystem>();
-        lightning.AddComponent<LightningController>();
-        pm.fxLightning = Host.MakePrefab(lightning);
+        pm.fxLightning = Prefab("FX_Lightning", lightning =>
+        {
+            lightning.AddComponent<ParticleSystem>();
+            lightning.AddComponent<LightningController>();
+        });
         pm.fxPortalBlue = L1Vfx("FX_PortalBlue", true, false);
         pm.fxPortalGreen = L1Vfx("FX_PortalGreen", true, false);
 
         // The super charge keeps the spell's velocity (PermitSuperCharge sets it on its Rigidbody).
-        GameObject super = new GameObject("SuperCharge");
-        super.SetActive(false);
-        super.layer = layerMagic;
-        Rigidbody superRb = super.AddComponent<Rigidbody>();
-        superRb.useGravity = false;
-        ParticleSystem superPs = super.AddComponent<ParticleSystem>();
-        Host.MakePrefab(super);
-        pm.superCharge = super;
+        pm.superCharge = Prefab("SuperCharge", super =>
+        {
+            super.layer = layerMagic;
+            super.AddComponent<Rigidbody>().useGravity = false;
+            super.AddComponent<ParticleSystem>();
+        });
     }
 
     /// <summary>
@@ -313,65 +308,63 @@ public static partial class Scenes
     /// </summary>
     static GameObject L1Spell(string name, int side, GameObject shockwave, int layer)
     {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.layer = layer;
-        Rigidbody rb = go.AddComponent<Rigidbody>();
-        rb.useGravity = false;
-        rb.isKinematic = true;
-        SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.isTrigger = true;
-        sphere.radius = 0.25f;
-        Light light = go.AddComponent<Light>();
-        light.range = 3f;
-        AudioSource source = go.AddComponent<AudioSource>();
-        source.playOnAwake = false;
-        source.clip = BlankClip(name + "_Impact");
-        GameObject particles = L1Child("Particles", go.transform);
-        particles.layer = layer;
-        particles.AddComponent<ParticleSystem>();
-        Magie magie = go.AddComponent<Magie>();
-        magie.side = side;
-        Set(magie, "FXShockwave", shockwave);
-        return Host.MakePrefab(go);
+        return L1Orb(name, layer, 0.25f, go =>
+        {
+            Light light = go.AddComponent<Light>();
+            light.range = 3f;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.playOnAwake = false;
+            source.clip = BlankClip(name + "_Impact");
+            Magie magie = go.AddComponent<Magie>();
+            magie.side = side;
+            Set(magie, "FXShockwave", shockwave);
+        });
     }
 
     /// <summary>The AOE orb: Magieaoe with its explosion material and effect, Rigidbody, trigger sphere.</summary>
     static GameObject L1Aoe(string name, GameObject explosionFx, int layer)
     {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        go.layer = layer;
-        Rigidbody rb = go.AddComponent<Rigidbody>();
-        rb.useGravity = false;
-        rb.isKinematic = true;
-        SphereCollider sphere = go.AddComponent<SphereCollider>();
-        sphere.isTrigger = true;
-        sphere.radius = 0.4f;
-        GameObject particles = L1Child("Particles", go.transform);
-        particles.layer = layer;
-        particles.AddComponent<ParticleSystem>();
-        Magieaoe aoe = go.AddComponent<Magieaoe>();
-        Set(aoe, "matExplosion", BlankMaterial());
-        Set(aoe, "FXExplosion", explosionFx);
-        return Host.MakePrefab(go);
+        return L1Orb(name, layer, 0.4f, go =>
+        {
+            Magieaoe aoe = go.AddComponent<Magieaoe>();
+            Set(aoe, "matExplosion", BlankMaterial());
+            Set(aoe, "FXExplosion", explosionFx);
+        });
+    }
+
+    /// <summary>
+    /// An orb prefab on the given layer: a kinematic Rigidbody without gravity, a trigger sphere
+    /// and a Particles child; build adds the orb's own components after them.
+    /// </summary>
+    static GameObject L1Orb(string name, int layer, float radius, Action<GameObject> build)
+    {
+        return Prefab(name, go =>
+        {
+            go.layer = layer;
+            Rigidbody rb = go.AddComponent<Rigidbody>();
+            rb.useGravity = false;
+            rb.isKinematic = true;
+            SphereCollider sphere = go.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = radius;
+            GameObject particles = Child(go, "Particles");
+            particles.layer = layer;
+            particles.AddComponent<ParticleSystem>();
+            build(go);
+        });
     }
 
     /// <summary>A blank particle effect prefab. One-shot effects play one second.</summary>
     static GameObject L1Vfx(string name, bool loop, bool destroyWhenStopped)
     {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        ParticleSystem ps = go.AddComponent<ParticleSystem>();
-        ParticleSystem.MainModule main = ps.main;
-        main.loop = loop;
-        main.duration = loop ? 5f : 1f;
-        main.playOnAwake = true;
-        if (destroyWhenStopped)
+        return Prefab(name, go =>
         {
-            go.AddComponent<DestroyParticule>();
-        }
-        return Host.MakePrefab(go);
+            ParticleSystem.MainModule main = go.AddComponent<ParticleSystem>().main;
+            main.loop = loop;
+            main.duration = loop ? 5f : 1f;
+            main.playOnAwake = true;
+            if (destroyWhenStopped) go.AddComponent<DestroyParticule>();
+        });
     }
 
     // ==================================================================== goblins
@@ -383,51 +376,51 @@ public static partial class Scenes
     /// </summary>
     static void BuildGoblinSpawner(Vector3 position, int layerEnnemy)
     {
-        GameObject ragdoll = new GameObject("Gobelin_Ragdoll");
-        ragdoll.SetActive(false);
-        ragdoll.layer = layerEnnemy;
-        ragdoll.AddComponent<Rigidbody>();
-        CapsuleCollider ragCapsule = ragdoll.AddComponent<CapsuleCollider>();
-        ragCapsule.center = new Vector3(0f, 0.5f, 0f);
-        ragCapsule.height = 1f;
-        ragCapsule.radius = 0.3f;
-        Host.MakePrefab(ragdoll);
+        GameObject ragdoll = Prefab("Gobelin_Ragdoll", go =>
+        {
+            go.layer = layerEnnemy;
+            go.AddComponent<Rigidbody>();
+            CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
+            capsule.center = new Vector3(0f, 0.5f, 0f);
+            capsule.height = 1f;
+            capsule.radius = 0.3f;
+        });
 
-        GameObject goblin = new GameObject("Gobelin");
-        goblin.SetActive(false);
-        goblin.tag = "Ennemy";
-        goblin.layer = layerEnnemy;
-        Rigidbody rb = goblin.AddComponent<Rigidbody>();
-        rb.isKinematic = true;
-        CapsuleCollider body = goblin.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0f, 0.8f, 0f);
-        body.height = 1.6f;
-        body.radius = 0.4f;
-        SphereCollider reach = goblin.AddComponent<SphereCollider>();
-        reach.isTrigger = true;
-        reach.center = new Vector3(0f, 1f, 0.6f);
-        reach.radius = 1f;
-        NavMeshAgent agent = goblin.AddComponent<NavMeshAgent>();
-        agent.speed = 3.5f;
-        agent.stoppingDistance = 1f;
-        goblin.AddComponent<Animator>();
-        AudioSource voice = goblin.AddComponent<AudioSource>();
-        voice.playOnAwake = false;
-        GameObject mesh = L1Child("Mesh", goblin.transform);
-        mesh.layer = layerEnnemy;
-        mesh.AddComponent<SkinnedMeshRenderer>().material = BlankMaterial();
-        GameObject weapon = L1Child("Weapon", goblin.transform, new Vector3(0.3f, 1f, 0.5f));
-        weapon.layer = layerEnnemy;
-        BoxCollider weaponBox = weapon.AddComponent<BoxCollider>();
-        weaponBox.isTrigger = true;
-        weaponBox.size = new Vector3(0.1f, 0.1f, 0.7f);
-        EnemyWeapon enemyWeapon = weapon.AddComponent<EnemyWeapon>();
-        Set(enemyWeapon, "HurtBox", weaponBox);
-        Set(enemyWeapon, "dmg", 10);
-        GobelinController gc = goblin.AddComponent<GobelinController>();
-        Set(gc, "speed", 3.5f);
-        Set(gc, "Ragdoll", ragdoll);
-        Host.MakePrefab(goblin);
+        GameObject goblin = Prefab("Gobelin", go =>
+        {
+            go.tag = "Ennemy";
+            go.layer = layerEnnemy;
+            Rigidbody rb = go.AddComponent<Rigidbody>();
+            rb.isKinematic = true;
+            CapsuleCollider body = go.AddComponent<CapsuleCollider>();
+            body.center = new Vector3(0f, 0.8f, 0f);
+            body.height = 1.6f;
+            body.radius = 0.4f;
+            SphereCollider reach = go.AddComponent<SphereCollider>();
+            reach.isTrigger = true;
+            reach.center = new Vector3(0f, 1f, 0.6f);
+            reach.radius = 1f;
+            NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
+            agent.speed = 3.5f;
+            agent.stoppingDistance = 1f;
+            go.AddComponent<Animator>();
+            AudioSource voice = go.AddComponent<AudioSource>();
+            voice.playOnAwake = false;
+            GameObject mesh = Child(go, "Mesh");
+            mesh.layer = layerEnnemy;
+            mesh.AddComponent<SkinnedMeshRenderer>().material = BlankMaterial();
+            GameObject weapon = Child(go, "Weapon", new Vector3(0.3f, 1f, 0.5f));
+            weapon.layer = layerEnnemy;
+            BoxCollider weaponBox = weapon.AddComponent<BoxCollider>();
+            weaponBox.isTrigger = true;
+            weaponBox.size = new Vector3(0.1f, 0.1f, 0.7f);
+            EnemyWeapon enemyWeapon = weapon.AddComponent<EnemyWeapon>();
+            Set(enemyWeapon, "HurtBox", weaponBox);
+            Set(enemyWeapon, "dmg", 10);
+            GobelinController gc = go.AddComponent<GobelinController>();
+            Set(gc, "speed", 3.5f);
+            Set(gc, "Ragdoll", ragdoll);
+        });
 
         GameObject spawnerGo = new GameObject("Spawner_Gobelin");
         spawnerGo.transform.position = position;
@@ -435,7 +428,7 @@ public static partial class Scenes
         for (int i = 0; i < pikes.Length; i++)
         {
             float angle = i * Mathf.PI * 2f / pikes.Length;
-            pikes[i] = L1Child("Pike_" + i, spawnerGo.transform, new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 1.5f);
+            pikes[i] = Child(spawnerGo, "Pike_" + i, new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 1.5f);
             pikes[i].transform.localScale = new Vector3(1f, 0.1f, 1f);
             pikes[i].AddComponent<MeshRenderer>().material = BlankMaterial();
         }
@@ -463,105 +456,106 @@ public static partial class Scenes
     /// Each sub-screen's first button is its way back (the script's Action key presses the first
     /// button of the shown screen).
     /// </summary>
-    static void BuildInGameCanvas(Transform parent)
+    static void BuildInGameCanvas(GameObject parent)
     {
-        GameObject canvasGo = L1Ui("InGame_Canvas", parent, new Vector2(1920f, 1080f));
-        canvasGo.AddComponent<Canvas>();
-        canvasGo.AddComponent<sceneChangement>();
-        PauseCanvas_Script pause = canvasGo.AddComponent<PauseCanvas_Script>();
-        Transform canvas = canvasGo.transform;
+        GameObject canvas = UI(parent, "InGame_Canvas");
+        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<sceneChangement>();
+        PauseCanvas_Script pause = canvas.AddComponent<PauseCanvas_Script>();
 
         Sprite blank = BlankSprite("UI_Blank");
+        // PauseCanvas_Script fades each image of a screen from its own colour and puts it back:
+        // the screens' backgrounds are shaded.
+        Color shade = new Color(0f, 0f, 0f, 0.75f);
 
         // ------------------------------------------------------------ 0 Pause
-        GameObject screenPause = L1Screen("Screen_Pause", canvas);
+        GameObject screenPause = Image(canvas, "Screen_Pause").gameObject;
         // Image 1 of the pause screen mirrors the tutorial hint (SetTutorialTextField).
-        GameObject tutoReminder = L1Image("Image_TutoReminder", screenPause.transform, new Vector2(600f, 200f));
-        L1Text("Text_TutoReminder", tutoReminder.transform, "", "");
-        L1Text("Text_Paused", screenPause.transform, "Pause", "Paused");
-        L1Button("Button_Resume", screenPause.transform, "Resume", pause.PauseToResume);
-        L1Button("Button_Restart", screenPause.transform, "Restart", () => pause.PauseToRestart(true));
-        L1Button("Button_LastCheckpoint", screenPause.transform, "LastCheckpoint", () => pause.PauseToRestart(false));
-        L1Button("Button_Save", screenPause.transform, "Save", pause.PauseToSave);
-        L1Button("Button_Options", screenPause.transform, "Options", pause.PauseToOptions);
-        L1Button("Button_MainMenu", screenPause.transform, "MainMenu", pause.PauseToMainMenu);
-        L1Button("Button_Exit", screenPause.transform, "Exit", pause.PauseToExit);
+        GameObject tutoReminder = Image(screenPause, "Image_TutoReminder").gameObject;
+        LocalizedLabel(tutoReminder, "Text_TutoReminder", "");
+        LocalizedLabel(screenPause, "Text_Paused", "Paused", "Pause");
+        Button(screenPause, "Button_Resume", "Resume", pause.PauseToResume);
+        Button(screenPause, "Button_Restart", "Restart", () => pause.PauseToRestart(true));
+        Button(screenPause, "Button_LastCheckpoint", "LastCheckpoint", () => pause.PauseToRestart(false));
+        Button(screenPause, "Button_Save", "Save", pause.PauseToSave);
+        Button(screenPause, "Button_Options", "Options", pause.PauseToOptions);
+        Button(screenPause, "Button_MainMenu", "MainMenu", pause.PauseToMainMenu);
+        Button(screenPause, "Button_Exit", "Exit", pause.PauseToExit);
 
         // ------------------------------------------------------------ 1 Options
-        GameObject screenOptions = L1Screen("Screen_Options", canvas);
-        L1Text("Text_Options", screenOptions.transform, "Options", "Options");
-        L1Button("Button_Back_Options", screenOptions.transform, "Back", pause.OptionsToMain);
+        GameObject screenOptions = Image(canvas, "Screen_Options").gameObject;
+        LocalizedLabel(screenOptions, "Text_Options", "Options");
+        Button(screenOptions, "Button_Back_Options", "Back", pause.OptionsToMain);
         string[] volumes = { "Master", "Music", "Sound", "Voice" };
         Slider[] volumeSliders = new Slider[volumes.Length];
         for (int i = 0; i < volumes.Length; i++)
         {
             int index = i;
-            GameObject row = L1Ui("Row_" + volumes[i] + "Volume", screenOptions.transform, new Vector2(800f, 60f));
-            L1Text("Text_" + volumes[i] + "Volume", row.transform, volumes[i], volumes[i] + "Volume");
-            volumeSliders[i] = L1Slider("Slider_" + volumes[i] + "Volume", row.transform, 0f, 20f, true, 20f);
+            GameObject row = UI(screenOptions, "Row_" + volumes[i] + "Volume");
+            LocalizedLabel(row, "Text_" + volumes[i] + "Volume", volumes[i] + "Volume", volumes[i]);
+            volumeSliders[i] = Slider(row, "Slider_" + volumes[i] + "Volume", 0f, 20f, true, 20f, "Fill", "Handle");
             volumeSliders[i].onValueChanged.AddListener(v => pause.OptionsToVolumeChange(index));
-            L1Button("Button_Mute_" + volumes[i], row.transform, "Mute", () => pause.OptionsToVolumeMute(index));
+            Button(row, "Button_Mute_" + volumes[i], "Mute", () => pause.OptionsToVolumeMute(index));
         }
-        Dropdown language = L1Dropdown("Dropdown_Language", screenOptions.transform,
-            new[] { "English", "French", "German" }, true);
+        Dropdown language = LocalizedDropdown(screenOptions, "Dropdown_Language", new[] { "English", "French", "German" }, true);
         language.onValueChanged.AddListener(pause.OptionsToLanguages);
-        Dropdown difficulty = L1Dropdown("Dropdown_Difficulty", screenOptions.transform,
-            new[] { "DiffVeryEasy", "DiffEasy", "DiffNormal", "DiffHard", "DiffVeryHard", "DiffInsane", "DiffHell" }, false);
+        Dropdown difficulty = LocalizedDropdown(screenOptions, "Dropdown_Difficulty",
+            new[] { "DiffVeryEasy", "DiffEasy", "DiffNormal", "DiffHard", "DiffVeryHard", "DiffInsane", "DiffHell" });
         difficulty.onValueChanged.AddListener(pause.OptionsToDifficulty);
-        Dropdown resolution = L1Dropdown("Dropdown_Resolution", screenOptions.transform,
-            new[] { "1920 x 1080", "1600 x 900", "1280 x 720" }, false);
+        Dropdown resolution = LocalizedDropdown(screenOptions, "Dropdown_Resolution", new[] { "1920 x 1080", "1600 x 900", "1280 x 720" });
         resolution.onValueChanged.AddListener(pause.OptionsToResolutions);
-        Toggle fullscreen = L1Toggle("Toggle_Fullscreen", screenOptions.transform, "Fullscreen", true);
+        Toggle fullscreen = Toggle(screenOptions, "Toggle_Fullscreen", "Fullscreen", true, "Checkmark");
         fullscreen.onValueChanged.AddListener(pause.OptionsToFullscreen);
-        L1Button("Button_Controls", screenOptions.transform, "Controls", pause.OptionsToControlConfigs);
+        Button(screenOptions, "Button_Controls", "Controls", pause.OptionsToControlConfigs);
 
         // ------------------------------------------------------------ 2 ControlConfig
         // In hierarchy order: toggles one then two, sensitivity sliders one then two, and the four
         // axis dropdowns as CamDirection orders them (XOne, YOne, XTwo, YTwo).
-        GameObject screenControls = L1Screen("Screen_ControlConfig", canvas);
-        L1Text("Text_Controls", screenControls.transform, "Controls", "Controls");
-        L1Button("Button_Back_Controls", screenControls.transform, "Back", pause.ConfigToOptions);
+        GameObject screenControls = Image(canvas, "Screen_ControlConfig").gameObject;
+        LocalizedLabel(screenControls, "Text_Controls", "Controls");
+        Button(screenControls, "Button_Back_Controls", "Back", pause.ConfigToOptions);
+        GameObject[] columns = new GameObject[2];
         for (int p = 1; p <= 2; p++)
         {
             int player = p;
-            GameObject column = L1Ui("Column_Player" + p, screenControls.transform, new Vector2(800f, 700f));
-            L1Text("Text_Player" + p, column.transform, "Player " + p, p == 1 ? "PlayerOne" : "PlayerTwo");
-            Toggle pad = L1Toggle("Toggle_Gamepad_P" + p, column.transform, "UseGamepad", false);
+            GameObject column = columns[p - 1] = UI(screenControls, "Column_Player" + p);
+            LocalizedLabel(column, "Text_Player" + p, p == 1 ? "PlayerOne" : "PlayerTwo", "Player " + p);
+            Toggle pad = Toggle(column, "Toggle_Gamepad_P" + p, "UseGamepad", false, "Checkmark");
             if (p == 1) pad.onValueChanged.AddListener(pause.ConfigToUseController1);
             else pad.onValueChanged.AddListener(pause.ConfigToUseController2);
-            L1Text("Text_Sensitivity_P" + p, column.transform, "Camera sensitivity", "Sensitivity");
-            Slider sensitivity = L1Slider("Slider_Sensitivity_P" + p, column.transform, 0.1f, 10f, false, 2f);
+            LocalizedLabel(column, "Text_Sensitivity_P" + p, "Sensitivity", "Camera sensitivity");
+            Slider sensitivity = Slider(column, "Slider_Sensitivity_P" + p, 0.1f, 10f, false, 2f, "Fill", "Handle");
             sensitivity.onValueChanged.AddListener(v => pause.ConfigToChangeSensitivity(player));
             string[] axisOptions = { "AxisNormal", "AxisInverted" };
-            Dropdown camX = L1Dropdown("Dropdown_CamHorizontal_P" + p, column.transform, axisOptions, false);
+            Dropdown camX = LocalizedDropdown(column, "Dropdown_CamHorizontal_P" + p, axisOptions);
             int axisX = p == 1 ? 0 : 2;
             camX.onValueChanged.AddListener(v => pause.ConfigToChangeAxis(axisX));
-            Dropdown camY = L1Dropdown("Dropdown_CamVertical_P" + p, column.transform, axisOptions, false);
+            Dropdown camY = LocalizedDropdown(column, "Dropdown_CamVertical_P" + p, axisOptions);
             int axisY = p == 1 ? 1 : 3;
             camY.onValueChanged.AddListener(v => pause.ConfigToChangeAxis(axisY));
         }
 
         // ------------------------------------------------------------ 3 KeyConfig
-        GameObject screenKeys = L1Screen("Screen_KeyConfig", canvas);
+        GameObject screenKeys = Image(canvas, "Screen_KeyConfig").gameObject;
         // The layout buttons show the key screen before the script fills it (its rows are read
         // with GetComponentsInChildren, which skips inactive objects), then the transition runs.
         for (int p = 1; p <= 2; p++)
         {
             int player = p - 1;
-            Transform column = screenControls.transform.Find("Column_Player" + p);
-            Button layout = L1Button("Button_Layout_P" + p, column, "ButtonLayout", () => screenKeys.SetActive(true));
+            Button layout = Button(columns[p - 1], "Button_Layout_P" + p, "ButtonLayout", () => screenKeys.SetActive(true));
             layout.onClick.AddListener(() => pause.ConfigToButtonLayout(player));
         }
 
-        L1Text("Text_ButtonLayout", screenKeys.transform, "Button layout", "ButtonLayout");
-        L1Button("Button_Back_Layout", screenKeys.transform, "Cancel", () => pause.LayoutToConfig(false));
-        L1Button("Button_Save_Layout", screenKeys.transform, "Save", () => pause.LayoutToConfig(true));
-        L1Button("Button_Reset_Layout", screenKeys.transform, "ResetLayout", pause.LayoutToReset);
+        LocalizedLabel(screenKeys, "Text_ButtonLayout", "ButtonLayout", "Button layout");
+        Button(screenKeys, "Button_Back_Layout", "Cancel", () => pause.LayoutToConfig(false));
+        Button(screenKeys, "Button_Save_Layout", "Save", () => pause.LayoutToConfig(true));
+        Button(screenKeys, "Button_Reset_Layout", "ResetLayout", pause.LayoutToReset);
         // The ray catcher blocks clicks while a key is awaited: the key buttons show it, and the
         // script hides it when the InputMapper reports the key.
-        GameObject rayCatcher = L1Image("RayCatcher_InputWaiting", screenKeys.transform, new Vector2(1920f, 1080f));
-        rayCatcher.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
-        L1Text("Text_PressKey", rayCatcher.transform, "Press a key", "PressKey");
+        Image rayCatcherImage = Image(screenKeys, "RayCatcher_InputWaiting");
+        rayCatcherImage.color = new Color(0f, 0f, 0f, 0.5f);
+        GameObject rayCatcher = rayCatcherImage.gameObject;
+        LocalizedLabel(rayCatcher, "Text_PressKey", "PressKey", "Press a key");
         rayCatcher.SetActive(false);
         string[] keys = { "Forward", "Backward", "Left", "Right", "AttackRight", "AttackLeft", "Switch", "Action", "Dodge", "Pause" };
         GameObject[] changeableKeys = new GameObject[keys.Length];
@@ -570,12 +564,12 @@ public static partial class Scenes
         {
             int index = i;
             // Text 0 names the action, text 1 (on the button) shows its key.
-            GameObject row = L1Ui("Key_" + keys[i], screenKeys.transform, new Vector2(800f, 60f));
-            L1Text("Text_" + keys[i], row.transform, keys[i], keys[i]);
-            Button keyButton = L1Button("Button_Key_" + keys[i], row.transform, null, () => rayCatcher.SetActive(true));
-            keyButton.GetComponentInChildren<Text>(true).text = "None";
+            GameObject row = UI(screenKeys, "Key_" + keys[i]);
+            LocalizedLabel(row, "Text_" + keys[i], keys[i]);
+            Button keyButton = Button(row, "Button_Key_" + keys[i], null, () => rayCatcher.SetActive(true));
+            Label(keyButton.gameObject, "Text", "None");
             keyButton.onClick.AddListener(() => pause.LayoutToChangeKey(index));
-            buttonImages[i] = L1Image("Image_PadButton_" + keys[i], row.transform, new Vector2(60f, 60f));
+            buttonImages[i] = Image(row, "Image_PadButton_" + keys[i]).gameObject;
             buttonImages[i].SetActive(false);
             changeableKeys[i] = row;
         }
@@ -583,14 +577,11 @@ public static partial class Scenes
         // ------------------------------------------------------------ 4 Validation
         // The screen is its question: TransitionState sets the question's Localizer before it
         // shows the screen, so the Text and its Localizer sit on the screen object itself.
-        GameObject screenValidation = L1Ui("Screen_Validation", canvas, new Vector2(1920f, 1080f));
-        screenValidation.AddComponent<Text>().text = "";
-        Set(screenValidation.AddComponent<Localizer>(), "nameString", "ValExit");
-        L1Image("Image_ValidationBackground", screenValidation.transform, new Vector2(900f, 400f))
-            .GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.75f);
-        L1Button("Button_No", screenValidation.transform, "No", () => pause.Validation(0));
-        L1Button("Button_Yes", screenValidation.transform, "Yes", () => pause.Validation(1));
-        Button cancel = L1Button("Button_Cancel", screenValidation.transform, "Cancel", () => pause.Validation(2));
+        GameObject screenValidation = LocalizedLabel(canvas, "Screen_Validation", "ValExit", "").gameObject;
+        Image(screenValidation, "Image_ValidationBackground").color = shade;
+        Button(screenValidation, "Button_No", "No", () => pause.Validation(0));
+        Button(screenValidation, "Button_Yes", "Yes", () => pause.Validation(1));
+        Button cancel = Button(screenValidation, "Button_Cancel", "Cancel", () => pause.Validation(2));
         cancel.gameObject.SetActive(false);
 
         // ------------------------------------------------------------ 5 Save
@@ -598,63 +589,62 @@ public static partial class Scenes
         // (PauseToSave fills them while the screen is still hidden, and SaveToBack hides them
         // itself): hidden while the slot's file is missing, text 1 gives level, checkpoint and
         // time, images 2 and 5 the two health bars.
-        GameObject screenSave = L1Screen("Screen_Save", canvas);
-        L1Text("Text_Save", screenSave.transform, "Save", "Save");
-        L1Button("Button_Back_Save", screenSave.transform, "Back", pause.SaveToBack);
+        GameObject screenSave = Image(canvas, "Screen_Save").gameObject;
+        LocalizedLabel(screenSave, "Text_Save", "Save");
+        Button(screenSave, "Button_Back_Save", "Back", pause.SaveToBack);
         GameObject[] saveBlocks = new GameObject[3];
         for (int i = 0; i < saveBlocks.Length; i++)
         {
             int slot = i;
-            L1Button("Button_Slot_" + i, screenSave.transform, "EmptySlot", () => pause.SaveToFile(slot));
+            Button(screenSave, "Button_Slot_" + i, "EmptySlot", () => pause.SaveToFile(slot));
         }
-        GameObject saveBlockHolder = L1Ui("SaveBlocks", canvas, new Vector2(1920f, 1080f));
+        GameObject saveBlockHolder = UI(canvas, "SaveBlocks");
         for (int i = 0; i < saveBlocks.Length; i++)
         {
-            GameObject block = L1Ui("SaveBlock_" + i, saveBlockHolder.transform, new Vector2(600f, 150f));
+            GameObject block = UI(saveBlockHolder, "SaveBlock_" + i);
             block.transform.localPosition = new Vector3(0f, 200f - 200f * i, 0f);
-            L1Text("Text_SaveLabels", block.transform, "Level\nCheckpoint\nTime", null);
-            L1Text("Text_SaveInfo", block.transform, "", null);
-            L1Image("Image_MagePortrait", block.transform, new Vector2(80f, 80f)).GetComponent<Image>().sprite = blank;
-            L1Image("Image_MageHealthBack", block.transform, new Vector2(200f, 20f));
-            L1Image("Image_MageHealthFill", block.transform, new Vector2(200f, 20f));
-            L1Image("Image_WarriorPortrait", block.transform, new Vector2(80f, 80f)).GetComponent<Image>().sprite = blank;
-            L1Image("Image_WarriorHealthBack", block.transform, new Vector2(200f, 20f));
-            L1Image("Image_WarriorHealthFill", block.transform, new Vector2(200f, 20f));
+            Label(block, "Text_SaveLabels", "Level\nCheckpoint\nTime");
+            Label(block, "Text_SaveInfo");
+            foreach (string hero in new[] { "Mage", "Warrior" })
+            {
+                Image(block, "Image_" + hero + "Portrait", blank);
+                Image(block, "Image_" + hero + "HealthBack");
+                Image(block, "Image_" + hero + "HealthFill");
+            }
             block.SetActive(false);
             saveBlocks[i] = block;
         }
 
         // ------------------------------------------------------------ 6 (no name in Screens)
-        L1Screen("Screen_6", canvas);
+        GameObject screen6 = Image(canvas, "Screen_6").gameObject;
 
         // ------------------------------------------------------------ 7 EndOfLevel
         // Fields: 0 level name, 1 time, 2 score, 3 grade, 4 continue button (its image takes the
         // "classified" stamp of the language).
-        GameObject screenEnd = L1Screen("Screen_EndOfLevel", canvas);
-        L1Text("Text_LevelComplete", screenEnd.transform, "Level complete", "LevelComplete");
-        L1Text("Text_TimeLabel", screenEnd.transform, "Time", "Time");
-        L1Text("Text_ScoreLabel", screenEnd.transform, "Score", "Score");
-        L1Text("Text_GradeLabel", screenEnd.transform, "Grade", "Grade");
+        GameObject screenEnd = Image(canvas, "Screen_EndOfLevel").gameObject;
+        LocalizedLabel(screenEnd, "Text_LevelComplete", "LevelComplete", "Level complete");
+        LocalizedLabel(screenEnd, "Text_TimeLabel", "Time");
+        LocalizedLabel(screenEnd, "Text_ScoreLabel", "Score");
+        LocalizedLabel(screenEnd, "Text_GradeLabel", "Grade");
         GameObject[] eol = new GameObject[5];
-        eol[0] = L1Text("EOL_LevelName", screenEnd.transform, "", "Level1").gameObject;
-        eol[1] = L1Text("EOL_Time", screenEnd.transform, "", null).gameObject;
-        eol[2] = L1Text("EOL_Score", screenEnd.transform, "", null).gameObject;
-        eol[3] = L1Text("EOL_Grade", screenEnd.transform, "", null).gameObject;
-        eol[4] = L1Button("Button_Continue", screenEnd.transform, "Continue", pause.StampReport).gameObject;
+        eol[0] = LocalizedLabel(screenEnd, "EOL_LevelName", "Level1", "").gameObject;
+        eol[1] = Label(screenEnd, "EOL_Time").gameObject;
+        eol[2] = Label(screenEnd, "EOL_Score").gameObject;
+        eol[3] = Label(screenEnd, "EOL_Grade").gameObject;
+        eol[4] = Button(screenEnd, "Button_Continue", "Continue", pause.StampReport).gameObject;
 
         // ------------------------------------------------------------ 8 Defeat
-        GameObject screenDefeat = L1Screen("Screen_Defeat", canvas);
-        L1Text("Text_Defeat", screenDefeat.transform, "Defeat", "Defeat");
-        L1Button("Button_Lost_LastCheckpoint", screenDefeat.transform, "LastCheckpoint", pause.LostToCheckpoint);
-        L1Button("Button_Lost_Restart", screenDefeat.transform, "TryAgain", pause.LostToRestart);
-        L1Button("Button_Lost_MainMenu", screenDefeat.transform, "MainMenu", pause.LostToMenu);
+        GameObject screenDefeat = Image(canvas, "Screen_Defeat").gameObject;
+        LocalizedLabel(screenDefeat, "Text_Defeat", "Defeat");
+        Button(screenDefeat, "Button_Lost_LastCheckpoint", "LastCheckpoint", pause.LostToCheckpoint);
+        Button(screenDefeat, "Button_Lost_Restart", "TryAgain", pause.LostToRestart);
+        Button(screenDefeat, "Button_Lost_MainMenu", "MainMenu", pause.LostToMenu);
 
         // ------------------------------------------------------------ 9 HUD (Hidden)
-        GameObject hud = L1Ui("Screen_HUD", canvas, new Vector2(1920f, 1080f));
-        GameObject timeCounter = L1Text("TimeCounter", hud.transform, "00:00:00", null).gameObject;
-        GameObject crosshair = L1Image("Crosshair", hud.transform, new Vector2(40f, 40f));
-        crosshair.GetComponent<Image>().sprite = blank;
-        GameObject splitBar = L1Image("SplitBar", hud.transform, new Vector2(8f, 1080f));
+        GameObject hud = UI(canvas, "Screen_HUD");
+        GameObject timeCounter = Label(hud, "TimeCounter", "00:00:00").gameObject;
+        GameObject crosshair = Image(hud, "Crosshair", blank).gameObject;
+        GameObject splitBar = Image(hud, "SplitBar").gameObject;
         splitBar.SetActive(false);
         // Player UI: 0 the controlled hero, 1 the other hero (solo), 2 player two (split screen),
         // 3 to 5 their defeat marks. Each portrait's image 2 is its health fill.
@@ -662,36 +652,43 @@ public static partial class Scenes
         string[] portraits = { "Portrait_Main", "Portrait_Second", "Portrait_PlayerTwo" };
         for (int i = 0; i < portraits.Length; i++)
         {
-            GameObject portrait = L1Image(portraits[i], hud.transform, new Vector2(120f, 120f));
-            portrait.GetComponent<Image>().sprite = blank;
-            GameObject back = L1Image("Image_HealthBack", portrait.transform, new Vector2(300f, 24f));
-            L1Image("Image_HealthFill", back.transform, new Vector2(300f, 24f));
+            GameObject portrait = Image(hud, portraits[i], blank).gameObject;
+            Image(Image(portrait, "Image_HealthBack").gameObject, "Image_HealthFill");
             playerUI[i] = portrait;
         }
         string[] marks = { "DefeatMark_Main", "DefeatMark_Second", "DefeatMark_PlayerTwo" };
         for (int i = 0; i < marks.Length; i++)
         {
-            playerUI[3 + i] = L1Image(marks[i], hud.transform, new Vector2(120f, 120f));
+            playerUI[3 + i] = Image(hud, marks[i]).gameObject;
             playerUI[3 + i].SetActive(false);
         }
         playerUI[2].SetActive(false);
-        GameObject tutoSign = L1Image("TutoSign", hud.transform, new Vector2(600f, 200f));
-        L1Text("Text_TutoSign", tutoSign.transform, "", "");
+        GameObject tutoSign = Image(hud, "TutoSign").gameObject;
+        LocalizedLabel(tutoSign, "Text_TutoSign", "");
         tutoSign.SetActive(false);
         // The sign reader's localizer sits on the text field itself (ExitSign reads it there).
-        GameObject signText = L1Text("SignTextField", hud.transform, "", "").gameObject;
+        GameObject signText = LocalizedLabel(hud, "SignTextField", "").gameObject;
         signText.SetActive(false);
 
         // ------------------------------------------------------------ canvas level
-        GameObject selector = L1Image("Selector", canvas, new Vector2(60f, 60f));
+        // The selector stands beside the selected button: the script reads its width and the
+        // button's (the Action key only acts on a selected object with a width).
+        GameObject selector = Image(canvas, "Selector").gameObject;
+        selector.GetComponent<RectTransform>().sizeDelta = new Vector2(60f, 60f);
         selector.SetActive(false);
-        GameObject controllerField = L1Text("ControllerField", canvas, "", null).gameObject;
+        foreach (Selectable selectable in canvas.GetComponentsInChildren<Selectable>(true))
+        {
+            selectable.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 80f);
+        }
+        GameObject controllerField = Label(canvas, "ControllerField").gameObject;
         controllerField.SetActive(false);
 
         GameObject[] screens = { screenPause, screenOptions, screenControls, screenKeys, screenValidation,
-            screenSave, canvas.Find("Screen_6").gameObject, screenEnd, screenDefeat, hud };
+            screenSave, screen6, screenEnd, screenDefeat, hud };
         for (int i = 0; i < screens.Length - 1; i++)
         {
+            Image background = screens[i].GetComponent<Image>();
+            if (background != null) background.color = shade;
             screens[i].SetActive(false);
         }
 
@@ -709,130 +706,15 @@ public static partial class Scenes
         Set(pause, "ChangeableKeys", changeableKeys);
         Set(pause, "rayCatcherWhenInputWaiting", rayCatcher);
         Set(pause, "buttonImages", buttonImages);
-        Set(pause, "buttonSprites", L1Sprites("PadButton", 12));
+        Set(pause, "buttonSprites", BlankSprites("PadButton", 12));
         Set(pause, "selector", selector);
         Set(pause, "controllerField", controllerField);
         Set(pause, "splitBar", splitBar);
         Set(pause, "signTextField", signText);
         Set(pause, "saveFiles", saveBlocks);
         Set(pause, "protraitSprites", new[] { BlankSprite("Portrait_Mage"), BlankSprite("Portrait_Warrior") });
-        Set(pause, "classifiedSprites", L1Sprites("Classified", 3));
+        Set(pause, "classifiedSprites", BlankSprites("Classified", 3));
         Set(pause, "eol_fields", eol);
         Set(pause, "audioMixer", mixer);
-    }
-
-    // ==================================================================== UI pieces
-
-    static GameObject L1Ui(string name, Transform parent, Vector2 size)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        go.GetComponent<RectTransform>().sizeDelta = size;
-        return go;
-    }
-
-    /// <summary>A screen: full-canvas panel with its background image.</summary>
-    static GameObject L1Screen(string name, Transform parent)
-    {
-        GameObject go = L1Image(name, parent, new Vector2(1920f, 1080f));
-        go.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0.75f);
-        return go;
-    }
-
-    static GameObject L1Image(string name, Transform parent, Vector2 size)
-    {
-        GameObject go = L1Ui(name, parent, size);
-        go.AddComponent<Image>();
-        return go;
-    }
-
-    /// <summary>A Text, localized through a Localizer when a key is given ("" for a localizer set later).</summary>
-    static Text L1Text(string name, Transform parent, string text, string key)
-    {
-        GameObject go = L1Ui(name, parent, new Vector2(400f, 60f));
-        Text t = go.AddComponent<Text>();
-        t.text = text;
-        if (key != null)
-        {
-            Localizer loc = go.AddComponent<Localizer>();
-            Set(loc, "nameString", key);
-        }
-        return t;
-    }
-
-    /// <summary>A Button with its image and label, its click calling the given method.</summary>
-    static Button L1Button(string name, Transform parent, string key, UnityAction onClick)
-    {
-        GameObject go = L1Image(name, parent, new Vector2(400f, 80f));
-        Button b = go.AddComponent<Button>();
-        L1Text("Text", go.transform, key ?? "", key);
-        if (onClick != null)
-        {
-            b.onClick.AddListener(onClick);
-        }
-        return b;
-    }
-
-    static Slider L1Slider(string name, Transform parent, float min, float max, bool whole, float value)
-    {
-        GameObject go = L1Ui(name, parent, new Vector2(400f, 40f));
-        Slider s = go.AddComponent<Slider>();
-        s.minValue = min;
-        s.maxValue = max;
-        s.wholeNumbers = whole;
-        s.value = value;
-        GameObject fill = L1Image("Fill", go.transform, new Vector2(400f, 40f));
-        GameObject handle = L1Image("Handle", go.transform, new Vector2(0f, 40f));
-        return s;
-    }
-
-    /// <summary>A Dropdown whose options are the given localization keys, with a LocalizeDropdown.</summary>
-    static Dropdown L1Dropdown(string name, Transform parent, string[] keys, bool changesCulture)
-    {
-        // The caption is the dropdown object's own Text: LocalizeDropdown relabels it through
-        // GetComponentInChildren<Text>(), also while its screen is hidden (a culture change made by
-        // Option_Values.LoadSettings), when a child's Text would not be found.
-        GameObject go = L1Ui(name, parent, new Vector2(400f, 60f));
-        Dropdown d = go.AddComponent<Dropdown>();
-        d.captionText = go.AddComponent<Text>();
-        List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
-        foreach (string key in keys) options.Add(new Dropdown.OptionData(key));
-        d.options = options;
-        LocalizeDropdown localize = go.AddComponent<LocalizeDropdown>();
-        Set(localize, "nameStrings", keys);
-        Set(localize, "isChangingCulture", changesCulture);
-        return d;
-    }
-
-    static Toggle L1Toggle(string name, Transform parent, string key, bool isOn)
-    {
-        GameObject go = L1Ui(name, parent, new Vector2(400f, 60f));
-        Toggle t = go.AddComponent<Toggle>();
-        t.isOn = isOn;
-        L1Image("Checkmark", go.transform, new Vector2(40f, 40f));
-        L1Text("Label", go.transform, key, key);
-        return t;
-    }
-
-    // ==================================================================== blanks and helpers
-
-    static GameObject L1Child(string name, Transform parent)
-    {
-        return L1Child(name, parent, Vector3.zero);
-    }
-
-    static GameObject L1Child(string name, Transform parent, Vector3 localPosition)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
-    static Sprite[] L1Sprites(string name, int count)
-    {
-        Sprite[] sprites = new Sprite[count];
-        for (int i = 0; i < count; i++) sprites[i] = BlankSprite(name + "_" + i);
-        return sprites;
     }
 }

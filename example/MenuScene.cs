@@ -89,15 +89,10 @@ public static partial class Scenes
         BuildButtonsScreen(screens[(int)ScreenModesManager.BUTTONS], UI(canvas, "KeysPanel"), menu, out keys, out keyImages);
 
         // Gamepad selection box, and the blocker shown while a new key is awaited.
-        GameObject selector = UI(canvas, "Selector");
-        selector.AddComponent<Image>();
+        GameObject selector = Image(canvas, "Selector").gameObject;
         selector.GetComponent<RectTransform>().sizeDelta = new Vector2(40f, 40f);
-        GameObject rayCatcher = UI(canvas, "RayCatcher");
-        rayCatcher.AddComponent<Image>();
+        GameObject rayCatcher = Image(canvas, "RayCatcher").gameObject;
         rayCatcher.SetActive(false);
-
-        var buttonSprites = new Sprite[12];
-        for (int i = 0; i < buttonSprites.Length; i++) buttonSprites[i] = BlankSprite("PadButton_" + i);
 
         Set(menu, "screenModes", screens);
         Set(menu, "slidersOptions", volumes);
@@ -105,7 +100,7 @@ public static partial class Scenes
         Set(menu, "ChangeableKeys", keys);
         Set(menu, "rayCatcherWhenInputWaiting", rayCatcher);
         Set(menu, "buttonImages", keyImages);
-        Set(menu, "buttonSprites", buttonSprites);
+        Set(menu, "buttonSprites", BlankSprites("PadButton", 12));
         Set(menu, "cameraState", cameraState);
         Set(menu, "selectionDoor", door);
         Set(menu, "audioMixer", new AudioMixer("MasterVolume", "MusicVolume", "SoundVolume", "VoiceVolume") { name = "MainMixer" });
@@ -148,20 +143,15 @@ public static partial class Scenes
 
         GameObject languageRow = UI(screen, "Language");
         LocalizedLabel(languageRow, "Label", "Language");
-        Dropdown language = Dropdown(languageRow, "Dropdown_Language", "English", "Francais", "Deutsch");
-        LocalizeDropdown localizeLanguage = language.gameObject.AddComponent<LocalizeDropdown>();
-        Set(localizeLanguage, "nameStrings", new[] { "English", "French", "German" });
-        Set(localizeLanguage, "isChangingCulture", true);
+        Dropdown language = LocalizedDropdown(languageRow, "Dropdown_Language", new[] { "English", "French", "German" }, true,
+            new[] { "English", "Francais", "Deutsch" });
         language.onValueChanged.AddListener(v => menu.OptionsToLanguages(v));
 
         GameObject difficultyRow = UI(screen, "Difficulty");
         LocalizedLabel(difficultyRow, "Label", "Difficulty");
         // One key per Difficulty value, in its order.
         string[] difficultyKeys = { "DiffVeryEasy", "DiffEasy", "DiffNormal", "DiffHard", "DiffVeryHard", "DiffInsane", "DiffHell" };
-        Dropdown difficulty = Dropdown(difficultyRow, "Dropdown_Difficulty", difficultyKeys);
-        LocalizeDropdown localizeDifficulty = difficulty.gameObject.AddComponent<LocalizeDropdown>();
-        Set(localizeDifficulty, "nameStrings", difficultyKeys);
-        Set(localizeDifficulty, "isChangingCulture", false);
+        Dropdown difficulty = LocalizedDropdown(difficultyRow, "Dropdown_Difficulty", difficultyKeys);
         difficulty.onValueChanged.AddListener(v => menu.OptionsToDifficulty(v));
 
         GameObject resolutionRow = UI(screen, "Resolution");
@@ -229,11 +219,11 @@ public static partial class Scenes
             Button block = Button(panel, name, null, () => menu.LoadFromFile(slot));
             LocalizedLabel(block.gameObject, "Title", i == 4 ? "AutoSave" : "Save");
             Label(block.gameObject, "Info");
-            UI(block.gameObject, "MageIcon").AddComponent<Image>();
-            Image mageBar = UI(block.gameObject, "MageHealth").AddComponent<Image>();
-            UI(block.gameObject, "WarriorIcon").AddComponent<Image>();
-            UI(block.gameObject, "WarriorFrame").AddComponent<Image>();
-            Image warriorBar = UI(block.gameObject, "WarriorHealth").AddComponent<Image>();
+            Image(block.gameObject, "MageIcon");
+            Image mageBar = Image(block.gameObject, "MageHealth");
+            Image(block.gameObject, "WarriorIcon");
+            Image(block.gameObject, "WarriorFrame");
+            Image warriorBar = Image(block.gameObject, "WarriorHealth");
             mageBar.fillAmount = 1f;
             warriorBar.fillAmount = 1f;
             block.gameObject.SetActive(false);
@@ -289,8 +279,7 @@ public static partial class Scenes
             LocalizedLabel(row, "Label", LayoutLabels[i]);
             Button b = Button(row, "Button_Key_" + LayoutKeys[i], null, () => menu.LayoutToChangeKey(key));
             Label(b.gameObject, "KeyText");
-            GameObject icon = UI(b.gameObject, "PadIcon");
-            icon.AddComponent<Image>();
+            GameObject icon = Image(b.gameObject, "PadIcon").gameObject;
             icon.SetActive(false);
             keys[i] = row;
             images[i] = icon;
@@ -302,10 +291,8 @@ public static partial class Scenes
     {
         GameObject mage = new GameObject("MageMenu");
         mage.transform.position = new Vector3(2f, 0f, 5f);
-        GameObject left = Child(mage, "LeftHand");
-        left.transform.localPosition = new Vector3(-0.5f, 1.2f, 0.3f);
-        GameObject right = Child(mage, "RightHand");
-        right.transform.localPosition = new Vector3(0.5f, 1.2f, 0.3f);
+        GameObject left = Child(mage, "LeftHand", new Vector3(-0.5f, 1.2f, 0.3f));
+        GameObject right = Child(mage, "RightHand", new Vector3(0.5f, 1.2f, 0.3f));
 
         MageMenu hands = mage.AddComponent<MageMenu>();
         Set(hands, "leftHand", left);
