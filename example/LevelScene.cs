@@ -152,8 +152,9 @@ public static partial class Scenes
 
     /// <summary>
     /// CameraMaster with Camera_One (tag MainCamera, full screen) and Camera_Two (right half,
-    /// inactive until split screen), and one orbit rig per hero: CameraController (with its
-    /// CameraNoise) over a Cinemachine virtual camera that carries CameraCollider and its sphere.
+    /// inactive until split screen), each with a Cinemachine brain, and one orbit rig per hero:
+    /// CameraController (with its CameraNoise) over a Cinemachine virtual camera that carries
+    /// CameraCollider and its sphere.
     /// Both rigs start active so both wake and find their hero; the first frame keeps only the
     /// active hero's rig.
     /// </summary>
@@ -167,11 +168,13 @@ public static partial class Scenes
         Camera c1 = camOne.AddComponent<Camera>();
         c1.rect = new Rect(0f, 0f, 1f, 1f);
         c1.fieldOfView = 55f;
+        camOne.AddComponent<CinemachineBrain>();
 
         GameObject camTwo = Child(masterGo, "Camera_Two", new Vector3(0f, 1.6f, -3f));
         Camera c2 = camTwo.AddComponent<Camera>();
         c2.rect = new Rect(0.5f, 0f, 0.5f, 1f);
         c2.fieldOfView = 55f;
+        camTwo.AddComponent<CinemachineBrain>();
         camTwo.SetActive(false);
 
         GameObject rigMage = BuildCameraRig("CamRig_Mage", masterGo.transform, master, 'M');
@@ -203,6 +206,8 @@ public static partial class Scenes
 
         // CameraController.Awake puts the virtual camera at -orbitalRadius on local z.
         GameObject vcamGo = Child(rig, "VirtualCamera_" + targetId, new Vector3(0f, 0f, -3f));
+        // On the layer CameraMaster shows on a Camera for this hero's view (Cam1 mage, Cam2 warrior).
+        vcamGo.layer = LayerMask.NameToLayer(targetId == 'M' ? "Cam1" : "Cam2");
         CinemachineVirtualCamera vcam = vcamGo.AddComponent<CinemachineVirtualCamera>();
         vcam.m_Lens.FieldOfView = 55f;
         SphereCollider sphere = vcamGo.AddComponent<SphereCollider>();

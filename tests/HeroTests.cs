@@ -57,7 +57,9 @@ public class HeroTests : GameTest
     {
         StartLevel();
         PlayerController mage = Hero('M'), warrior = Hero('G');
-        Heroes.AimCamera().transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Host.SetAxis("Mouse X", 5f);     // the view turns 90° right: 5 × 0.2 × 100 degrees a second
+        Host.Seconds(0.9f);
+        Host.SetAxis("Mouse X", 0f);
         Host.HoldKey(KeyCode.W);
         float trauma = 0f;
         for (int i = 0; i < 60; i++)
@@ -84,7 +86,7 @@ public class HeroTests : GameTest
     }
 
     [Fact]
-    public void TheWarriorJumpsOnlyFromTheGroundAndLands()
+    public void TheWarriorJumpsOnlyFromTheGroundAndComesBackDownOntoTheFloor()
     {
         StartLevel();
         Press(KeyCode.Tab);
@@ -92,20 +94,20 @@ public class HeroTests : GameTest
         Animator anim = Heroes.Anim(warrior);
         Host.Frame();
         Assert.True(anim.GetBool("Grounded"));
+        anim.ResetTrigger("Jump_Recep");
         Press(KeyCode.Space);
         Assert.True(anim.GetBool("Jump"));
         Assert.Equal(6f, Heroes.Body(warrior).velocity.y);
-        Host.Seconds(0.5f);
+        Host.Seconds(0.25f);
         Assert.False(anim.GetBool("Grounded"));
         Assert.True(warrior.transform.position.y > 1f);
 
         anim.ResetTrigger("Jump");
         Press(KeyCode.Space);        // not from the air
         Assert.False(anim.GetBool("Jump"));
-        warrior.transform.position = Vector3.zero;
-        Heroes.Body(warrior).velocity = Vector3.zero;
-        Host.Frame();
+        Host.Seconds(1f);            // gravity brings him down; the floor stops him
         Assert.True(anim.GetBool("Grounded") && anim.GetBool("Jump_Recep"));
+        Assert.Equal(0f, warrior.transform.position.y, 3);
         NoExceptions();
     }
 

@@ -44,26 +44,27 @@ public class LevelTests : GameTest
         // The plate's release at Start counts the door down to -1, so it needs 0 to open when pressed.
         DoorController door = Door(null, 0);
         Material rest = BlankMaterial(), pressed = BlankMaterial();
-        GameObject plate = Box("Plate", Vector3.zero, V(2f, 0.2f, 2f), true);
+        GameObject plate = Box("Plate", V(0f, 0f, 5f), V(2f, 0.2f, 2f), true);   // beside the menu's door
         MeshRenderer look = plate.AddComponent<MeshRenderer>();
         PressurePlate pp = plate.AddComponent<PressurePlate>();
         Set(pp, "matBase", rest);
         Set(pp, "matPressed", pressed);
         ((UnityEvent)Get(pp, "functionToTrigger")).AddListener(() => door.incrementPressedInterruptor(true));
         ((UnityEvent)Get(pp, "functionToRelease")).AddListener(() => door.incrementPressedInterruptor(false));
-        GameObject crate = Box("Crate", V(5f, 0f, 0f), Vector3.one, false, true);
+        Box("Floor", V(0f, -0.6f, 5f), V(20f, 1f, 20f), false);
+        GameObject crate = Box("Crate", V(5f, 0.4f, 5f), Vector3.one, false, true);
         crate.AddComponent<Pushable>();
         Host.Frames(2);
         Assert.False(door.isOpen);
         Assert.Equal(1000f, crate.GetComponent<Rigidbody>().mass);
 
-        crate.transform.position = V(0f, 0.4f, 0f);
+        crate.transform.position = V(0f, 0.4f, 5f);
         Host.Frames(15);
         Assert.True(door.GetComponent<Animator>().GetBool("isOpen"));
         Assert.Same(pressed, look.sharedMaterial);
         Assert.Equal(-0.1f, plate.transform.position.y, 1);
 
-        crate.transform.position = V(5f, 0f, 0f);
+        crate.transform.position = V(5f, 0.4f, 5f);
         Host.Frames(15);
         Assert.False(door.isOpen);
         Assert.Same(rest, look.sharedMaterial);
@@ -235,7 +236,7 @@ public class LevelTests : GameTest
         list.objectList.Add(puzzle);
         RepopEnigme repop = Box("Repop", V(0f, -5f, 60f), V(20f, 2f, 20f), true).AddComponent<RepopEnigme>();
         Transform repopZone = new GameObject("RepopZone").transform;
-        repopZone.position = V(-5f, 1f, 0f);
+        repopZone.position = V(-5f, 0.5f, 0f);   // on the floor
         Set(repop, "repopzone", repopZone);
         Set(repop, "list", list);
         Host.Frames(1);
@@ -249,7 +250,7 @@ public class LevelTests : GameTest
         Assert.Equal(repopZone.position, puzzle.transform.position);
         Assert.Equal(Quaternion.identity, puzzle.transform.rotation);
         Assert.Equal(Vector3.zero, puzzle.GetComponent<Rigidbody>().velocity);
-        Assert.Equal(Vector3.down, other.GetComponent<Rigidbody>().velocity);
+        Assert.True(other.GetComponent<Rigidbody>().velocity.y <= -1f);   // still falling
         NoExceptions();
     }
 

@@ -129,7 +129,7 @@ public class MageTests : GameTest
         Vector3 from = Vector3.one, to = Vector3.one;
         mage.TeleportMage += (a, b) => { from = a; to = b; };
         Press(KeyCode.Space);
-        Assert.Equal(new Vector3(0f, 0f, 5f), mage.transform.position);
+        Assert.True(new Vector3(0f, 0f, 5f) == mage.transform.position);   // along the camera's (rounded) forward
         Assert.True(from == Vector3.zero && to == mage.transform.position);
         Press(KeyCode.Space);        // cooling down
         Assert.Equal(5f, mage.transform.position.z);
@@ -203,8 +203,10 @@ public class MageTests : GameTest
         }
 
         GobelinController goblin = Heroes.Goblin(new Vector3(0f, 0f, 20f));
-        crate.transform.position = new Vector3(0f, 1f, 18.8f);
-        crate.velocity = new Vector3(0f, 0f, 7f);   // thrown: 10 × (7 - 4) damage
+        // Thrown past the goblin, brushing its side (within the contact offset, so the crate keeps
+        // its speed): 10 × (7 - 4) damage.
+        crate.transform.position = new Vector3(-0.91f, 1f, 18.8f);
+        crate.velocity = new Vector3(0f, 0f, 7f);
         Host.Seconds(0.1f);
         Assert.Equal(500 - 30, goblin.GetHP());
 

@@ -61,8 +61,8 @@ public class WarriorTests : GameTest
         Assert.True(jar == null && bottle == null);   // broken into its five pieces, collected
         Assert.Equal(5, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Piece(Clone)"));
         Assert.Equal(1f, GameManager.instance.nbBouteilles);
-        Assert.Equal(4f, crate.velocity.magnitude, 2);
-        Assert.True(crate.velocity.z > 0f && crate.velocity.y > 0f);
+        Assert.Equal(3.58f, crate.velocity.z, 2);   // an impulse of 4 along (0, 0.5, 1) normalised
+        Assert.True(crate.velocity.y > 0f);
         NoExceptions();
     }
 

@@ -48,6 +48,9 @@ namespace UnityEngine
         /// <summary>Engine work done each frame for a live component (after the Update messages).</summary>
         internal virtual void EngineUpdate() { }
 
+        /// <summary>Engine work done each frame for a live component (after the LateUpdate messages).</summary>
+        internal virtual void EngineLateUpdate() { }
+
         /// <summary>Engine work done each fixed step (after the FixedUpdate messages).</summary>
         internal virtual void EngineFixedUpdate() { }
 

@@ -325,6 +325,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(Coroutine.Wake.Frame);
             Message("LateUpdate");
+            foreach (Component c in Live<Component>()) if (Runs(c)) c.EngineLateUpdate();
             Message("OnGUI");
             RunCoroutines(Coroutine.Wake.EndOfFrame);
             Input.EngineEndFrame();

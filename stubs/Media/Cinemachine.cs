@@ -1,4 +1,5 @@
-// Stand-in for Cinemachine's virtual camera, smooth path and dolly cart: fields are kept, paths are straight lines between waypoints.
+// Stand-in for Cinemachine's brain, virtual camera, smooth path and dolly cart: fields are kept, the brain
+// gives its Unity Camera the live virtual camera's pose and lens, paths are straight lines between waypoints.
 namespace Cinemachine
 {
     using UnityEngine;
@@ -9,13 +10,46 @@ namespace Cinemachine
         public float NearClipPlane;
     }
 
-    /// <summary>Holds its lens and targets; no brain drives a Unity Camera from it here.</summary>
+    /// <summary>
+    /// Holds its lens and targets; a CinemachineBrain whose Camera shows its layer puts that Camera
+    /// on it (it neither follows nor aims by itself).
+    /// </summary>
     public class CinemachineVirtualCamera : MonoBehaviour
     {
         public LensSettings m_Lens = new LensSettings { FieldOfView = 40f, NearClipPlane = 0.1f };
 
         public Transform Follow { get; set; }
         public Transform LookAt { get; set; }
+
+        static int enables;
+        internal int enabledOrder;
+
+        void OnEnable() { enabledOrder = ++enables; }
+    }
+
+    /// <summary>
+    /// On a Unity Camera: after the frame's LateUpdates, the Camera takes the position, rotation and
+    /// lens (field of view, near plane) of the live virtual camera, the enabled one on an active
+    /// object whose layer the Camera's culling mask shows; the most recently enabled where several do.
+    /// </summary>
+    public class CinemachineBrain : MonoBehaviour
+    {
+        internal override void EngineLateUpdate()
+        {
+            Camera cam = GetComponent<Camera>();
+            if (cam == null) return;
+            CinemachineVirtualCamera live = null;
+            foreach (CinemachineVirtualCamera vcam in FindObjectsOfType<CinemachineVirtualCamera>())
+            {
+                if (!vcam.isActiveAndEnabled || (cam.cullingMask & (1 << vcam.gameObject.layer)) == 0) continue;
+                if (live == null || vcam.enabledOrder > live.enabledOrder) live = vcam;
+            }
+            if (live == null) return;
+            transform.position = live.transform.position;
+            transform.rotation = live.transform.rotation;
+            cam.fieldOfView = live.m_Lens.FieldOfView;
+            cam.nearClipPlane = live.m_Lens.NearClipPlane;
+        }
     }
 
     /// <summary>A path; positions on it are in path units only (0 is the first waypoint, 1 the second, ...).</summary>

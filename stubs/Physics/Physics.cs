@@ -1,8 +1,9 @@
 // Stand-in for Unity's Physics: no physics engine. Queries test rays, swept spheres and boxes
 // against the world-space axis-aligned bounds of the enabled colliders on active objects, with
 // layer masks and QueryTriggerInteraction.Ignore (the only mode the scripts pass).
-// EngineStep (called by the core each fixed step) moves bodies and sends the trigger/collision
-// messages for collider bounds that begin, keep or stop overlapping.
+// EngineStep (called by the core each fixed step) moves bodies (with gravity), pushes them out of
+// solid colliders, and sends the trigger/collision messages for collider bounds that begin, keep
+// or stop overlapping (solid ones: coming within the contact offset).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -112,14 +113,69 @@ namespace UnityEngine
 
         static Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
 
+        // Unity's default gravity, which a non-kinematic body with useGravity gains each fixed step.
+        internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+        // Unity's default contactOffset: solid colliders closer than the sum of theirs are in
+        // contact, so a body resting where it was pushed out keeps one steady contact.
+        const float ContactOffset = 0.01f;
+
+        // An overlap no deeper than this (the rounding of the bounds) is touching, not pushed out.
+        const float Touching = 1e-4f;
+
+        // The step's solid colliders, which bodies are pushed out of, and their bodies.
+        static Collider[] solids = new Collider[0];
+        static Rigidbody[] solidBodies = new Rigidbody[0];
+
         internal static void EngineReset() { contacts.Clear(); }
 
         // Moves each non-kinematic body by its velocity, then sends the contact messages.
         internal static void EngineStep(float dt)
         {
+            solids = Object.FindObjectsOfType<Collider>().Where(c => c.IsLive && !c.isTrigger).ToArray();
+            solidBodies = solids.Select(c => c.attachedRigidbody).ToArray();
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
                 if (body != null) body.Step(dt);
             UpdateContacts();
+        }
+
+        // Each solid collider of the body that overlaps a solid collider of another object is pushed
+        // out along the axis of least overlap of their bounds, and the body loses its velocity into
+        // that collider along that axis. No friction, bounce or rotation.
+        internal static void PushOut(Rigidbody body)
+        {
+            Collider[] own = solids.Where((c, i) => solidBodies[i] == body).ToArray();
+            for (int j = 0; j < solids.Length; j++)
+            {
+                if (solidBodies[j] == body) continue;
+                foreach (Collider mine in own)
+                {
+                    Aabb a = mine.GetWorldBounds(), b = solids[j].GetWorldBounds();
+                    if (!a.Overlaps(b)) continue;
+                    int axis = 0;
+                    float depth = float.PositiveInfinity, side = 0f;
+                    for (int i = 0; i < 3; i++)
+                    {
+                        float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+                        if (System.Math.Min(up, down) >= depth) continue;
+                        depth = System.Math.Min(up, down);
+                        axis = i;
+                        side = up < down ? 1f : -1f;
+                    }
+                    if (depth > Touching)
+                    {
+                        Vector3 push = Vector3.zero;
+                        push[axis] = side * depth;
+                        body.transform.position += push;
+                    }
+                    Vector3 v = body.velocity;
+                    if (v[axis] * side < 0f)
+                    {
+                        v[axis] = 0f;
+                        body.velocity = v;
+                    }
+                }
+            }
         }
 
         static void UpdateContacts()
@@ -136,8 +192,9 @@ namespace UnityEngine
                     Rigidbody ra = bodies[i], rb = bodies[j];
                     if (ra == null && rb == null) continue;        // two static colliders
                     if (ra != null && ra == rb) continue;           // parts of one body
-                    if (!bounds[i].Overlaps(bounds[j])) continue;
                     bool trigger = live[i].isTrigger || live[j].isTrigger;
+                    float reach = trigger ? 0f : 2f * ContactOffset;
+                    if (!bounds[i].Expanded(new Vector3(reach, reach, reach)).Overlaps(bounds[j])) continue;
                     // Collisions need a non-kinematic body; triggers need any body.
                     if (!trigger && !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
                     current[(live[i].GetInstanceID(), live[j].GetInstanceID())] = new Contact { a = live[i], b = live[j], trigger = trigger };

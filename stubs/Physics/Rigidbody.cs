@@ -1,6 +1,7 @@
 // Stand-in for Unity's Rigidbody: keeps velocity and the forces added to it; each fixed step
-// (Physics.EngineStep) a non-kinematic body takes its pending forces and moves its transform by
-// its velocity. No gravity, no collision response, no inertia tensor (torque divides by mass).
+// (Physics.EngineStep) a non-kinematic body takes its pending forces and gravity (when useGravity),
+// moves its transform by its velocity and is pushed out of solid colliders (Physics.PushOut).
+// No friction, bounce or rotation from contacts, no inertia tensor (torque divides by mass).
 namespace UnityEngine
 {
     public class Rigidbody : Component
@@ -9,7 +10,7 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public float mass = 1f;
         public float angularDrag = 0.05f;
-        public bool useGravity = true;       // kept; the stand-in applies no gravity
+        public bool useGravity = true;
         public bool isKinematic;
         public float maxAngularVelocity = 7f;
         public float sleepThreshold = 0.005f; // kept; bodies never sleep here
@@ -54,7 +55,7 @@ namespace UnityEngine
             }
         }
 
-        // One fixed step: pending forces, angular drag, then the move.
+        // One fixed step: pending forces and gravity, angular drag, then the move and the push out.
         internal void Step(float dt)
         {
             if (isKinematic)
@@ -64,6 +65,7 @@ namespace UnityEngine
                 return;
             }
             velocity += pendingAcceleration * dt + pendingVelocityChange;
+            if (useGravity) velocity += Physics.gravity * dt;
             angularVelocity += pendingAngularAcceleration * dt + pendingAngularVelocityChange;
             pendingAcceleration = pendingVelocityChange = Vector3.zero;
             pendingAngularAcceleration = pendingAngularVelocityChange = Vector3.zero;
@@ -71,7 +73,14 @@ namespace UnityEngine
             if (angularDrag > 0f) angularVelocity *= 1f / (1f + angularDrag * dt);
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 
-            if (velocity != Vector3.zero) transform.position += velocity * dt;
+            if (velocity != Vector3.zero)
+            {
+                // Touching a solid collider, it loses its velocity into it first (so a body resting
+                // on a floor stays where it is); after the move it is pushed out of what it entered.
+                Physics.PushOut(this);
+                transform.position += velocity * dt;
+                Physics.PushOut(this);
+            }
             float spin = angularVelocity.magnitude;
             if (spin > 1e-6f)
                 transform.rotation = Quaternion.AngleAxis(spin * dt * Mathf.Rad2Deg, angularVelocity / spin) * transform.rotation;

@@ -1,5 +1,6 @@
-// Stand-in for Unity's Application: persistentDataPath (a folder of this process under the temp
-// folder unless the host sets one) and Quit (only recorded).
+// Stand-in for Unity's Application: persistentDataPath (one folder for the game, kept between runs:
+// ~/.config/unity3d/DefaultCompany/TwoHeroes, as Unity's on Linux, unless the host sets one) and Quit
+// (only recorded).
 using System;
 using System.IO;
 
@@ -18,7 +19,7 @@ namespace UnityEngine
             get
             {
                 if (persistentPath == null)
-                    SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId));
+                    SetPersistentDataPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "DefaultCompany", "TwoHeroes"));
                 Directory.CreateDirectory(persistentPath);
                 return persistentPath;
             }
