@@ -44,7 +44,7 @@ public class LevelTests : GameTest
         // The plate's release at Start counts the door down to -1, so it needs 0 to open when pressed.
         DoorController door = Door(null, 0);
         Material rest = BlankMaterial(), pressed = BlankMaterial();
-        GameObject plate = Box("Plate", V(0f, 0f, 5f), V(2f, 0.2f, 2f), true);   // beside the menu's door
+        GameObject plate = Box("Plate", V(0f, 0f, 5f), V(2f, 0.2f, 2f), true);   // clear of the menu's solid door at the origin
         MeshRenderer look = plate.AddComponent<MeshRenderer>();
         PressurePlate pp = plate.AddComponent<PressurePlate>();
         Set(pp, "matBase", rest);
