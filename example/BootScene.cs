@@ -11,12 +11,9 @@ public static partial class Scenes
 {
     /// <summary>Names of the boot scene's kept objects, for the host's part and tests.</summary>
     public const string GameManagerName = "GameManager", ValueManagerName = "ValueManager",
-        AudioManagerName = "AudioManager", LocalizationName = "LocalizationManager",
+        LocalizationName = "LocalizationManager",
         InputManagerName = "InputManager", InputMapperName = "InputMapper",
         SceneLoaderName = "SceneLoader", LoadingName = "Loading", EventSystemName = "EventSystem";
-
-    /// <summary>The narrator lines per language in AudioManager.tabNarrator (3 languages).</summary>
-    public const int NarratorLinesPerLanguage = 9;
 
     static void BuildBoot()
     {
@@ -32,8 +29,6 @@ public static partial class Scenes
         GameObject vm = new GameObject(ValueManagerName);
         vm.AddComponent<ValueManager>();
         vm.AddComponent<DDOL>();
-
-        BuildAudioManager();
 
         GameObject loc = new GameObject(LocalizationName);
         loc.AddComponent<LocalizationManager>();
@@ -56,47 +51,6 @@ public static partial class Scenes
         es.AddComponent<StandaloneInputModule>();
         es.AddComponent<EventInputHelper>();
         es.AddComponent<DDOL>();
-    }
-
-    static void BuildAudioManager()
-    {
-        GameObject am = new GameObject(AudioManagerName);
-        AudioManager manager = am.AddComponent<AudioManager>();
-        am.AddComponent<DDOL>();
-
-        AudioSource music = Child<AudioSource>(am, "Music");
-        music.loop = true;
-        music.playOnAwake = false;
-        AudioSource ambiance = Child<AudioSource>(am, "Ambiance");
-        ambiance.loop = true;
-        ambiance.playOnAwake = false;
-        AudioSource narrator = Child<AudioSource>(am, "Narrator");
-        narrator.playOnAwake = false;
-        am.AddComponent<ListOfAudioSources>().sources = new[] { music, ambiance, narrator };
-
-        // Blank clips in the order of the enums (the arrays are indexed by them).
-        string[] musics = System.Enum.GetNames(typeof(AudioManager.Type_Music));
-        manager.tabMusic = new AudioClip[musics.Length];
-        for (int i = 0; i < musics.Length; i++) manager.tabMusic[i] = BlankClip("Music_" + musics[i], 60f);
-
-        string[] sounds = System.Enum.GetNames(typeof(AudioManager.Type_Sound));
-        manager.tabSound = new AudioClip[sounds.Length];
-        for (int i = 0; i < sounds.Length; i++) manager.tabSound[i] = BlankClip("Sound_" + sounds[i], 0.5f);
-
-        // Nine narrator lines per language, one language after another (Language order).
-        string[] languages = System.Enum.GetNames(typeof(Language));
-        manager.tabNarrator = new AudioClip[languages.Length * NarratorLinesPerLanguage];
-        for (int l = 0; l < languages.Length; l++)
-        {
-            for (int n = 0; n < NarratorLinesPerLanguage; n++)
-            {
-                manager.tabNarrator[l * NarratorLinesPerLanguage + n] = BlankClip("Narrator_" + languages[l] + "_" + n, 3f);
-            }
-        }
-
-        Set(manager, "musicSource", music);
-        Set(manager, "ambianceSource", ambiance);
-        Set(manager, "narratorSource", narrator);
     }
 
     static void BuildSceneLoader()

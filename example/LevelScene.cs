@@ -11,7 +11,7 @@ using static SceneTools;
 /// <summary>
 /// Scene 2, the first level ("Level1"), built as Unity would load it from the scene file: the
 /// level root tagged GameController (CameraMaster with its two cameras and two camera rigs,
-/// LightsManager, the in-game canvas, PrefabManager, RespawnManager), the two heroes, a goblin
+/// LightsManager, AudioManager, the in-game canvas, PrefabManager, RespawnManager), the two heroes, a goblin
 /// spawner, the checkpoint 0 door that places the heroes, and the floor they stand on.
 /// The level's walls, traps and enigmas are not built: only what the start of the level uses.
 /// </summary>
@@ -55,6 +55,7 @@ public static partial class Scenes
         BuildInGameCanvas(root);
         BuildCameras(root.transform);
         BuildLights(root.transform);
+        BuildAudioManager(root.transform);
         BuildPrefabManager(root.transform, layerMagic);
 
         GameObject respawn = Child(root, "RespawnManager");
@@ -240,6 +241,55 @@ public static partial class Scenes
             light.range = 15f;
         }
         lights.AddComponent<LightsManager>();
+    }
+
+    // ==================================================================== audio
+
+    /// <summary>The narrator lines per language in AudioManager.tabNarrator (3 languages).</summary>
+    public const int NarratorLinesPerLanguage = 9;
+
+    /// <summary>
+    /// The level's AudioManager (Spawner finds it under the level root): music, ambiance and
+    /// narrator sources, and blank clips. Its Awake starts the level's ambiance.
+    /// </summary>
+    static void BuildAudioManager(Transform parent)
+    {
+        GameObject am = Child(parent, "AudioManager");
+        AudioManager manager = am.AddComponent<AudioManager>();
+
+        AudioSource music = Child<AudioSource>(am, "Music");
+        music.loop = true;
+        music.playOnAwake = false;
+        AudioSource ambiance = Child<AudioSource>(am, "Ambiance");
+        ambiance.loop = true;
+        ambiance.playOnAwake = false;
+        AudioSource narrator = Child<AudioSource>(am, "Narrator");
+        narrator.playOnAwake = false;
+        am.AddComponent<ListOfAudioSources>().sources = new[] { music, ambiance, narrator };
+
+        // Blank clips in the order of the enums (the arrays are indexed by them).
+        string[] musics = System.Enum.GetNames(typeof(AudioManager.Type_Music));
+        manager.tabMusic = new AudioClip[musics.Length];
+        for (int i = 0; i < musics.Length; i++) manager.tabMusic[i] = BlankClip("Music_" + musics[i], 60f);
+
+        string[] sounds = System.Enum.GetNames(typeof(AudioManager.Type_Sound));
+        manager.tabSound = new AudioClip[sounds.Length];
+        for (int i = 0; i < sounds.Length; i++) manager.tabSound[i] = BlankClip("Sound_" + sounds[i], 0.5f);
+
+        // Nine narrator lines per language, one language after another (Language order).
+        string[] languages = System.Enum.GetNames(typeof(Language));
+        manager.tabNarrator = new AudioClip[languages.Length * NarratorLinesPerLanguage];
+        for (int l = 0; l < languages.Length; l++)
+        {
+            for (int n = 0; n < NarratorLinesPerLanguage; n++)
+            {
+                manager.tabNarrator[l * NarratorLinesPerLanguage + n] = BlankClip("Narrator_" + languages[l] + "_" + n, 3f);
+            }
+        }
+
+        Set(manager, "musicSource", music);
+        Set(manager, "ambianceSource", ambiance);
+        Set(manager, "narratorSource", narrator);
     }
 
     // ==================================================================== prefabs

@@ -74,7 +74,7 @@ public class Spawner : MonoBehaviour {
                             // Each enemy type needs its spawner reference, because it reports its
                             // death back through it.
                             spawned.GetComponent<GobelinController>().spawner = this.gameObject;
-                            spawned.GetComponent<AudioSource>().clip = AudioManager.instance.GetGoblinSound();
+                            spawned.GetComponent<AudioSource>().clip = GameObject.FindGameObjectWithTag("GameController").GetComponentInChildren<AudioManager>().GetGoblinSound();
                             spawned.GetComponent<AudioSource>().PlayDelayed(0.5f);
                             break;
                         case enemyType.GOBELINDIST:
@@ -101,7 +101,7 @@ public class Spawner : MonoBehaviour {
                     switch (type) {
                         case enemyType.GOBELIN:
                             spawned.GetComponent<GobelinController>().spawner = this.gameObject;
-                            spawned.GetComponent<AudioSource>().clip = AudioManager.instance.GetGoblinSound();
+                            spawned.GetComponent<AudioSource>().clip = GameObject.FindGameObjectWithTag("GameController").GetComponentInChildren<AudioManager>().GetGoblinSound();
                             spawned.GetComponent<AudioSource>().PlayDelayed(0.5f);
                             enemySpawned++;
                             break;

@@ -123,7 +123,7 @@ public class LevelTests : GameTest
     [Fact]
     public void DoorOpensAtItsCountAndPlaysItsSounds()
     {
-        Boot();
+        StartLevel();
         DoorController door = Door(null, 2);
         AudioSource source = door.GetComponent<AudioSource>();
         door.incrementPressedInterruptor(true);
@@ -256,22 +256,23 @@ public class LevelTests : GameTest
     [Fact]
     public void NarratorLinesPlayOnceOnAHeroOrAnActionAndEventTriggerFiresOnce()
     {
-        Boot();
+        StartLevel();
         AudioSource narrator = (AudioSource)Get(AudioManager.instance, "narratorSource");
         int lang = (int)Option_Values.GetLanguage() * Scenes.NarratorLinesPerLanguage;
         GameObject hero = Box("Hero", V(0f, 0f, -10f), Vector3.one, false, true, "Player");
         GameObject crate = Box("Crate", V(0f, 0f, -20f), Vector3.one, false, true);
-        GameObject zone = Box("NarratorZone", Vector3.zero, V(4f, 4f, 4f), true);
+        Vector3 at = V(20f, 0f, 0f);
+        GameObject zone = Box("NarratorZone", at, V(4f, 4f, 4f), true);
         Set(zone.AddComponent<TriggerNarratorVoice>(), "NumVoice", 2);
         int events = 0;
         zone.AddComponent<EventTrigger>().action.AddListener(() => events++);
         Host.Frames(1);
-        crate.transform.position = Vector3.zero;
+        crate.transform.position = at;
         Host.Frames(2);
         Assert.False(narrator.isPlaying || events > 0);
         for (int i = 0; i < 2; i++)
         {
-            hero.transform.position = Vector3.zero;
+            hero.transform.position = at;
             Host.Frames(2);
             Assert.Equal(i == 0, narrator.isPlaying);
             narrator.Stop();

@@ -35,13 +35,10 @@ public class MenuSettingsTests : GameTest
         Boot();
         Click("Button_Options");
         Settle();
-        AudioSource music = GameObject.Find(Scenes.AudioManagerName).transform.Find("Music").GetComponent<AudioSource>();
         Find<Slider>("Slider_Music").value = 10f;
         Assert.Equal(20f * Mathf.Log10(0.5f), Mixer("MusicVolume"), 3);
-        Assert.Equal(0.5f, music.volume, 3);
         Click("Button_MuteMaster");
         Assert.Equal(-80f, Mixer("MasterVolume"));
-        Assert.True(music.mute);
         Assert.False(Find<Slider>("Slider_Master").interactable);
         Menu.OptionsToVolumeIncrement((int)Option_Values.AudioType.Voice, -5);
         Assert.Equal(15f, Find<Slider>("Slider_Voice").value);

@@ -18,7 +18,7 @@ public class StartTests : GameTest
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.NotNull(Object.FindObjectOfType<MainMenu_Script>());
         Assert.True(game != null && game == GameManager.instance);
-        Assert.True(ValueManager.instance != null && AudioManager.instance != null && InputManager.Instance != null);
+        Assert.True(ValueManager.instance != null && InputManager.Instance != null);
         Assert.NotNull(Object.FindObjectOfType<LocalizationManager>());
         Assert.NotNull(EventSystem.current);
         Assert.Null(GameObject.Find("Loader"));
