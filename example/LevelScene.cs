@@ -342,9 +342,11 @@ public static partial class Scenes
         pm.fxPortalBlue = L1Vfx("FX_PortalBlue", true, false);
         pm.fxPortalGreen = L1Vfx("FX_PortalGreen", true, false);
 
-        // The super charge keeps the spell's velocity (PermitSuperCharge sets it on its Rigidbody).
+        // The super charge keeps the spell's velocity (PermitSuperCharge sets it on its Rigidbody);
+        // its tag is the power attack that stuns the boss.
         pm.superCharge = Prefab("SuperCharge", super =>
         {
+            super.tag = "PowerAttack";
             super.layer = layerMagic;
             super.AddComponent<Rigidbody>().useGravity = false;
             super.AddComponent<ParticleSystem>();

@@ -7,7 +7,7 @@ using static SceneTools;
 public class BossTests : GameTest
 {
     /// <summary>The boss as its prefab would be: attack range trigger, NavMeshAgent, and its hammer (BossWeapon, off until Attack).</summary>
-    static BossController Boss(Vector3 position)
+    internal static BossController Boss(Vector3 position)
     {
         return EnemyTests.Enemy<BossController>("Boss", position, 2.5f, true, boss =>
         {

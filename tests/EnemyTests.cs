@@ -246,7 +246,7 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void BossArenaRiftsChargeTheZoneAndAnAoeSuperChargeResetsTheEvent()
+    public void BossArenaRiftsChargeTheZoneAndAnAoeSuperChargeResetsTheEventAndStunsTheBoss()
     {
         StartLevel();
         StateChargingMagic scm = null;
@@ -300,6 +300,7 @@ public class EnemyTests : GameTest
         GameObject charged = GameObject.Find("FX_Charge4(Clone)");
         Assert.True(charged.GetComponent<SphereCollider>().isTrigger);
         Assert.Equal(3f, charged.GetComponent<SphereCollider>().radius);
+        BossController boss = BossTests.Boss(charged.transform.position + new Vector3(0f, -2f, 2f));
 
         GameObject aoe = UnityEngine.Object.Instantiate(PrefabManager.instance.aoe, charged.transform.position, Quaternion.identity);
         aoe.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 4f);
@@ -311,6 +312,12 @@ public class EnemyTests : GameTest
         Assert.All(levers, l => Assert.Equal(1, l.transform.GetChild(1).childCount));
         Assert.Equal(new Vector3(3f, 0f, 3f), crate.transform.position);
         Assert.Equal(0, Get(scm, "numStateCharging"));
+
+        // The super charge reaches the boss beside the zone: stunned, it is hurt by the sword.
+        Host.Frames(3);
+        Assert.True(boss.GetComponent<Animator>().GetBool("Vulnerable"));
+        Hero('G').GetComponentInChildren<playerWeapon>(true).SendMessage("OnTriggerEnter", boss.GetComponent<CapsuleCollider>());
+        Assert.Equal(120, boss.GetHP());
         NoExceptions();
     }
 
