@@ -88,11 +88,13 @@ public static partial class Scenes
         GameObject[] keys, keyImages;
         BuildButtonsScreen(screens[(int)ScreenModesManager.BUTTONS], UI(canvas, "KeysPanel"), menu, out keys, out keyImages);
 
-        // Gamepad selection box, and the blocker shown while a new key is awaited.
+        // Gamepad selection box, and the blocker shown while a new key is awaited: the key buttons
+        // show it, and the script hides it when the InputMapper reports the key.
         GameObject selector = Image(canvas, "Selector").gameObject;
         selector.GetComponent<RectTransform>().sizeDelta = new Vector2(40f, 40f);
         GameObject rayCatcher = Image(canvas, "RayCatcher").gameObject;
         rayCatcher.SetActive(false);
+        foreach (GameObject key in keys) key.GetComponentInChildren<Button>().onClick.AddListener(() => rayCatcher.SetActive(true));
 
         Set(menu, "screenModes", screens);
         Set(menu, "slidersOptions", volumes);
