@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Audio;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static SceneTools;
 
@@ -29,15 +28,6 @@ public static partial class Scenes
         BoxCollider groundBox = ground.AddComponent<BoxCollider>();
         groundBox.center = new Vector3(0f, -0.5f, 0f);
         groundBox.size = new Vector3(200f, 1f, 200f);
-
-        // The EventSystem normally comes from the boot scene (kept by DDOL); a level loaded on its
-        // own gets one, so that the pause canvas (which finds it by name) can change screens.
-        if (GameObject.Find("EventSystem") == null)
-        {
-            GameObject evs = new GameObject("EventSystem");
-            evs.AddComponent<EventSystem>();
-            evs.AddComponent<StandaloneInputModule>();
-        }
 
         // ---------------------------------------------------------------- the heroes
         // Built before the level root so that they wake (PlayerController.OnEnable runs its Start

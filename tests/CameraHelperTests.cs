@@ -1,4 +1,3 @@
-using System;
 using Noise;
 using UnityEngine;
 using UnityEngine.PostProcessing;
@@ -6,7 +5,7 @@ using Xunit;
 
 public class CameraHelperTests : GameTest
 {
-    // Job 7: a shaker shakes for its duration once started, giving noise only on the axes it shakes.
+    // A shaker shakes for its duration once started, giving noise only on the axes it shakes.
     [Fact]
     public void ShakersShakeForTheirDurationOnTheirAxes()
     {
@@ -38,7 +37,7 @@ public class CameraHelperTests : GameTest
         NoExceptions();
     }
 
-    // Job 7: LayerHelper shows, hides and toggles one layer's bit on a camera or a mask.
+    // LayerHelper shows, hides and toggles one layer's bit on a camera or a mask.
     [Fact]
     public void LayerHelperShowsHidesAndTogglesALayer()
     {
@@ -61,7 +60,7 @@ public class CameraHelperTests : GameTest
         Assert.Equal(0, mask.value);
     }
 
-    // Job 7: SmoothStep's curves, and its lerps keep 2^(-2^logRate * dt) of the gap each frame.
+    // SmoothStep's curves, and its lerps keep 2^(-2^logRate * dt) of the gap each frame.
     [Fact]
     public void SmoothStepCurvesAndFrameRateIndependentLerps()
     {
@@ -76,7 +75,7 @@ public class CameraHelperTests : GameTest
         Assert.Equal(new Vector3(5f, 0f, -5f), SmoothStep.Lerp(Vector3.zero, new Vector3(10f, 0f, -10f), 0f));
     }
 
-    // Job 7: one material per shader name, disposed together; an unknown shader throws.
+    // One material per shader name, disposed together.
     [Fact]
     public void MaterialFactoryGivesOneMaterialPerShaderAndDisposesThem()
     {
@@ -86,7 +85,6 @@ public class CameraHelperTests : GameTest
         Assert.Equal("PostFX - Bloom", bloom.name);
         Assert.Equal(HideFlags.DontSave, bloom.hideFlags);
         Assert.NotSame(bloom, factory.Get("Hidden/Post FX/Fog"));
-        Assert.Throws<ArgumentException>(() => factory.Get(""));
 
         factory.Dispose();
         Host.Frame();

@@ -8,7 +8,7 @@ public class CameraTests : GameTest
     static Transform Target(char id) { return Hero(id).transform.Find("CameraTarget"); }
     static CinemachineVirtualCamera Lens(CameraController rig) { return rig.GetComponentInChildren<CinemachineVirtualCamera>(); }
 
-    // Job 1: the rig follows the hero's CameraTarget, turns with the mouse, and the lens narrows
+    // The rig follows the hero's CameraTarget, turns with the mouse, and the lens narrows
     // while the hero runs and eases back when it stops.
     [Fact]
     public void OrbitRigFollowsItsHeroTurnsWithTheMouseAndEasesTheLensWhileRunning()
@@ -77,7 +77,7 @@ public class CameraTests : GameTest
         NoExceptions();
     }
 
-    // Job 2: AddTrauma spreads its amount over ten frames, each axis is kept within 0..1 and decays
+    // AddTrauma spreads its amount over ten frames, each axis is kept within 0..1 and decays
     // with time; the rig's rotation gets the camera noise scaled by the squared trauma.
     [Fact]
     public void TraumaRisesOverTenFramesIsClampedDecaysAndShakesTheRig()
@@ -108,7 +108,7 @@ public class CameraTests : GameTest
         NoExceptions();
     }
 
-    // Job 3: the mage's forward teleport makes the rig trail behind for a while; a backward one
+    // The mage's forward teleport makes the rig trail behind for a while; a backward one
     // snaps it onto the hero and holds the lens's look; a portal puts the rig on the hero's yaw and
     // position at the next LateUpdate.
     [Fact]
@@ -152,7 +152,7 @@ public class CameraTests : GameTest
         NoExceptions();
     }
 
-    // Job 4: scenery behind the rig pulls the lens in front of it, never nearer than the minimum
+    // Scenery behind the rig pulls the lens in front of it, never nearer than the minimum
     // radius (then the near plane moves out); once clear the lens goes back to its base distance.
     [Fact]
     public void SceneryBehindTheRigPullsTheCameraInAndSetsTheNearPlane()
@@ -180,7 +180,7 @@ public class CameraTests : GameTest
         NoExceptions();
     }
 
-    // Job 5: in single player only the active hero's rig runs and the other hero is hidden; a swap
+    // In single player only the active hero's rig runs and the other hero is hidden; a swap
     // hands the rig's angles over; player two's Switch toggles split screen, at most every 2 s.
     [Fact]
     public void SingleScreenFollowsTheActiveHeroAndPlayerTwoTogglesSplitScreen()
@@ -266,7 +266,7 @@ public class CameraTests : GameTest
         NoExceptions();
     }
 
-    // Job 6: when the camera's lens (the MainCamera collider) enters an occluder, its materials turn
+    // When the camera's lens (the MainCamera collider) enters an occluder, its materials turn
     // transparent and fade to 0.2 over a second; when it leaves they fade back over two and turn opaque.
     [Fact]
     public void OccluderFadesWhileTheCameraIsInsideAndTurnsOpaqueAfter()

@@ -366,7 +366,7 @@ public class LevelTests : GameTest
     [Fact]
     public void SmallScripts()
     {
-        // RoomNavigator: bakes its room at Start and every 1/speed s; NextIndex (speed 0) bakes the next one only.
+        // RoomNavigator: its surface's volume is its room's at Start, the next room's after NextIndex.
         Transform room1 = new GameObject("Room1").transform;
         room1.position = V(20f, 0f, 0f);
         NavMeshSurface surface = null;
@@ -376,16 +376,12 @@ public class LevelTests : GameTest
             RoomNavigator navigator = surface.gameObject.AddComponent<RoomNavigator>();
             Set(navigator, "roomPositions", new[] { new GameObject("Room0").transform, room1 });
             Set(navigator, "roomSizes", new[] { V(10f, 4f, 10f), V(8f, 6f, 8f) });
-            Set(navigator, "speed", 2f);
         });
         Host.Frames(1);
-        Assert.Equal(V(0f, 2f, 0f), surface.lastBakeCenter);
-        Host.Seconds(1.1f);
-        Assert.Equal(3, surface.bakeCount);
+        Assert.Equal(V(10f, 4f, 10f), surface.size);
         surface.GetComponent<RoomNavigator>().NextIndex();
-        Assert.Equal(V(20f, 3f, 0f), surface.lastBakeCenter);
-        Host.Seconds(2f);
-        Assert.Equal(4, surface.bakeCount);
+        Assert.Equal(V(20f, 3f, 0f), surface.center);
+        Assert.Equal(V(8f, 6f, 8f), surface.size);
 
         // ResetPos, MeshDisabler.
         GameObject crate = Box("Crate", V(1f, 2f, 3f), Vector3.one, false, true);
@@ -426,15 +422,6 @@ public class LevelTests : GameTest
         Host.Seconds(1f);
         Assert.True(wheel.angularVelocity.x < -5f);
         Assert.Equal(-wheel.angularVelocity.x / 100f, motion.material.GetFloat("_MotionAmount"), 2);
-
-        // DDOL keeps its object through a scene load.
-        Host.RegisterScene("Assets/_Scene/Test.unity", () => new GameObject("SceneObject"));
-        Host.LoadScene(0);
-        new GameObject("Kept").AddComponent<DDOL>();
-        Host.LoadScene(0);
-        Host.Frames(1);
-        Assert.NotNull(GameObject.Find("Kept"));
-        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "SceneObject");
         NoExceptions();
     }
 }

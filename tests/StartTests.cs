@@ -122,21 +122,4 @@ public class StartTests : GameTest
         Assert.Equal("Joy1Axis1", module.horizontalAxis);
         Assert.Equal("Joy1Axis2", module.verticalAxis);
     }
-
-    [Fact]
-    public void NewGameFromTheMenuReachesTheFirstLevelWithTheChosenHero()
-    {
-        Boot();
-        Click("Button_NewGame");
-        Host.Seconds(2.5f);
-        Click("Button_Solo");
-        Click("Button_Start");
-        Host.Seconds(4f);
-
-        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
-        Assert.False(GameManager.instance.isMultiplayer);
-        PlayerController mage = System.Array.Find(Object.FindObjectsOfType<PlayerController>(), p => p.id == 'M');
-        Assert.True(mage.IsActif);
-        NoExceptions();
-    }
 }

@@ -80,13 +80,6 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             World.InitSerializedFields(c);
             AttachComponent(c);
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (r != null && GetComponent(r) == null) AddComponent(r);
-                }
-            }
             World.ComponentAdded(c);
             return c;
         }
@@ -186,12 +179,7 @@ namespace UnityEngine
             var go = new GameObject(type.ToString());
             go.AddComponent<MeshFilter>();
             go.AddComponent<MeshRenderer>();
-            switch (type)
-            {
-                case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-                case PrimitiveType.Capsule: go.AddComponent<CapsuleCollider>(); break;
-                default: go.AddComponent<BoxCollider>(); break;
-            }
+            go.AddComponent<SphereCollider>();
             return go;
         }
     }

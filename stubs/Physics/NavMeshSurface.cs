@@ -1,5 +1,5 @@
-// Stand-in for Unity's NavMeshSurface (NavMeshComponents, namespace UnityEngine.AI): no
-// navigation mesh is built; BuildNavMesh only records the bake (how many, and where).
+// Stand-in for Unity's NavMeshSurface (NavMeshComponents, namespace UnityEngine.AI): it keeps
+// its volume; no navigation mesh is built.
 namespace UnityEngine.AI
 {
     public class NavMeshSurface : MonoBehaviour
@@ -7,14 +7,8 @@ namespace UnityEngine.AI
         public Vector3 center = new Vector3(0f, 2f, 0f);
         public Vector3 size = new Vector3(10f, 10f, 10f);
 
-        // Stand-in only: the record of the bakes.
-        public int bakeCount;
-        public Vector3 lastBakeCenter;
-
         public void BuildNavMesh()
         {
-            bakeCount++;
-            lastBakeCenter = center;
         }
     }
 }

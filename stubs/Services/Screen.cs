@@ -5,7 +5,5 @@ namespace UnityEngine
     {
         public static int width { get { return 1920; } }
         public static int height { get { return 1080; } }
-
-        // Nothing to reset (Host.Reset calls it).
     }
 }

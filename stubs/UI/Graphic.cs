@@ -1,7 +1,6 @@
 // Stand-in for Unity's Graphic, Text and Image (UnityEngine.UI): they keep what is set on them and draw nothing.
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;

@@ -12,8 +12,6 @@ namespace UnityEngine
         public static Event current { get; } = new Event();
 
         public EventType type { get { return EventType.Repaint; } }
-
-        // Nothing to reset (Host.Reset calls it).
     }
 
     public static class Graphics
