@@ -44,7 +44,8 @@ public class InputMapper : MonoBehaviour
         }
     }
 
-    private void Update()
+    // After the frame's Updates: the menus read the press while their ray catcher still blocks Back.
+    private void LateUpdate()
     {
         if (!capturing || Time.frameCount == startFrame) return;
 

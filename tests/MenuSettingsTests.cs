@@ -125,7 +125,7 @@ public class MenuSettingsTests : GameTest
         Press(KeyCode.F);
         Assert.Equal("F", Key("Action"));
         Click("Button_Key_Dodge");
-        Press(KeyCode.W);
+        Press(KeyCode.Escape);
         Assert.Equal("Space", Key("Dodge"));
         Click("Button_Key_Switch");
         Host.Seconds(5.2f);
