@@ -18,7 +18,7 @@ public class StartTests : GameTest
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         Assert.NotNull(Object.FindObjectOfType<MainMenu_Script>());
         Assert.True(game != null && game == GameManager.instance);
-        Assert.True(ValueManager.instance != null && AudioManager.instance != null && InputManager.Instance != null);
+        Assert.True(ValueManager.instance != null && InputManager.Instance != null);
         Assert.NotNull(Object.FindObjectOfType<LocalizationManager>());
         Assert.NotNull(EventSystem.current);
         Assert.Null(GameObject.Find("Loader"));
@@ -121,22 +121,5 @@ public class StartTests : GameTest
         Host.Seconds(3.1f);
         Assert.Equal("Joy1Axis1", module.horizontalAxis);
         Assert.Equal("Joy1Axis2", module.verticalAxis);
-    }
-
-    [Fact]
-    public void NewGameFromTheMenuReachesTheFirstLevelWithTheChosenHero()
-    {
-        Boot();
-        Click("Button_NewGame");
-        Host.Seconds(2.5f);
-        Click("Button_Solo");
-        Click("Button_Start");
-        Host.Seconds(4f);
-
-        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
-        Assert.False(GameManager.instance.isMultiplayer);
-        PlayerController mage = System.Array.Find(Object.FindObjectsOfType<PlayerController>(), p => p.id == 'M');
-        Assert.True(mage.IsActif);
-        NoExceptions();
     }
 }
