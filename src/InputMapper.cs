@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Captures the next input for the remap screens. GetKeyOrAxisPressed starts a capture; the next
-/// key or pad button pressed raises KeyPressed with its KeyCode, or the next pad axis pushed past
-/// half way (positive side) raises AxisPressed with its Unity name ("Joy1Axis10").
+/// key or pad button pressed raises KeyPressed with its KeyCode, or the next pad trigger (axis 9 or
+/// 10, the only axes the menus map) pushed past half way raises AxisPressed with its Unity name
+/// ("Joy1Axis10").
 /// Nothing within the time-out raises KeyPressed(KeyCode.None).
 /// </summary>
 public class InputMapper : MonoBehaviour
@@ -18,7 +19,7 @@ public class InputMapper : MonoBehaviour
     [SerializeField] private float axisThreshold = 0.5f;
 
     private const int MaxPads = 8;
-    private const int MaxPadAxes = 28;
+    private const int FirstTrigger = 9, LastTrigger = 10;
 
     private static KeyCode[] keys;
     private static string[] padAxes;
@@ -80,7 +81,7 @@ public class InputMapper : MonoBehaviour
     }
 
     // The keys in KeyCode order, the any-pad JoystickButtonN last so a button's pad is named;
-    // and every pad axis name.
+    // and every pad's trigger axis names.
     private static void BuildLists()
     {
         if (keys == null)
@@ -108,7 +109,7 @@ public class InputMapper : MonoBehaviour
             List<string> names = new List<string>();
             for (int pad = 1; pad <= MaxPads; pad++)
             {
-                for (int axis = 1; axis <= MaxPadAxes; axis++)
+                for (int axis = FirstTrigger; axis <= LastTrigger; axis++)
                 {
                     names.Add("Joy" + pad + "Axis" + axis);
                 }

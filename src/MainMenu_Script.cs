@@ -614,7 +614,7 @@ public class MainMenu_Script : MonoBehaviour {
 
             // Adjust selecting box on button (Only for Gamepad)
             if (evSys != null && InputManager.Instance.GetInputController(PlayerID.One) == ControllerType.Gamepad) {
-                evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.EXIT].GetComponentInChildren<Button>().gameObject);
+                evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.EXIT].GetComponentInChildren<Button>(true).gameObject);
             } else {
                 evSys.SetSelectedGameObject(null);
             }
@@ -699,6 +699,7 @@ public class MainMenu_Script : MonoBehaviour {
             if (selectedPlay == 0) {
                 ValueManager.instance.level = 0;
                 ValueManager.instance.levelTime = 0;
+                GameManager.instance.ResetTimers();
                 GameManager.instance.NextLevel();
                 GameManager.instance.paused = true;
                 LoadFile(GameManager.instance.checkpointFile);
@@ -734,7 +735,7 @@ public class MainMenu_Script : MonoBehaviour {
 
                 // Adjust selecting box on button (Only for Gamepad)
                 if (evSys != null && InputManager.Instance.GetInputController(PlayerID.One) == ControllerType.Gamepad) {
-                    evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.LOAD].GetComponentInChildren<Button>().gameObject);
+                    evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.LOAD].GetComponentInChildren<Button>(true).gameObject);
                 }
             }
         }
@@ -959,7 +960,7 @@ public class MainMenu_Script : MonoBehaviour {
     }
 
     public void ConfigToChangeSensitivity(int _player) {
-        Slider[] sliders = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Slider>();
+        Slider[] sliders = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Slider>(true);
         // Keyboard scale 0.4, gamepad 5.0. E.g. slider 2 → 0.8 on keyboard or 10 on gamepad.
         // UpdateConfigUI divides by the same factors to rebuild the slider.
         float baseSens = 0.4f;
@@ -986,7 +987,7 @@ public class MainMenu_Script : MonoBehaviour {
 
     public void ConfigToChangeAxis(int _axis) {
 
-        Dropdown[] dropdown = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Dropdown>();
+        Dropdown[] dropdown = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Dropdown>(true);
 
         // Apply the inversion chosen in the matching dropdown
         switch (_axis) {
@@ -1075,14 +1076,14 @@ public class MainMenu_Script : MonoBehaviour {
                 // Save keeps the edited copy; cancel restores the untouched one.
                 playOne = changingConfig;
             } else {
-                playOne = unsavedConfig;
+                InputManager.Instance.SetInputConfig(PlayerID.One, playOne = unsavedConfig);
             }
         } else {
             inputControllerIsGamepad = contTwo == ControllerType.Gamepad;
             if (_save) {
                 playTwo = changingConfig;
             } else {
-                playTwo = unsavedConfig;
+                InputManager.Instance.SetInputConfig(PlayerID.Two, playTwo = unsavedConfig);
             }
         }
         if (_save) {
@@ -1268,7 +1269,7 @@ public class MainMenu_Script : MonoBehaviour {
                 MainToExit();
                 if (_value == (int)ValidateButtons.CANCEL) {
                     if (evSys != null) {
-                        evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.START].GetComponentInChildren<Button>().gameObject);
+                        evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.START].GetComponentInChildren<Button>(true).gameObject);
                     }
                 }
                 break;
@@ -1417,7 +1418,7 @@ public class MainMenu_Script : MonoBehaviour {
         playTwo = InputManager.Instance.PlayerTwoConfig;
         contTwo = InputManager.Instance.GetInputController(PlayerID.Two);
 
-        Dropdown[] dropdown = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Dropdown>();
+        Dropdown[] dropdown = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Dropdown>(true);
         if (dropdown.Length > 3) {
             dropdown[0].value = playOne.Axes["CamHorizontal"].invert ? 1 : 0;
             dropdown[1].value = playOne.Axes["CamVertical"].invert ? 1 : 0;
@@ -1426,7 +1427,7 @@ public class MainMenu_Script : MonoBehaviour {
         }
 
 
-        Slider[] sliders = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Slider>();
+        Slider[] sliders = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Slider>(true);
         if (sliders.Length > 1) {
             // The first ControllerType value uses the 0.4 keyboard scale; any other uses 5.0.
             if (contOne == 0) {
@@ -1444,7 +1445,7 @@ public class MainMenu_Script : MonoBehaviour {
         // Toggles are set only on entry. Doing it on each controller change would refire the
         // toggle callbacks that call this method.
         if (_toggled) {
-            Toggle[] toggles = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Toggle>();
+            Toggle[] toggles = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Toggle>(true);
             if (toggles.Length > 1) {
                 toggles[0].isOn = (contOne == ControllerType.Gamepad);
                 toggles[1].isOn = (contTwo == ControllerType.Gamepad);

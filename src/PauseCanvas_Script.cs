@@ -539,6 +539,7 @@ public class PauseCanvas_Script : MonoBehaviour
         // Settings are loaded first so the sliders, dropdowns and mixer match the stored values
         // before anything plays.
         LoadFromValues();
+        changedOptions = false;
 
         eol_finished = false;
         transitionOut = false;
@@ -2073,16 +2074,9 @@ public class PauseCanvas_Script : MonoBehaviour
                 string loadFile = StreamHelper.ReadFile(fileName);
                 SaveFile loadedFile = JsonUtility.FromJson<SaveFile>(loadFile);
 
-                // One living character counts as one player alive. Both above 0 health count as
-                // two.
-                if(loadedFile.healthMage > 0 && loadedFile.healthWarrior > 0)
-                {
-                    GameManager.instance.PlayerAlive = 2;
-                }
-                else
-                {
-                    GameManager.instance.PlayerAlive = 1;
-                }
+                // Both heroes count as alive: one saved at 0 health counts himself out when the
+                // level applies it and his Update sees it.
+                GameManager.instance.PlayerAlive = 2;
 
                 GameManager.instance.SetSaveFile(loadedFile);
             }
@@ -2194,7 +2188,7 @@ public class PauseCanvas_Script : MonoBehaviour
             GameObject resRoom = (screenModes[(int)Screens.Pause].GetComponentsInChildren<Image>(true)[1]).gameObject;
             if (resRoom != null)
             {
-                Localizer resLoc = resRoom.GetComponentInChildren<Localizer>();
+                Localizer resLoc = resRoom.GetComponentInChildren<Localizer>(true);
                 if (resLoc != null)
                 {
                     resLoc.SetNewText(roomText);

@@ -42,12 +42,12 @@ public class PlayerActivator : MonoBehaviour
                     playerM = player.GetComponent<PlayerController>();
                 }
             }
-            // When the game does not start as the mage, control swaps to playerW; both players
-            // must have been found, or this throws.
-            if (!GameManager.instance.startAsMage)
+            // When the game does not start as the mage, control swaps to playerW; in multiplayer
+            // the leader is set either way. Both players must have been found, or this throws.
+            if (!GameManager.instance.startAsMage || GameManager.instance.isMultiplayer)
             {
-                playerM.IsActif = false;
-                playerW.IsActif = true;
+                playerM.IsActif = GameManager.instance.startAsMage;
+                playerW.IsActif = !GameManager.instance.startAsMage;
             }
             // The camera only starts following once the players are set up.
             FindObjectOfType<CameraMaster>().StartAfterCinematic();

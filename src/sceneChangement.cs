@@ -4,9 +4,8 @@ public class sceneChangement : MonoBehaviour
 {
     public void ChangeScene(int numScene)
     {
-        // Index 0 is kept for the main menu; anything out of range falls back to scene 1. The
-        // upper check allows sceneCountInBuildSettings itself, which is one past the last index.
-        if (numScene > 0 && numScene <= UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings)//numScene = index de la scene chargée => L'index 0 étant la scene de base (cf menu principal)
+        // Index 0 is kept for the main menu; anything out of range falls back to scene 1.
+        if (numScene > 0 && numScene < UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings)//numScene = index de la scene chargée => L'index 0 étant la scene de base (cf menu principal)
         {
             SceneLoader.LoadLevelAsync(numScene);
         }

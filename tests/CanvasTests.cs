@@ -148,7 +148,6 @@ public class CanvasTests : CanvasTest
         ClickThenFade("Button_Yes");
 
         Assert.Equal(2, GameManager.instance.checkpointFile.checkpoint);
-        Assert.Equal(1, GameManager.instance.PlayerAlive);
         Assert.Equal(80, ValueManager.instance.healthWarrior);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(SceneLoader.IsLoading);
