@@ -133,14 +133,12 @@ public class GameManager : MonoBehaviour {
 
         // A new level starts at checkpoint 0 with both characters at 100 health.
         SetSaveFile(nextLevel, 0, 100, 100);
-        PlayerAlive = 2;
     }
 
     public void RestartLevel() {
         int nextLevel = (ValueManager.instance.level);
 
         SetSaveFile(nextLevel, 0, 100, 100);
-        PlayerAlive = 2;
     }
 
     /// <summary>
@@ -156,6 +154,7 @@ public class GameManager : MonoBehaviour {
             healthWarrior = _HPWarrior
         };
         SetSaveFile(save);
+        PlayerAlive = 2;
     }
 
     /// <summary>

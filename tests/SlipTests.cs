@@ -35,6 +35,7 @@ public class SlipTests : CanvasTest
         Settle();
         Assert.True(Find<Toggle>("Toggle_Gamepad_P2").isOn);
         Assert.Equal(0.5f, Find<Slider>("Slider_Sensitivity_P2").value);
+        Assert.Equal(1, Find<Dropdown>("Dropdown_InvertY_P2").value);
         Click("Button_ConfigBack");
         Settle();
         Click("Button_OptionsBack");
