@@ -154,6 +154,7 @@ public class GameManager : MonoBehaviour {
             healthWarrior = _HPWarrior
         };
         SetSaveFile(save);
+        PlayerAlive = 2;
     }
 
     /// <summary>
