@@ -18,9 +18,9 @@ public class MenuSettingsTests : GameTest
 
     static string Key(string row) { return GameObject.Find("Key_" + row).GetComponentsInChildren<Text>()[1].text; }
 
-    static AxisConfig Live(PlayerID player, string axis) { return InputManager.GetAxisConfig(player, axis); }
+    internal static AxisConfig Live(PlayerID player, string axis) { return InputManager.GetAxisConfig(player, axis); }
 
-    static void OpenControls()
+    internal static void OpenControls()
     {
         Boot();
         Click("Button_Options");

@@ -4,21 +4,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static MenuTests;
+using static MenuSettingsTests;
 
 /// <summary>Slips a player meets: hidden screens, timers, lives, co-op after the intro, key capture.</summary>
 public class SlipTests : CanvasTest
 {
-    static AxisConfig Live(PlayerID player, string axis) { return InputManager.GetAxisConfig(player, axis); }
-
-    static void OpenControls()
-    {
-        Boot();
-        Click("Button_Options");
-        Settle();
-        Click("Button_Controls");
-        Settle();
-    }
-
     [Fact]
     public void MenusAndThePauseHintReachScreensNotShownYet()
     {
