@@ -107,11 +107,11 @@ public class Telekinable : MonoBehaviour
 
         // Only a released object moving at 5 or more hurts enemies: damage is 10 × (speed − 4), so
         // 7 units/s gives 30.
-        if (!isUsed && rb.velocity.magnitude >= 5)
+        if (!isUsed && collision.relativeVelocity.magnitude >= 5)
         {
             if (collision.gameObject.layer == 8) //8 => Ennemy //Ennemi hit
             {
-                int dmg = (int)(10 * (rb.velocity.magnitude - 4));
+                int dmg = (int)(10 * (collision.relativeVelocity.magnitude - 4));
 
                 if (collision.gameObject.GetComponent<GobelinController>())
                 {

@@ -148,9 +148,9 @@ public class EnemyTests : GameTest
         Host.Seconds(1.6f);
         Assert.True(shot == null);
 
-        // A crate thrown past it at 14 u/s, brushing its side, hits it for 10 × (14 − 4) = 100.
+        // A crate thrown straight at it at 14 u/s hits it for 10 × (14 − 4) = 100.
         GameObject crate = new GameObject("Crate");
-        crate.transform.position = archer.transform.position + new Vector3(2f, 0.8f, 0.66f);
+        crate.transform.position = archer.transform.position + new Vector3(2f, 0.8f, 0f);
         crate.AddComponent<Rigidbody>().velocity = new Vector3(-14f, 0f, 0f);
         crate.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
         crate.AddComponent<MeshFilter>();

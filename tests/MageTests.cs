@@ -203,9 +203,8 @@ public class MageTests : GameTest
         }
 
         GobelinController goblin = Heroes.Goblin(new Vector3(0f, 0f, 20f));
-        // Thrown past the goblin, brushing its side (within the contact offset, so the crate keeps
-        // its speed): 10 × (7 - 4) damage.
-        crate.transform.position = new Vector3(-0.91f, 1f, 18.8f);
+        // Thrown straight at the goblin: 10 × (7 - 4) damage.
+        crate.transform.position = new Vector3(0f, 1f, 18.8f);
         crate.velocity = new Vector3(0f, 0f, 7f);
         Host.Seconds(0.1f);
         Assert.Equal(500 - 30, goblin.GetHP());

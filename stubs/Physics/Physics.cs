@@ -226,8 +226,10 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Send(c.a, "OnCollision" + phase, new Collision { m_Collider = c.b, m_Body = c.b.attachedRigidbody });
-                    Send(c.b, "OnCollision" + phase, new Collision { m_Collider = c.a, m_Body = c.a.attachedRigidbody });
+                    Rigidbody ra = c.a.attachedRigidbody, rb = c.b.attachedRigidbody;
+                    Vector3 relative = (rb != null ? rb.stepVelocity : Vector3.zero) - (ra != null ? ra.stepVelocity : Vector3.zero);
+                    Send(c.a, "OnCollision" + phase, new Collision { m_Collider = c.b, m_Body = rb, m_RelativeVelocity = relative });
+                    Send(c.b, "OnCollision" + phase, new Collision { m_Collider = c.a, m_Body = ra, m_RelativeVelocity = -relative });
                 }
             }
         }

@@ -16,6 +16,10 @@ namespace UnityEngine
         public float sleepThreshold = 0.005f; // kept; bodies never sleep here
         public CollisionDetectionMode collisionDetectionMode = CollisionDetectionMode.Discrete;
 
+        // The velocity this step moved the body with, before the push-out took any of it (zero
+        // when kinematic): what Collision.relativeVelocity reads.
+        internal Vector3 stepVelocity;
+
         // Applied at the next fixed step, as Unity applies added forces in its simulation step.
         Vector3 pendingAcceleration, pendingVelocityChange;
         Vector3 pendingAngularAcceleration, pendingAngularVelocityChange;
@@ -60,6 +64,7 @@ namespace UnityEngine
         {
             if (isKinematic)
             {
+                stepVelocity = Vector3.zero;
                 pendingAcceleration = pendingVelocityChange = Vector3.zero;
                 pendingAngularAcceleration = pendingAngularVelocityChange = Vector3.zero;
                 return;
@@ -69,6 +74,7 @@ namespace UnityEngine
             angularVelocity += pendingAngularAcceleration * dt + pendingAngularVelocityChange;
             pendingAcceleration = pendingVelocityChange = Vector3.zero;
             pendingAngularAcceleration = pendingAngularVelocityChange = Vector3.zero;
+            stepVelocity = velocity;
 
             if (angularDrag > 0f) angularVelocity *= 1f / (1f + angularDrag * dt);
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Application: persistentDataPath (one folder for the game, kept between runs:
-// ~/.config/unity3d/DefaultCompany/TwoHeroes, as Unity's on Linux, unless the host sets one) and Quit
-// (only recorded).
+// ~/.config/unity3d/DefaultCompany/TwoHeroes, or under $XDG_CONFIG_HOME when set, as Unity's on
+// Linux, made when missing, unless the host sets one) and Quit (only recorded).
 using System;
 using System.IO;
 
@@ -19,7 +19,7 @@ namespace UnityEngine
             get
             {
                 if (persistentPath == null)
-                    SetPersistentDataPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "DefaultCompany", "TwoHeroes"));
+                    SetPersistentDataPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "DefaultCompany", "TwoHeroes"));
                 Directory.CreateDirectory(persistentPath);
                 return persistentPath;
             }
