@@ -10,7 +10,6 @@ static class Heroes
     public static Rigidbody Body(Component c) { return c.GetComponent<Rigidbody>(); }
     public static GameObject AimCamera() { return Object.FindObjectOfType<CameraMaster>().GetCamera(PlayerID.One); }
 
-    /// <summary>A key held for one frame, then released.</summary>
     /// <summary>A box collider at pos; a crate adds a Rigidbody (and a Telekinable).</summary>
     public static BoxCollider Box(string name, Vector3 pos, Vector3 size, string tag = "Untagged", bool trigger = false)
     {
