@@ -78,7 +78,7 @@ public class Magie : MonoBehaviour {
                 // The wall centre is taken in world space, but size is the local size, so the face
                 // tests assume an unscaled, roughly axis-aligned wall.
                 Vector3 colliderMurPosition = other.gameObject.transform.TransformPoint(mur.center);
-                Vector3 colliderMurSize = mur.size;
+                Vector3 colliderMurSize = mur.size / 2;
 
                 Vector3 posMagie = this.transform.position;
 
@@ -94,25 +94,23 @@ public class Magie : MonoBehaviour {
                 }
                 else if (posMagie.z <= colliderMurPosition.z - colliderMurSize.z + 0.1f)
                 {
-                    magieVelocity = Vector3.Reflect(magieVelocity, -other.gameObject.transform.right);
+                    magieVelocity = Vector3.Reflect(magieVelocity, -other.gameObject.transform.forward);
                 }
                 else if (posMagie.z > colliderMurPosition.z + colliderMurSize.z - 0.1f)
                 {
-                    magieVelocity = Vector3.Reflect(magieVelocity, other.gameObject.transform.right);
+                    magieVelocity = Vector3.Reflect(magieVelocity, other.gameObject.transform.forward);
                 }
                 else if (posMagie.x < colliderMurPosition.x - colliderMurSize.x + 0.1f)
                 {
-                    magieVelocity = Vector3.Reflect(magieVelocity, -other.gameObject.transform.forward);
+                    magieVelocity = Vector3.Reflect(magieVelocity, -other.gameObject.transform.right);
                 }
                 else
                 {
-                    magieVelocity = Vector3.Reflect(magieVelocity, other.gameObject.transform.forward);
+                    magieVelocity = Vector3.Reflect(magieVelocity, other.gameObject.transform.right);
                 }
 
                 GetComponent<Rigidbody>().velocity = magieVelocity;
-                // LookAt takes a point, so the projectile faces the world position equal to its
-                // velocity, not its direction of travel.
-                this.transform.LookAt(magieVelocity);
+                this.transform.LookAt(this.transform.position + magieVelocity);
                 nbBounce++;
             }
             else

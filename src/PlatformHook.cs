@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,10 +7,10 @@ using UnityEngine;
 public class PlatformHook : MonoBehaviour
 {
     /// <summary>
-    /// Counts extra contacts from objects already parented here, so one exit does not unparent an
-    /// object still touching.
+    /// Counts, for each object already parented here, its extra contacts, so one exit does not
+    /// unparent an object still touching.
     /// </summary>
-    private int nbHook;
+    private Dictionary<Transform, int> nbHook = new Dictionary<Transform, int>();
 
     // Start is called before the first frame update
     void Start()
@@ -37,13 +38,13 @@ public class PlatformHook : MonoBehaviour
         }
         else
         {
-            nbHook++;
+            nbHook[collision.transform] = nbHook.TryGetValue(collision.transform, out int n) ? n + 1 : 1;
         }
     }
 
     private void OnCollisionExit(Collision collision)
     {
-        if (nbHook > 0) nbHook--;
+        if (nbHook.TryGetValue(collision.transform, out int n) && n > 0) nbHook[collision.transform] = n - 1;
         else if (collision.transform.parent != null && collision.transform.parent == transform)
         {
             collision.transform.parent = null;

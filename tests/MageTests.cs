@@ -52,6 +52,14 @@ public class MageTests : GameTest
 
         Magie bouncing = Hit(Heroes.Box("Wall", new Vector3(0f, 5f, 30f), new Vector3(2f, 1f, 2f), "MagicBounce"), false, Vector3.down * 20f, 6f);
         Assert.Equal(Vector3.up * 20f, Heroes.Body(bouncing).velocity);
+        // A side face is told by the wall's half size and bounces the spell back along its normal.
+        BoxCollider side = Heroes.Box("Side", new Vector3(0f, 0f, 30f), new Vector3(2f, 4f, 2f), "MagicBounce");
+        foreach (Vector3 v in new[] { Vector3.forward * 20f, Vector3.right * 20f })
+        {
+            GameObject spell = Heroes.Spell(PrefabManager.instance.projectile, new Vector3(0f, 0f, 30f) - v.normalized * 0.95f, v);
+            spell.SendMessage("OnTriggerEnter", side);
+            Assert.Equal(-v, Heroes.Body(spell.transform).velocity);
+        }
 
         Vector3 far = new Vector3(0f, 50f, 0f);
         BoxCollider bottle = Heroes.Box("Bottle", far, Vector3.one, "Bouteille");

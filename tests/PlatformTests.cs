@@ -137,6 +137,23 @@ public class PlatformTests : GameTest
     }
 
     [Fact]
+    public void PlatformHookLetsOneRiderGoWhileAnotherStillTouchesTwice()
+    {
+        StartLevel();
+        Transform carrier = Platform(Direct, Returner, 2f, 60f, 0f, 20f, 30f);
+        Rigidbody twice = Heroes.Crate(new Vector3(21f, 0.5f, 0f));
+        twice.gameObject.AddComponent<BoxCollider>();   // a second contact with the platform
+        Rigidbody once = Heroes.Crate(new Vector3(19f, 0.5f, 0f));
+        Host.Frames(2);
+        Assert.True(twice.transform.parent == carrier && once.transform.parent == carrier);
+        once.transform.position = new Vector3(19f, 0.5f, 10f);
+        Host.Frames(2);
+        Assert.Null(once.transform.parent);
+        Assert.Same(carrier, twice.transform.parent);
+        NoExceptions();
+    }
+
+    [Fact]
     public void DisableOnReloadZeroesTheFirstWaypointsOnLaterLoads()
     {
         Host.RegisterScene("Assets/_Scene/Test.unity", () =>
