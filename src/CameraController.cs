@@ -316,6 +316,7 @@ public class CameraController : MonoBehaviour
     {
         damping = 0.15f;
         timeTP = 1.5f;
+        isTpBackward = false;
     }
 
     void HandleBackWardTP(float orientation)

@@ -144,7 +144,6 @@ public class CameraMaster : MonoBehaviour
         // Both rigs are active at this point, so the active hero keeps its rig and the other rig
         // is disabled.
         SelectTarget(false);
-        CameraSwitchToSingleplayer();
     }
 
     void SinglePlayerMode()

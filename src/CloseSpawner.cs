@@ -38,8 +38,6 @@ public class CloseSpawner : MonoBehaviour {
                 isClosing = false;
             }
         }
-        // Close and ReOpen set separate flags, so if both are set the pikes grow and shrink in the
-        // same frame.
         if (mustReopen)
         {
             if (pikes[0].transform.localScale.y > 0.1f)
@@ -61,6 +59,7 @@ public class CloseSpawner : MonoBehaviour {
     public void Close()
     {
         isClosing = true;
+        mustReopen = false;
         // The spawner is disabled immediately, before the pikes finish rising.
         this.gameObject.GetComponent<Spawner>().IsActive = false;
     }
@@ -69,5 +68,6 @@ public class CloseSpawner : MonoBehaviour {
     {
         this.gameObject.GetComponent<Spawner>().IsActive = true;
         mustReopen = true;
+        isClosing = false;
     }
 }

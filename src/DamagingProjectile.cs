@@ -40,7 +40,7 @@ public class DamagingProjectile : MonoBehaviour
     {
         // GetComponent returns null when a tagged Player has no PlayerController, and
         // InflictDamage would then throw.
-        if (other.gameObject.CompareTag("Player"))
+        if (other.gameObject.CompareTag("Player") && !hasDamaged)
         {
             PlayerController target = other.GetComponent<PlayerController>();
             InflictDamage(target);

@@ -39,8 +39,10 @@ public class GobelinController : MonoBehaviour
             if (GameManager.instance.isMultiplayer)
             {
                 GameObject[] targets = GameObject.FindGameObjectsWithTag ("Player");
-                ChangeTarget (targets[Random.Range(0,targets.Length)]);
-                targetManager = target.GetComponent<PlayerController> ();
+                if (targets.Length > 0)
+                    ChangeTarget (targets[Random.Range(0,targets.Length)]);
+                if (target != null)
+                    targetManager = target.GetComponent<PlayerController> ();
             }else {
                 GameObject[] targets = GameObject.FindGameObjectsWithTag("Player");
                 foreach (GameObject t in targets)
@@ -48,8 +50,9 @@ public class GobelinController : MonoBehaviour
                     if (t.GetComponent<PlayerController>() != null && t.GetComponent<PlayerController>().IsActif)
                         ChangeTarget(t);
                 }
-                // If no player is active, target stays null and this line throws.
-                targetManager = target.GetComponent<PlayerController> ();
+                // If no player is active, target stays null and the goblin stays where it is.
+                if (target != null)
+                    targetManager = target.GetComponent<PlayerController> ();
             }
         }
         else
@@ -76,7 +79,8 @@ public class GobelinController : MonoBehaviour
                     }
                 }
             }
-            agent.SetDestination (target.transform.position);
+            if (target != null)
+                agent.SetDestination (target.transform.position);
         }else
         {
             target = null;

@@ -40,7 +40,8 @@ public class GobelinDistController : MonoBehaviour {
             //Recupérer tous les joueurs
             GameObject[] player = GameObject.FindGameObjectsWithTag("Player");
             //Choisir aléatoirement un joueur comme cible
-            ChangeTarget(player[Random.Range(0, player.Length)]);
+            if (player.Length > 0)
+                ChangeTarget(player[Random.Range(0, player.Length)]);
         } else {
             foreach (GameObject p in GameObject.FindGameObjectsWithTag("Player")) {
                 if (p.GetComponent<PlayerController>() != null && p.GetComponent<PlayerController>().IsActif == true) {
@@ -65,9 +66,9 @@ public class GobelinDistController : MonoBehaviour {
                 }
             }
 
-            // Assumes a target was found in Start; with no active player the target stays null
-            // here.
-            agent.SetDestination(target.transform.position);
+            // With no active player found the target stays null, and the enemy stays where it is.
+            if (target != null)
+                agent.SetDestination(target.transform.position);
         } else {
             // While dead the agent is held in place, and the object is destroyed once depopTimer
             // passes 3 seconds, which leaves time for the death animation.
@@ -90,6 +91,8 @@ public class GobelinDistController : MonoBehaviour {
     }
 
     void Attack() {
+        if (target == null)
+            return;
         GameObject proj = Instantiate(projectile, transform.position, Quaternion.identity);
 
         // Forward points from the target back to this enemy, which is the reverse of the force

@@ -24,7 +24,7 @@ public class IFadable : MonoBehaviour
     /// <summary>
     /// the transparency value found on the materiel because of the last state
     /// </summary>
-    private static float lastTransparence;
+    private float lastTransparence;
 
     /// <summary>
     /// materials that will be affected by the fading
@@ -64,8 +64,6 @@ public class IFadable : MonoBehaviour
     {
         materials = GetComponentsInChildren<MeshRenderer>().SelectMany(x => x.materials).ToArray();
         oldColors = materials.Select((Material x) => x.color).ToArray();
-        // lastTransparence is static and shared by every IFadable, so each Start resets it for all
-        // of them.
         lastTransparence = 1f;
         isOpaque = true;
     }

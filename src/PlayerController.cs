@@ -785,6 +785,7 @@ public class PlayerController : MonoBehaviour
     {
         if (AddTraumaCoroutine != null)
             StopCoroutine(AddTraumaCoroutine);
+        isRunning = false;
         if (anim != null)
             anim.Rebind();
         timerG = 0;
@@ -1286,6 +1287,7 @@ public class PlayerController : MonoBehaviour
             StartSwitchLimitator();
             if (AddTraumaCoroutine != null)
                 StopCoroutine(AddTraumaCoroutine);
+            isRunning = false;
             if (anim != null && !anim.isInitialized)
                 anim.Rebind();
             timerG = 0;

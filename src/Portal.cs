@@ -52,12 +52,12 @@ public class Portal : MonoBehaviour
 
             portal1 = dual.portal1;
             portal1.fxPortalBlue.SetActive(true);
-            portal1.fxPortalBlue.transform.localPosition = sortie.localPosition;
+            portal1.fxPortalBlue.transform.localPosition = portal1.sortie.localPosition;
             portal1.fxPortalBlue.GetComponent<ParticleSystem>().Play();
 
             portal2 = dual.portal2;
             portal2.fxPortalGreen.SetActive(true);
-            portal2.fxPortalGreen.transform.localPosition = sortie.localPosition;
+            portal2.fxPortalGreen.transform.localPosition = portal2.sortie.localPosition;
             portal2.fxPortalGreen.GetComponent<ParticleSystem>().Play();
         }
         else

@@ -26,11 +26,13 @@ public class StateChargingMagic : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Lets the radius be tuned at run time; applied only when it changes.
+        // Lets the radius be tuned at run time; applied only when it changes, to the stage 4 zone,
+        // the only one with a collider (earlier stages take the radius when they reach stage 4).
         if (actualRadius != TempRadiusCollider)
         {
             actualRadius = TempRadiusCollider;
-            chargingZone.GetComponent<SphereCollider>().radius = TempRadiusCollider;
+            if (numStateCharging >= 4)
+                chargingZone.GetComponent<SphereCollider>().radius = TempRadiusCollider;
         }
     }
 

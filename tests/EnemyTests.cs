@@ -239,9 +239,10 @@ public class EnemyTests : GameTest
         Host.Seconds(3.1f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<GobelinController>());
 
-        closer.ReOpen();
+        closer.ReOpen();        // past its kill limit the spawner closes again at once: the pikes stay up
         Host.Frames(12);
-        Assert.True(pike.localScale.y <= 0.11f);
+        Assert.False(spawner.IsActive);
+        Assert.True(pike.localScale.y >= 1f);
         NoExceptions();
     }
 
