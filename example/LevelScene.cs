@@ -500,8 +500,8 @@ public static partial class Scenes
     /// Screens enum (0 Pause, 1 Options, 2 ControlConfig, 3 KeyConfig, 4 Validation, 5 Save,
     /// 6 unused, 7 EndOfLevel, 8 Defeat, 9 the HUD), the selector and the controller notice.
     /// Only the HUD starts shown. Buttons are named Button_*, and call the script as a click would.
-    /// Each sub-screen's first button is its way back (the script's Action key presses the first
-    /// button of the shown screen).
+    /// Each sub-screen's first button is its way back (a pad's selection starts on it, and the
+    /// script's Action key presses the selected button).
     /// </summary>
     static void BuildInGameCanvas(GameObject parent)
     {

@@ -836,9 +836,12 @@ public class PauseCanvas_Script : MonoBehaviour
                             // has a width.
                             if (!transitioning && validate == -1 && !rayCatcherWhenInputWaiting.activeSelf && subposSelectorOne > 0.001f)
                             {
-                                Button resBut = screenModes[stateActive].GetComponentsInChildren<Button>()[0];
+                                Button resBut = subBut.GetComponent<Button>();
 
-                                resBut.onClick.Invoke();
+                                if (resBut != null)
+                                {
+                                    resBut.onClick.Invoke();
+                                }
                             }
                         }
 

@@ -133,6 +133,13 @@ public class CanvasTests : CanvasTest
         Press(KeyCode.Joystick1Button0);
         Assert.False(GameManager.instance.paused);
         Assert.False(Shown("Screen_Pause"));
+
+        // Action clicks the button the pad has selected.
+        Press(KeyCode.Joystick1Button7);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find("Button_Options"));
+        Press(KeyCode.Joystick1Button0);
+        Host.Seconds(1);
+        Assert.True(Shown("Screen_Options"));
         NoExceptions();
     }
 
