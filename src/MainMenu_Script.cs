@@ -461,7 +461,7 @@ public class MainMenu_Script : MonoBehaviour {
             offsetX *= (Screen.height / 1920f);
 
             // don't replace if to close to avoid jitter
-            float dist = Vector3.Distance(new Vector3(Screen.width / 2, Screen.height / 2), selectionTransform.position);
+            float dist = Vector3.Distance(selector.transform.position, selectionTransform.position - new Vector3(offsetX, 0));
             if (dist > 5) {
                 selector.transform.position = selectionTransform.position - new Vector3(offsetX, 0);
             }

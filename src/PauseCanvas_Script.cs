@@ -753,9 +753,9 @@ public class PauseCanvas_Script : MonoBehaviour
                 posSelectorOne += 110;
                 posSelectorOne *= (float)Screen.height / 1920;
 
-                float distPosSelector = Vector3.Distance(new Vector3(Screen.width / 2, Screen.height / 2), rectTransOne.position);
-                // The selector is not moved while the selected object sits within 5 pixels of the
-                // screen centre.
+                float distPosSelector = Vector3.Distance(selector.transform.position, rectTransOne.position - new Vector3(posSelectorOne, 0, 0));
+                // The selector is not moved while it sits within 5 pixels of its place beside the
+                // selected object.
                 if (distPosSelector > 5)
                 {
                     selector.transform.position = rectTransOne.position - new Vector3(posSelectorOne, 0, 0);

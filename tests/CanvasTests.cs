@@ -140,6 +140,11 @@ public class CanvasTests : CanvasTest
         Press(KeyCode.Joystick1Button0);
         Host.Seconds(1);
         Assert.True(Shown("Screen_Options"));
+
+        // The selector goes beside the selected button, one at the screen's centre too.
+        GameObject.Find("Button_Back_Options").transform.position = new Vector3(960f, 540f, 0f);
+        Host.Frame();
+        Assert.Equal(new Vector3(785.625f, 540f, 0f), UI("Selector").transform.position);
         NoExceptions();
     }
 

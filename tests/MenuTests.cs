@@ -73,6 +73,19 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void APadsSelectorStandsBesideTheFocusedButtonAlsoAtTheScreenCentre()
+    {
+        Boot();
+        InputManager.Instance.InitPlayer(PlayerID.One, ControllerType.Gamepad);
+        Click("Button_Options");
+        Settle();
+        GameObject.Find("Button_OptionsBack").transform.position = new Vector3(960f, 540f, 0f);
+        Host.Frame();
+        Assert.Equal(new Vector3(870f, 540f, 0f), GameObject.Find("Selector").transform.position);
+        NoExceptions();
+    }
+
+    [Fact]
     public void ExitAsksFirstAndQuitsOnlyOnYes()
     {
         Boot();
