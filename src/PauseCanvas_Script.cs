@@ -2446,8 +2446,8 @@ public class PauseCanvas_Script : MonoBehaviour
 
             screenModes[(int)Screens.Pause].SetActive(paused);
 
-            PauseToOptions();
-            OptionsToControlConfigs();
+            UpdateConfigUI(true);
+            StateChange((int)Screens.Pause, (int)Screens.ControlConfig);
         }
 
         GameManager.instance.paused = paused;

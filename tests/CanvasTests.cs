@@ -354,8 +354,10 @@ public class CanvasTests : CanvasTest
         Host.Frame();
         Assert.Equal("Controller 1 has been reconnected!", TextOf("ControllerField"));
 
-        // The notice stays while paused and leaves about a second after play resumes.
+        // The control settings show; the notice stays while paused and leaves about a second
+        // after play resumes.
         Host.Seconds(2);
+        Assert.True(Shown("Screen_ControlConfig"));
         Assert.True(Shown("ControllerField"));
         PauseWithEscape();
         Assert.False(GameManager.instance.paused);
