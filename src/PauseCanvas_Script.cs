@@ -1527,6 +1527,11 @@ public class PauseCanvas_Script : MonoBehaviour
 
             SaveLayoutOfButtons(playerOne);
         }
+        else
+        {
+            // Cancel puts back the layout the screen opened with, which a reset replaced.
+            InputManager.Instance.SetInputConfig(changingID, savingTo == 1 ? playOne : playTwo);
+        }
 
         // -1 and PlayerID.Three mark that no layout is being edited.
         savingTo = -1;

@@ -90,6 +90,15 @@ public class CanvasSettingsTests : CanvasTest
         Assert.True(Shown("Screen_ControlConfig"));
         Assert.Equal(KeyCode.F, InputManager.GetAxisConfig(PlayerID.One, "Action").positive);
 
+        // A reset then cancelled keeps the saved layout, also once the control settings close.
+        ClickThenFade("Button_Layout_P1");
+        ClickThenFade("Button_Reset_Layout");
+        ClickThenFade("Button_Back_Layout");
+        ClickThenFade("Button_Back_Controls");
+        InputManager.Instance.LoadInputConfig(PlayerID.One, ControllerType.Keyboard);
+        Assert.Equal(KeyCode.F, InputManager.GetAxisConfig(PlayerID.One, "Action").positive);
+
+        ClickThenFade("Button_Controls");
         ClickThenFade("Button_Layout_P1");
         ClickThenFade("Button_Reset_Layout");
         Assert.Equal("E", KeyLabel("Action"));
