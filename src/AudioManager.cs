@@ -54,6 +54,7 @@ public class AudioManager : MonoBehaviour
             return;
 
         musicSource.clip = tabMusic[(int)tm];
+        musicSource.Play();
     }
 
     public void PlayNarrator(int num)

@@ -445,6 +445,7 @@ public class CanvasTests : CanvasTest
 
         audio.ChangeMusic(AudioManager.Type_Music.Victory);
         Assert.Same(audio.tabMusic[(int)AudioManager.Type_Music.Victory], music.clip);
+        Assert.True(music.isPlaying);
         NoExceptions();
     }
 }

@@ -20,10 +20,11 @@ namespace UnityEngine
     /// Plays its clip for the clip's length (a looping source keeps playing). Audio runs on its own
     /// clock in Unity, so playback advances by unscaled time. A disabled or inactive source does not
     /// play; when it becomes live (first time, or enabled again) it starts its clip if playOnAwake.
+    /// Assigning another clip stops it, as in Unity.
     /// </summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
+        AudioClip clipValue;
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
@@ -35,6 +36,16 @@ namespace UnityEngine
         readonly Liveness liveness = new Liveness();
 
         public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
+
+        public AudioClip clip
+        {
+            get { return clipValue; }
+            set
+            {
+                if (value != clipValue) { run.playing = false; run.position = run.delay = 0f; }
+                clipValue = value;
+            }
+        }
 
         public bool isPlaying { get { Sync(); return run.playing && Liveness.IsLive(this); } }
 
