@@ -69,10 +69,13 @@ public class SceneLoader : MonoBehaviour
     public static void LoadLevelAsync(string name)
     {
         // Builds a path such as "Assets/_Scene/Level1.unity"; a scene missing from the build
-        // settings gives -1.
+        // settings gives -1 and is not loaded.
         string name_build = string.Format("{1}{0}.unity", name, instance.sceneFolderPath);
         int lvl = SceneUtility.GetBuildIndexByScenePath(name_build);
-        LoadLevelAsync(lvl);
+        if (lvl >= 0)
+        {
+            LoadLevelAsync(lvl);
+        }
     }
 
     IEnumerator loadingCoroutine;

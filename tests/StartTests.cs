@@ -50,6 +50,12 @@ public class StartTests : GameTest
         SceneLoader.LoadLevelAsync("MainMenu");
         Host.Seconds(4f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+
+        // A name not in the build loads nothing and leaves the loader free.
+        SceneLoader.LoadLevelAsync("NoSuchScene");
+        Host.Frame();
+        Assert.False(SceneLoader.IsLoading);
+        Assert.False(Loading().activeSelf);
         NoExceptions();
     }
 
