@@ -1,3 +1,4 @@
+using ExtensionMethods;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -89,6 +90,13 @@ public class StartTests : GameTest
         Assert.False(fader.IsRunning);
         Assert.False(fader.IsOver);
         NoExceptions();
+    }
+
+    [Fact]
+    public void ASpriteCutFromAVerticalSheetGivesItsOwnRegionAsTexture()
+    {
+        Sprite runner = Sprite.Create(new Texture2D(4, 8), new Rect(0f, 4f, 4f, 4f), new Vector2(0.5f, 0.5f));
+        Assert.Equal(4, runner.AsTexture().height);
     }
 
     [Fact]

@@ -10,7 +10,7 @@ namespace ExtensionMethods
         /// </summary>
         public static Texture2D AsTexture(this Sprite sprite)
         {
-            if (sprite.rect.width != sprite.texture.width)//If it's a cut of a spritesheet
+            if (sprite.rect.width != sprite.texture.width || sprite.rect.height != sprite.texture.height)//If it's a cut of a spritesheet
             {
                 Texture2D newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
                 Color[] newColors = sprite.texture.GetPixels((int)sprite.textureRect.x,
