@@ -155,13 +155,13 @@ public class ScreenTransition : MonoBehaviour
                   {
                       // In portrait, the image takes half the screen width; in landscape, it takes
                       // half the screen height.
-                      float spriteratio = onTopRenderer.sprite.rect.width/ onTopRenderer.sprite.rect.height;
+                      float spriteratio = onTopRenderer.sprite.rect.height/ onTopRenderer.sprite.rect.width;
                       imageWidth = screenWidth/2;
                       imageHeight = (int)(imageWidth*spriteratio);
                   }
                   
                   else {
-                      float spriteratio = onTopRenderer.sprite.rect.height/ onTopRenderer.sprite.rect.width;
+                      float spriteratio = onTopRenderer.sprite.rect.width/ onTopRenderer.sprite.rect.height;
 
                       imageHeight = screenHeight/2;
                       imageWidth = (int)(imageHeight*spriteratio);
