@@ -182,7 +182,7 @@ public static class Option_Values
 
     public static void SetDifficulty(int _value)
     {
-        // Accepts 0..6, while NextDifficulty wraps at 6 and so only cycles through 0..5.
+        // Accepts 0..6, the range NextDifficulty cycles through.
         if (_value >= 0 && _value <= 6)
             chosenDifficulty = (Difficulty)_value;
         else
@@ -197,7 +197,7 @@ public static class Option_Values
     public static void NextDifficulty()
     {
         chosenDifficulty = (Difficulty)((int)chosenDifficulty + 1);
-        chosenDifficulty = (Difficulty)((int)chosenDifficulty % 6);
+        chosenDifficulty = (Difficulty)((int)chosenDifficulty % 7);
         if (GameManager.instance != null) {
             GameManager.instance.difficulty = chosenDifficulty;
         }

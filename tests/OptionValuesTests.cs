@@ -29,5 +29,12 @@ public class OptionValuesTests : GameTest
         Assert.Equal((Difficulty)4, Option_Values.GetDifficulty());
         Assert.Equal(1, localization.CultureIndex);
         Assert.Null(localization.GetString("NoSuchKey"));
+
+        // Cycling reaches the last difficulty, then starts over.
+        Option_Values.NextDifficulty();
+        Option_Values.NextDifficulty();
+        Assert.Equal(Difficulty.ONE_HIT_HELL, Option_Values.GetDifficulty());
+        Option_Values.NextDifficulty();
+        Assert.Equal(Difficulty.BABY_STEPS_VERY_EASY, Option_Values.GetDifficulty());
     }
 }
