@@ -39,6 +39,11 @@ public class SlipTests : CanvasTest
         Host.Seconds(4f);
         Pause.SetTutorialTextField(3);
         Assert.Equal("TutoField3", UI("Text_TutoReminder").GetComponent<Localizer>().GetLocalizerText());
+        // A room without a hint hides the copy; the next room's hint shows it again.
+        Pause.SetTutorialTextField(-1);
+        Pause.SetTutorialTextField(4);
+        Assert.True(UI("Image_TutoReminder").activeSelf);
+        Assert.Equal("TutoField4", UI("Text_TutoReminder").GetComponent<Localizer>().GetLocalizerText());
         NoExceptions();
     }
 
