@@ -753,9 +753,9 @@ public class PauseCanvas_Script : MonoBehaviour
                 posSelectorOne += 110;
                 posSelectorOne *= (float)Screen.height / 1920;
 
-                float distPosSelector = Vector3.Distance(new Vector3(Screen.width / 2, Screen.height / 2), rectTransOne.position);
-                // The selector is not moved while the selected object sits within 5 pixels of the
-                // screen centre.
+                float distPosSelector = Vector3.Distance(selector.transform.position, rectTransOne.position - new Vector3(posSelectorOne, 0, 0));
+                // The selector is not moved while it sits within 5 pixels of its place beside the
+                // selected object.
                 if (distPosSelector > 5)
                 {
                     selector.transform.position = rectTransOne.position - new Vector3(posSelectorOne, 0, 0);
@@ -836,9 +836,12 @@ public class PauseCanvas_Script : MonoBehaviour
                             // has a width.
                             if (!transitioning && validate == -1 && !rayCatcherWhenInputWaiting.activeSelf && subposSelectorOne > 0.001f)
                             {
-                                Button resBut = screenModes[stateActive].GetComponentsInChildren<Button>()[0];
+                                Button resBut = subBut.GetComponent<Button>();
 
-                                resBut.onClick.Invoke();
+                                if (resBut != null)
+                                {
+                                    resBut.onClick.Invoke();
+                                }
                             }
                         }
 
@@ -1523,6 +1526,11 @@ public class PauseCanvas_Script : MonoBehaviour
             }
 
             SaveLayoutOfButtons(playerOne);
+        }
+        else
+        {
+            // Cancel puts back the layout the screen opened with, which a reset replaced.
+            InputManager.Instance.SetInputConfig(changingID, savingTo == 1 ? playOne : playTwo);
         }
 
         // -1 and PlayerID.Three mark that no layout is being edited.
@@ -2443,8 +2451,8 @@ public class PauseCanvas_Script : MonoBehaviour
 
             screenModes[(int)Screens.Pause].SetActive(paused);
 
-            PauseToOptions();
-            OptionsToControlConfigs();
+            UpdateConfigUI(true);
+            StateChange((int)Screens.Pause, (int)Screens.ControlConfig);
         }
 
         GameManager.instance.paused = paused;

@@ -133,6 +133,18 @@ public class CanvasTests : CanvasTest
         Press(KeyCode.Joystick1Button0);
         Assert.False(GameManager.instance.paused);
         Assert.False(Shown("Screen_Pause"));
+
+        // Action clicks the button the pad has selected.
+        Press(KeyCode.Joystick1Button7);
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find("Button_Options"));
+        Press(KeyCode.Joystick1Button0);
+        Host.Seconds(1);
+        Assert.True(Shown("Screen_Options"));
+
+        // The selector goes beside the selected button, one at the screen's centre too.
+        GameObject.Find("Button_Back_Options").transform.position = new Vector3(960f, 540f, 0f);
+        Host.Frame();
+        Assert.Equal(new Vector3(785.625f, 540f, 0f), UI("Selector").transform.position);
         NoExceptions();
     }
 
@@ -342,8 +354,10 @@ public class CanvasTests : CanvasTest
         Host.Frame();
         Assert.Equal("Controller 1 has been reconnected!", TextOf("ControllerField"));
 
-        // The notice stays while paused and leaves about a second after play resumes.
+        // The control settings show; the notice stays while paused and leaves about a second
+        // after play resumes.
         Host.Seconds(2);
+        Assert.True(Shown("Screen_ControlConfig"));
         Assert.True(Shown("ControllerField"));
         PauseWithEscape();
         Assert.False(GameManager.instance.paused);
@@ -431,6 +445,7 @@ public class CanvasTests : CanvasTest
 
         audio.ChangeMusic(AudioManager.Type_Music.Victory);
         Assert.Same(audio.tabMusic[(int)AudioManager.Type_Music.Victory], music.clip);
+        Assert.True(music.isPlaying);
         NoExceptions();
     }
 }
