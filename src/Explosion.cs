@@ -16,7 +16,7 @@ public class Explosion : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        fx = (GameObject)Instantiate(FXExplosion);
+        fx = Instantiate(FXExplosion);
         fx.transform.position = this.transform.position;
         fx.transform.position += new Vector3(0, 0.5f, 0);
         time = 0f;
