@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AntiCasiusMagicZone : MonoBehaviour
 {
-    [SerializeField]
     // Start is called before the first frame update
     void Start()
     {
