@@ -21,8 +21,8 @@ public class DoorCloser : MonoBehaviour
         if (CheckpointIndex == ValueManager.instance.checkpoint)
         {
             CallAction(true);
-            GameObject[] go = GameObject.FindGameObjectsWithTag("Player");
-            foreach (GameObject player in go)
+            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+            foreach (GameObject player in players)
             {
                 player.transform.position = this.transform.position;
                 player.transform.rotation = this.transform.rotation;
@@ -104,8 +104,8 @@ public class DoorCloser : MonoBehaviour
         if (this.needReajustement)
         {
             this.needReajustement = false;
-            GameObject[] go = GameObject.FindGameObjectsWithTag("Player");
-            foreach (GameObject player in go)
+            GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+            foreach (GameObject player in players)
             {
                 if (player.transform != referencePlayer)
                 {

@@ -9,8 +9,8 @@ public class MeshDisabler : MonoBehaviour
     public void MeshIsEnabled(bool isEnabled)
     {
         gameObject.GetComponent<MeshRenderer>().enabled = isEnabled;
-        BoxCollider[] col = GetComponents<BoxCollider>();
-        foreach (BoxCollider i in col)
-            i.enabled = isEnabled;
+        BoxCollider[] colliders = GetComponents<BoxCollider>();
+        foreach (BoxCollider boxCollider in colliders)
+            boxCollider.enabled = isEnabled;
     }
 }

@@ -9,10 +9,10 @@ public class PermitSuperCharge : MonoBehaviour
     {
         if(other.GetComponent<Magieaoe>())
         {
-            GameObject temp = Instantiate(PrefabManager.instance.superCharge, other.transform.position, other.transform.rotation);
-            temp.AddComponent<SphereCollider>().isTrigger = true;
+            GameObject superCharge = Instantiate(PrefabManager.instance.superCharge, other.transform.position, other.transform.rotation);
+            superCharge.AddComponent<SphereCollider>().isTrigger = true;
             // The super charge keeps the spell's velocity.
-            temp.GetComponent<Rigidbody>().velocity = other.GetComponent<Rigidbody>().velocity;
+            superCharge.GetComponent<Rigidbody>().velocity = other.GetComponent<Rigidbody>().velocity;
             Destroy(other.gameObject);
             GameObject.FindGameObjectWithTag("EventBoss").GetComponent<ReinitializeLever>().Reinitialize();
         }
