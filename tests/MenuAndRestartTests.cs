@@ -6,8 +6,8 @@ using Xunit;
 using static MenuTests;
 using static MenuSettingsTests;
 
-/// <summary>Slips a player meets: hidden screens, timers, lives, co-op after the intro, key capture.</summary>
-public class SlipTests : CanvasTest
+/// <summary>What a player meets across menus and restarts: hidden screens, timers, lives, co-op after the intro, key capture.</summary>
+public class MenuAndRestartTests : CanvasTest
 {
     [Fact]
     public void MenusAndThePauseHintReachScreensNotShownYet()
