@@ -32,7 +32,7 @@ public class BossController : MonoBehaviour
         // 6.
         speed = speedTable[(int) GameManager.instance.difficulty];
         // From difficulty 4 up, the hammer damage jumps from 35 to 1000.
-        if((int) GameManager.instance.difficulty >= 4)
+        if(GameManager.instance.difficulty >= Difficulty.NO_MERCY_VERY_HARD)
         {
             DMGValue = DMGTable[1];
             gameObject.GetComponentInChildren<BossWeapon>().DMGValue = DMGValue;
@@ -239,7 +239,7 @@ public class BossController : MonoBehaviour
     public void UpdateDifficulty(int difficultyIndex)
     {
         speed = speedTable[difficultyIndex];
-        if (difficultyIndex >= 4)
+        if (difficultyIndex >= (int)Difficulty.NO_MERCY_VERY_HARD)
         {
             DMGValue = DMGTable[1];
             gameObject.GetComponentInChildren<BossWeapon>().DMGValue = DMGValue;
