@@ -40,7 +40,7 @@ public class Magie : MonoBehaviour {
                 {
                     p.Stop();
                 }
-                GameObject fx = (GameObject)Instantiate(FXShockwave);
+                GameObject fx = Instantiate(FXShockwave);
                 fx.transform.position = this.transform.position;
                 fx.AddComponent<DestroyParticule>();
                 fx.GetComponent<ParticleSystem>().Play(true);
