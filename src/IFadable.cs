@@ -89,17 +89,16 @@ public class IFadable : MonoBehaviour
             currentTansparence = Mathf.SmoothStep(lastTransparence, 1f, (Time.time - startTime) / FallOffInvertDuration);
             for (int j = 0; j < materials.Length; j++)
             {
-                Color newColor2 = oldColors[j];
-                newColor2.a = currentTansparence;
-                materials[j].color = newColor2;
+                Color newColor = oldColors[j];
+                newColor.a = currentTansparence;
+                materials[j].color = newColor;
             }
             // SmoothStep only reaches 1 at the end, so 0.99 is used as the point to switch back to
             // opaque blending.
             if (currentTansparence >= 0.99f)
             {
                 isOpaque = true;
-                Material[] array = materials;
-                foreach (Material material in array)
+                foreach (Material material in materials)
                 {
                     SetMaterialBlendMode(material, BlendMode.Opaque);
                 }
@@ -134,8 +133,7 @@ public class IFadable : MonoBehaviour
     /// </summary>
     private void SetTransparence()
     {
-        Material[] array = materials;
-        foreach (Material material in array)
+        foreach (Material material in materials)
         {
             SetMaterialBlendMode(material, BlendMode.Transparent);
         }
