@@ -136,9 +136,9 @@ public class GameManager : MonoBehaviour {
     }
 
     public void RestartLevel() {
-        int nextLevel = (ValueManager.instance.level);
+        int level = (ValueManager.instance.level);
 
-        SetSaveFile(nextLevel, 0, 100, 100);
+        SetSaveFile(level, 0, 100, 100);
     }
 
     /// <summary>
