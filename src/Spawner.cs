@@ -41,7 +41,7 @@ public class Spawner : MonoBehaviour {
         enemySpawned = 0;
     }
 
-    bool BothPlayerAlive() {
+    bool AnyPlayerActive() {
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
         int nbPlayer = 0;
@@ -50,7 +50,7 @@ public class Spawner : MonoBehaviour {
                 nbPlayer++;
             }
         }
-        // Despite the name, this is true when one or more players are active.
+        // True when one or more players are active.
         return nbPlayer >= 1;
     }
 
@@ -60,7 +60,7 @@ public class Spawner : MonoBehaviour {
         // away.
         timer += Time.deltaTime;
 
-        if (isActive && BothPlayerAlive()) {
+        if (isActive && AnyPlayerActive()) {
             if (infiniteSpawn) {
                 // Infinite mode caps how many enemies are alive at once, not the total; that count
                 // falls when an enemy dies.
