@@ -14,7 +14,7 @@ public class Telekinable : MonoBehaviour
 
     float dist;
 
-    GameObject telekinableObject;
+    GameObject fxTelekinable;
     bool initialised = false;
 
     // Start is called before the first frame update
@@ -25,8 +25,8 @@ public class Telekinable : MonoBehaviour
         // Continuous detection keeps fast pulls and throws from passing through thin colliders.
         rb.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
 
-        telekinableObject = Instantiate(PrefabManager.instance.fxTelekinesable, transform);
-        telekinableObject.transform.localPosition = Vector3.zero;
+        fxTelekinable = Instantiate(PrefabManager.instance.fxTelekinesable, transform);
+        fxTelekinable.transform.localPosition = Vector3.zero;
 
         ActivateFX(false);
     }
@@ -49,22 +49,22 @@ public class Telekinable : MonoBehaviour
     /// </summary>
     public void ActivateFX(bool active)
     {
-        if (!initialised && telekinableObject.GetComponent<ParticleSystem>() != null)
+        if (!initialised && fxTelekinable.GetComponent<ParticleSystem>() != null)
         {
-            ParticleSystem ps = telekinableObject.GetComponent<ParticleSystem>();
-            var particleMesh = ps.shape;
-            particleMesh.mesh = GetComponent<MeshFilter>().mesh;
+            ParticleSystem ps = fxTelekinable.GetComponent<ParticleSystem>();
+            var shape = ps.shape;
+            shape.mesh = GetComponent<MeshFilter>().mesh;
             initialised = true;
         }
 
         if (active)
         {
-            telekinableObject.GetComponent<ParticleSystem>().Stop(true);
-            telekinableObject.SetActive(false);
+            fxTelekinable.GetComponent<ParticleSystem>().Stop(true);
+            fxTelekinable.SetActive(false);
         }else
         {
-            telekinableObject.SetActive(true);
-            telekinableObject.GetComponent<ParticleSystem>().Play(true);
+            fxTelekinable.SetActive(true);
+            fxTelekinable.GetComponent<ParticleSystem>().Play(true);
             
         }
     }
