@@ -68,10 +68,10 @@ public static class Option_Values
         audioValue[(int)AudioType.Voice] = PlayerPrefs.GetFloat("Vol_Voice", 1.0f);
         bool.TryParse(PlayerPrefs.GetString("Muted_Voice", "false"), out audioMuted[(int)AudioType.Voice]);
         //Language
-        SetLanguage(PlayerPrefs.GetInt("Language", 0));
+        SetLanguage(PlayerPrefs.GetInt("Language", (int)Language.English));
         // 2 is the default when no difficulty has been saved; out-of-range saved values fall back
         // to BRING_IT_ON_NORMAL inside SetDifficulty.
-        SetDifficulty(PlayerPrefs.GetInt("Difficulty", 2));
+        SetDifficulty(PlayerPrefs.GetInt("Difficulty", (int)Difficulty.BRING_IT_ON_NORMAL));
         //Save
         PlayerPrefs.Save();
         
