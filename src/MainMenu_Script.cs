@@ -1009,11 +1009,11 @@ public class MainMenu_Script : MonoBehaviour {
         }
     }
 
-    public void ConfigToUseController1(bool _save) {
+    public void ConfigToUseController1(bool _toggle) {
         // The config is saved under the old controller type before switching, so each type keeps
         // its own layout.
         InputManager.Instance.SaveInputConfig(PlayerID.One, contOne);
-        if (_save) {
+        if (_toggle) {
             selector.SetActive(true);
             contOne = ControllerType.Gamepad;
         } else {
@@ -1027,9 +1027,9 @@ public class MainMenu_Script : MonoBehaviour {
         UpdateConfigUI(false);
     }
 
-    public void ConfigToUseController2(bool _save) {
+    public void ConfigToUseController2(bool _toggle) {
         InputManager.Instance.SaveInputConfig(PlayerID.Two, contTwo);
-        if (_save) {
+        if (_toggle) {
             contTwo = ControllerType.Gamepad;
         } else {
             contTwo = ControllerType.Keyboard;
