@@ -873,7 +873,7 @@ public class MainMenu_Script : MonoBehaviour {
         if (_slider >= 0 && _slider < Option_Values.GetAudioNumber()) {
             // The slider value is stored as is; LoadFromValues multiplies the stored value by 20
             // for display.
-            Option_Values.SetAudioVolume((int)_slider, slidersOptions[_slider].value);
+            Option_Values.SetAudioVolume(_slider, slidersOptions[_slider].value);
         }
 
 
