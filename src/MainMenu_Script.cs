@@ -175,7 +175,7 @@ public class MainMenu_Script : MonoBehaviour {
                     }
 
                     // Credits
-                    if (_exit == 2) {
+                    if (_exit == (int)ScreenModesManager.CREDITS) {
                         for (int i = 0; i < 3; i++) {
                             if (creditTexts[i] != null && creditTexts[i].GetComponent<Text>() != null) {
                                 // Credit texts stay fully transparent through the fade; Update
@@ -205,7 +205,7 @@ public class MainMenu_Script : MonoBehaviour {
                     item.color = new Color(item.color.r, item.color.g, item.color.b, 1f);
                 }
 
-                if (_exit == 2) {
+                if (_exit == (int)ScreenModesManager.CREDITS) {
                     for (int i = 0; i < 3; i++) {
                         if (creditTexts[i] != null && creditTexts[i].GetComponent<Text>() != null) {
                             creditTexts[i].GetComponent<Text>().color = new Color(0.8f, 0.95f, 0.95f, 0f);
@@ -219,17 +219,17 @@ public class MainMenu_Script : MonoBehaviour {
             if (!skippingTransition) {
                 // Extra wait when leaving or entering screen 0 (1.5 s) or screen 6 (1.0 s). A skip
                 // press cuts it out.
-                if (_exit == 0 || _enter == 0) {
+                if (_exit == (int)ScreenModesManager.START || _enter == (int)ScreenModesManager.START) {
                     yield return new WaitForSeconds(1.5f);
-                } else if (_exit == 6 || _enter == 6) {
+                } else if (_exit == (int)ScreenModesManager.LOAD || _enter == (int)ScreenModesManager.LOAD) {
                     yield return new WaitForSeconds(1.0f);
                 }
             }
 
             // Verification before going back to start
-            if (_enter == 3) {
+            if (_enter == (int)ScreenModesManager.EXIT) {
                 Localizer loc = screenModes[_enter].GetComponentInChildren<Localizer>();
-                if (_exit == 1) {
+                if (_exit == (int)ScreenModesManager.OPTIONS) {
                     loc.SetNewText("ValSave");
                 } else {
                     loc.SetNewText("ValExit");
@@ -269,13 +269,13 @@ public class MainMenu_Script : MonoBehaviour {
                     }
 
                     // Credits
-                    if (_enter == 2) {
+                    if (_enter == (int)ScreenModesManager.CREDITS) {
                         for (int i = 0; i < 3; i++) {
                             if (creditTexts[i] != null && creditTexts[i].GetComponent<Text>() != null) {
                                 creditTexts[i].GetComponent<Text>().color = new Color(0.8f, 0.95f, 0.95f, 0f);
                             }
                         }
-                    } else if (_enter == 8) {
+                    } else if (_enter == (int)ScreenModesManager.BUTTONS) {
                         // Edit text boxes
                         for (int i = 0; i < ChangeableKeys.Length; i++) {
                             // On screen 8, labels naming analog or joystick inputs stay
@@ -302,13 +302,13 @@ public class MainMenu_Script : MonoBehaviour {
                     item.color = new Color(item.color.r, item.color.g, item.color.b, 1);
                 }
 
-                if (_enter == 2) {
+                if (_enter == (int)ScreenModesManager.CREDITS) {
                     for (int i = 0; i < 3; i++) {
                         if (creditTexts[i] != null && creditTexts[i].GetComponent<Text>() != null) {
                             creditTexts[i].GetComponent<Text>().color = new Color(0.8f, 0.95f, 0.95f, 0f);
                         }
                     }
-                } else if (_enter == 8) {
+                } else if (_enter == (int)ScreenModesManager.BUTTONS) {
                     // Edit text boxes
                     for (int i = 0; i < ChangeableKeys.Length; i++) {
                         string mapText = ChangeableKeys[i].GetComponentsInChildren<Text>()[1].text;
@@ -328,7 +328,7 @@ public class MainMenu_Script : MonoBehaviour {
             // Adjust selecting box on button (Only for Gamepad)
             if (InputManager.Instance.GetInputController(PlayerID.One) == ControllerType.Gamepad) {
                 selector.SetActive(true);
-                if (_enter == 4) {
+                if (_enter == (int)ScreenModesManager.SELECTION) {
                     // On screen 4 the second button gets focus, not the first.
                     evSys.SetSelectedGameObject(screenModes[_enter].GetComponentsInChildren<Button>()[1].gameObject);
                 } else {
@@ -412,19 +412,19 @@ public class MainMenu_Script : MonoBehaviour {
         if (StreamHelper.FileExist(filePath)) {
             // The second start-screen button is enabled if the autosave or any numbered slot
             // exists.
-            screenModes[0].GetComponentsInChildren<Button>()[1].interactable = true;
+            screenModes[(int)ScreenModesManager.START].GetComponentsInChildren<Button>()[1].interactable = true;
         }
         for (int i = 0; i < filesMax; i++) {
             filePath = string.Format(completePath, i);
             if (StreamHelper.FileExist(filePath)) {
-                screenModes[0].GetComponentsInChildren<Button>()[1].interactable = true;
+                screenModes[(int)ScreenModesManager.START].GetComponentsInChildren<Button>()[1].interactable = true;
             }
         }
 
         // Adjust selecting box on button (Only for Gamepad)
         if (evSys != null && InputManager.Instance.GetInputController(PlayerID.One) == ControllerType.Gamepad) {
             selector.SetActive(true);
-            evSys.SetSelectedGameObject(screenModes[0].GetComponentInChildren<Button>().gameObject);
+            evSys.SetSelectedGameObject(screenModes[(int)ScreenModesManager.START].GetComponentInChildren<Button>().gameObject);
             Cursor.visible = false;
             Cursor.lockState = CursorLockMode.Locked;
         } else {
@@ -558,7 +558,7 @@ public class MainMenu_Script : MonoBehaviour {
             // Back is blocked during a fade, with a confirm pending, while waiting for a key, on
             // the start screen, or when the focused object has no width. With nothing focused,
             // selectSizeX stays 1, so it passes.
-            if (!transitioning && validate == -1 && !rayCatcherWhenInputWaiting.activeSelf && stateActive != 0 && selectSizeX > 0.001f) {
+            if (!transitioning && validate == -1 && !rayCatcherWhenInputWaiting.activeSelf && stateActive != (int)ScreenModesManager.START && selectSizeX > 0.001f) {
                 Button invokeButton = screenModes[stateActive].GetComponentsInChildren<Button>()[0];
                 invokeButton.onClick.Invoke();
             }
