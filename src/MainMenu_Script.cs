@@ -620,7 +620,7 @@ public class MainMenu_Script : MonoBehaviour {
             }
         } else {
             // After validating
-            if (validate == 1) {
+            if (validate == (int)ValidateButtons.VALIDATE) {
                 // Application.Quit has no effect in the editor, so execution continues to the
                 // lines below.
                 Application.Quit();
@@ -1154,10 +1154,10 @@ public class MainMenu_Script : MonoBehaviour {
                 AxisConfig newButton = null;
                 // Keys 0 and 3 set the positive side of a digital axis, keys 1 and 2 the negative
                 // side. Higher keys are plain buttons.
-                if (changingKey == 0 || changingKey == 3) {
+                if (changingKey == (int)ButtonNames.VERTPOS || changingKey == (int)ButtonNames.HORIZPOS) {
                     newButton = InputManager.Instance.ConstructDigitalAxis(toMap.name, _newKey, toMap.negative, toMap.sensitivity,
                             toMap.gravity, toMap.snap, toMap.altPositive, toMap.altNegative, toMap.description);
-                } else if (changingKey == 1 || changingKey == 2) {
+                } else if (changingKey == (int)ButtonNames.VERTNEG || changingKey == (int)ButtonNames.HORIZNEG) {
                     newButton = InputManager.Instance.ConstructDigitalAxis(toMap.name, toMap.positive, _newKey, toMap.sensitivity,
                             toMap.gravity, toMap.snap, toMap.altPositive, toMap.altNegative, toMap.description);
                 } else {
@@ -1166,7 +1166,7 @@ public class MainMenu_Script : MonoBehaviour {
                     newButton.altNegative = toMap.altNegative;
                 }
                 // The label shows the negative key only for keys 1 and 2.
-                ChangeableKeys[changingKey].GetComponentsInChildren<Text>()[1].text = SetKeyTextFromAxis(newButton, changingKey, !(changingKey == 1 || changingKey == 2));
+                ChangeableKeys[changingKey].GetComponentsInChildren<Text>()[1].text = SetKeyTextFromAxis(newButton, changingKey, !(changingKey == (int)ButtonNames.VERTNEG || changingKey == (int)ButtonNames.HORIZNEG));
                 changingConfig.Add(newButton.name, newButton);
             } else if (oldButton.Contains("Joy")) {
                 // Activate visual element again and change text content
@@ -1430,12 +1430,12 @@ public class MainMenu_Script : MonoBehaviour {
         Slider[] sliders = screenModes[(int)ScreenModesManager.CONFIG].GetComponentsInChildren<Slider>(true);
         if (sliders.Length > 1) {
             // The first ControllerType value uses the 0.4 keyboard scale; any other uses 5.0.
-            if (contOne == 0) {
+            if (contOne == ControllerType.Keyboard) {
                 sliders[0].value = playOne.Axes["CamHorizontal"].sensitivity / 0.4f;
             } else {
                 sliders[0].value = playOne.Axes["CamHorizontal"].sensitivity / 5.0f;
             }
-            if (contTwo == 0) {
+            if (contTwo == ControllerType.Keyboard) {
                 sliders[1].value = playTwo.Axes["CamHorizontal"].sensitivity / 0.4f;
             } else {
                 sliders[1].value = playTwo.Axes["CamHorizontal"].sensitivity / 5.0f;
@@ -1477,7 +1477,7 @@ public class MainMenu_Script : MonoBehaviour {
         // Adjust buttons' text accroding to what's inside the config
         for (int i = 0; i < ChangeableKeys.Length; i++) {
             // Keys 1 and 2 show the negative side of their axis.
-            if (i == 1 || i == 2) {
+            if (i == (int)ButtonNames.VERTNEG || i == (int)ButtonNames.HORIZNEG) {
                 // Labels are read from InputManager's active config for changingID, not from the
                 // copy being edited.
                 axisText = SetKeyTextFromAxis(InputManager.GetAxisConfig(changingID, GetStringFromButtonKey(i)), i, false);
