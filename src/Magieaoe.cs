@@ -19,7 +19,6 @@ public class Magieaoe : MonoBehaviour
             if (other.gameObject.GetComponentInParent<DualPortal>())
             {
                 GameObject gameObjet = other.gameObject;
-                Vector3 direction = (other.gameObject.transform.position - this.transform.position).normalized;
                 
                 // The portal opens only when the spell hits its front at 100 degrees or more from
                 // its forward axis.
@@ -33,19 +32,19 @@ public class Magieaoe : MonoBehaviour
             {
                 // The explosion is a sphere primitive whose collider becomes a kinematic trigger
                 // carrying the Explosion behaviour.
-                GameObject pouet = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+                GameObject explosion = GameObject.CreatePrimitive(PrimitiveType.Sphere);
                 // Destroy takes effect at frame end, so the MeshRenderer still exists for the
                 // material assignment below.
-                Destroy(pouet.GetComponent<MeshRenderer>());
+                Destroy(explosion.GetComponent<MeshRenderer>());
                 // Layer 10 is set so the explosion sphere collides according to that layer's
                 // physics settings.
-                pouet.layer = 10;
-                pouet.AddComponent<Explosion>();
-                pouet.GetComponent<Explosion>().FXExplosion = FXExplosion;
-                pouet.transform.position = this.transform.position;
-                pouet.GetComponent<MeshRenderer>().material = matExplosion;
-                pouet.GetComponent<SphereCollider>().isTrigger = true;
-                pouet.AddComponent<Rigidbody>().isKinematic = true;
+                explosion.layer = 10;
+                explosion.AddComponent<Explosion>();
+                explosion.GetComponent<Explosion>().FXExplosion = FXExplosion;
+                explosion.transform.position = this.transform.position;
+                explosion.GetComponent<MeshRenderer>().material = matExplosion;
+                explosion.GetComponent<SphereCollider>().isTrigger = true;
+                explosion.AddComponent<Rigidbody>().isKinematic = true;
 
                 this.gameObject.GetComponent<Rigidbody>().isKinematic = true;
                 this.gameObject.GetComponent<SphereCollider>().enabled = false;
