@@ -126,8 +126,6 @@ public class Magie : MonoBehaviour {
             // this spell's side, and the spell is spent.
             if (portalzone != Portal.portal1 && portalzone != Portal.portal2 && other.gameObject.GetComponentInParent<DualPortal>() == null)
             {
-                GameObject gameObjet = other.gameObject;
-                Vector3 direction = (other.gameObject.transform.position - this.transform.position).normalized;
                 portalzone.id = this.side;
                 portalzone.SetPortal();
                 DestroyMagic(false);

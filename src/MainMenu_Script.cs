@@ -1633,7 +1633,6 @@ public class MainMenu_Script : MonoBehaviour {
     }
 
     private void SetKeyImageFromstring(int _nb, string _keyName) {
-        int nameStringLength = _keyName.Length;
         int buttonSprNb = 0;
         string keyName = string.Empty;
         // Names containing "Axis" are looked up as Axis_n, others as Butt_n.

@@ -745,7 +745,7 @@ public class PlayerController : MonoBehaviour
         if (!Physics.Raycast(origin, ray.direction, 1.2f, layerMask, QueryTriggerInteraction.Ignore) && Physics.OverlapBox(origin + ray.direction * 0.2f, sizeBox, Quaternion.identity, layerMask, QueryTriggerInteraction.Ignore).Length == 0)
         {
             Physics.BoxCast(origin + ray.direction * 0.2f, sizeBox, ray.direction, out hit, Quaternion.identity, 5f, layerMask, QueryTriggerInteraction.Ignore);
-            GameObject gofx = Instantiate(PrefabManager.instance.postTP, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
+            Instantiate(PrefabManager.instance.postTP, transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
             if (hit.collider)
             {
                 origin = hit.point;

@@ -150,9 +150,6 @@ public class Portal : MonoBehaviour
 
 
         other.gameObject.transform.position = worldPos;
-        Quaternion t = worldRot * other.transform.rotation;
-        Vector3 worldEuler = t.eulerAngles;
-        worldEuler.Set(0, t.eulerAngles.y, 0);
         // Yaw handed to the player: its current yaw plus 180 plus the signed yaw between the two
         // exits. For example, exits facing the same way give current yaw + 180.
         var sortieAngle = other.transform.localRotation.eulerAngles.y + 180.0f + Vector3.SignedAngle(portal1.sortie.transform.forward, portal2.sortie.transform.forward, Vector3.up);
