@@ -306,10 +306,10 @@ public class PauseCanvas_Script : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.1f);
 
             //Code spécialle pour ajuster le texte de validation à la moindre ouverture de l'UI
-            if (_enter == 4)
+            if (_enter == (int)Screens.Validation)
             {
                 Localizer loc = screenModes[_enter].GetComponentInChildren<Localizer>();
-                if (_exit == 1)
+                if (_exit == (int)Screens.Options)
                 {
                     loc.SetNewText("ValSave");
                 }
@@ -851,12 +851,11 @@ public class PauseCanvas_Script : MonoBehaviour
             //On attend juste l'input de continue du postGame... si il est active
             else
             {
-                // 7 and 8 are Screens.EndOfLevel and Screens.Defeat.
-                if (screenModes[7].activeSelf)
+                if (screenModes[(int)Screens.EndOfLevel].activeSelf)
                 {
                     AnimatingEndOfLevel();
                 }
-                else if (screenModes[8].activeSelf)
+                else if (screenModes[(int)Screens.Defeat].activeSelf)
                 {
                 }
             }
@@ -864,7 +863,7 @@ public class PauseCanvas_Script : MonoBehaviour
 
         // This sits outside the transitionOut block because WinCondition sets transitionOut. Pause
         // or Action from either player then skips the score count-up.
-        if (screenModes[7].activeSelf && !skipStamp)
+        if (screenModes[(int)Screens.EndOfLevel].activeSelf && !skipStamp)
         {
             if (InputManager.GetButtonDown(PlayerID.One, "Pause") || 
                 InputManager.GetButtonDown(PlayerID.One, "Action") || 
@@ -1063,7 +1062,7 @@ public class PauseCanvas_Script : MonoBehaviour
         if (_nbFile >= 0 && _nbFile < saveFiles.Length)
         {
             //Par defaut
-            if (validate == 1 || !saveFiles[_nbFile].activeSelf)
+            if (validate == (int)ValidationAnswer.Yes || !saveFiles[_nbFile].activeSelf)
             {
                 if (!saveFiles[_nbFile].activeSelf)
                 {
@@ -1182,7 +1181,7 @@ public class PauseCanvas_Script : MonoBehaviour
         switch (_slider)
         {
             //Master
-            case 0:
+            case (int)Option_Values.AudioType.Master:
                 if (Option_Values.GetAudioStatus(Option_Values.AudioType.Master))
                 {
                     // -80 dB is the mixer floor used for mute. The names must match exposed
@@ -1197,7 +1196,7 @@ public class PauseCanvas_Script : MonoBehaviour
                 }
                 break;
             //Music
-            case 1:
+            case (int)Option_Values.AudioType.Music:
                 if (Option_Values.GetAudioStatus(Option_Values.AudioType.Music))
                 {
                     audioMixer.SetFloat("MusicVolume", -80);
@@ -1210,7 +1209,7 @@ public class PauseCanvas_Script : MonoBehaviour
                 }
                 break;
             //Sound
-            case 2:
+            case (int)Option_Values.AudioType.Sound:
                 if (Option_Values.GetAudioStatus(Option_Values.AudioType.Sound))
                 {
                     audioMixer.SetFloat("SoundVolume", -80);
@@ -1223,7 +1222,7 @@ public class PauseCanvas_Script : MonoBehaviour
                 }
                 break;
             //Voice
-            case 3:
+            case (int)Option_Values.AudioType.Voice:
                 if (Option_Values.GetAudioStatus(Option_Values.AudioType.Voice))
                 {
                     audioMixer.SetFloat("VoiceVolume", -80);
@@ -1264,25 +1263,25 @@ public class PauseCanvas_Script : MonoBehaviour
         switch (_slider)
         {
             //Master
-            case 0:
+            case (int)Option_Values.AudioType.Master:
                 resValue = Option_Values.GetAudioVolume(Option_Values.AudioType.Master);
                 resVol = Option_Values.CalculateVolumePercentage(resValue);
                 audioMixer.SetFloat("MasterVolume", resVol);
                 break;
             //Music
-            case 1:
+            case (int)Option_Values.AudioType.Music:
                 resValue = Option_Values.GetAudioVolume(Option_Values.AudioType.Music);
                 resVol = Option_Values.CalculateVolumePercentage(resValue);
                 audioMixer.SetFloat("MusicVolume", resVol);
                 break;
             //Sound
-            case 2:
+            case (int)Option_Values.AudioType.Sound:
                 resValue = Option_Values.GetAudioVolume(Option_Values.AudioType.Sound);
                 resVol = Option_Values.CalculateVolumePercentage(resValue);
                 audioMixer.SetFloat("SoundVolume", resVol);
                 break;
             //Voice
-            case 3:
+            case (int)Option_Values.AudioType.Voice:
                 resValue = Option_Values.GetAudioVolume(Option_Values.AudioType.Voice);
                 resVol = Option_Values.CalculateVolumePercentage(resValue);
                 audioMixer.SetFloat("VoiceVolume", resVol);
@@ -2311,7 +2310,7 @@ public class PauseCanvas_Script : MonoBehaviour
             // This reverses ConfigToChangeSensitivity. Horizontal sensitivity 0.8 divided by 0.4
             // gives back slider 2, and only horizontal is read because both axes hold the same
             // value.
-            if (contOne == 0)
+            if (contOne == ControllerType.Keyboard)
             {
                 sliders[0].value = playOne.Axes["CamHorizontal"].sensitivity / 0.4f;
             }
@@ -2320,7 +2319,7 @@ public class PauseCanvas_Script : MonoBehaviour
                 sliders[0].value = playOne.Axes["CamHorizontal"].sensitivity / 5f;
             }
 
-            if (contTwo == 0)
+            if (contTwo == ControllerType.Keyboard)
             {
                 sliders[1].value = playTwo.Axes["CamHorizontal"].sensitivity / 0.4f;
             }
