@@ -1482,7 +1482,7 @@ public class PauseCanvas_Script : MonoBehaviour
         // means player two. In the save screen the same field holds a slot index.
         savingTo = _player + 1;
 
-        bool playerOne = false;
+        bool gamepad = false;
 
         if (savingTo == 1)
         {
@@ -1490,17 +1490,17 @@ public class PauseCanvas_Script : MonoBehaviour
             // A copy is edited so LayoutToConfig(false) can drop every change.
             changingConfig = InputConfig.Duplicate(playOne);
 
-            playerOne = contOne == ControllerType.Gamepad;
+            gamepad = contOne == ControllerType.Gamepad;
         }
         else
         {
             changingID = PlayerID.Two;
             changingConfig = InputConfig.Duplicate(playTwo);
 
-            playerOne = contTwo == ControllerType.Gamepad;
+            gamepad = contTwo == ControllerType.Gamepad;
         }
 
-        UpdateLayoutButtonsUI(playerOne);
+        UpdateLayoutButtonsUI(gamepad);
 
         StateChange((int)Screens.ControlConfig, (int)Screens.KeyConfig);
     }
@@ -1509,22 +1509,22 @@ public class PauseCanvas_Script : MonoBehaviour
     {
         if (_save)
         {
-            bool playerOne = false;
+            bool gamepad = false;
 
             if (savingTo == 1)
             {
-                playerOne = contOne == ControllerType.Gamepad;
+                gamepad = contOne == ControllerType.Gamepad;
 
                 playOne = changingConfig;
             }
             else
             {
-                playerOne = contTwo == ControllerType.Gamepad;
+                gamepad = contTwo == ControllerType.Gamepad;
 
                 playTwo = changingConfig;
             }
 
-            SaveLayoutOfButtons(playerOne);
+            SaveLayoutOfButtons(gamepad);
         }
         else
         {
@@ -1540,29 +1540,29 @@ public class PauseCanvas_Script : MonoBehaviour
     }
     public void LayoutToReset()
     {
-        InputConfig shallowConfig;
+        InputConfig resetConfig;
 
-        bool playerOne = false;
+        bool gamepad = false;
 
         if (savingTo == 1)
         {
-            playerOne = contOne == ControllerType.Gamepad;
+            gamepad = contOne == ControllerType.Gamepad;
 
             // InitPlayer runs before the labels are refreshed, so they show what InputManager
             // holds after the reset.
             InputManager.Instance.InitPlayer(PlayerID.One, contOne);
-            shallowConfig = InputConfig.Duplicate(InputManager.Instance.PlayerOneConfig);
+            resetConfig = InputConfig.Duplicate(InputManager.Instance.PlayerOneConfig);
         }
         else
         {
-            playerOne = contTwo == ControllerType.Gamepad;
+            gamepad = contTwo == ControllerType.Gamepad;
 
             InputManager.Instance.InitPlayer(PlayerID.Two, contTwo);
-            shallowConfig = InputConfig.Duplicate(InputManager.Instance.PlayerTwoConfig);
+            resetConfig = InputConfig.Duplicate(InputManager.Instance.PlayerTwoConfig);
         }
 
-        UpdateLayoutButtonsUI(playerOne);
-        changingConfig = shallowConfig;
+        UpdateLayoutButtonsUI(gamepad);
+        changingConfig = resetConfig;
     }
 
     public void LayoutToChangeKey(int _key)
@@ -1857,8 +1857,8 @@ public class PauseCanvas_Script : MonoBehaviour
 
                 if (playConMage != null && playConWarrior != null)
                 {
-                    int nbPorag = 0;
-                    int nbPorag2 = 2;
+                    int nbPortraitMage = 0;
+                    int nbPortraitWarrior = 2;
                     // Health times 0.008 fills the bar: 125 health fills it completely and 100
                     // fills 0.8.
                     float healthMage = ValueManager.instance.healthMage * 0.008f;
@@ -1869,8 +1869,8 @@ public class PauseCanvas_Script : MonoBehaviour
                     crosshair.transform.localPosition = new Vector3(-480, 0, 0);
                     if (playConWarrior.playerID == PlayerID.One)
                     {
-                        nbPorag = 2;
-                        nbPorag2 = 0;
+                        nbPortraitMage = 2;
+                        nbPortraitWarrior = 0;
 
                         crosshair.transform.localPosition = new Vector3(480, 0, 0);
 
@@ -1888,28 +1888,28 @@ public class PauseCanvas_Script : MonoBehaviour
 
                     // Index 2 is the fill bar by hierarchy order. Multiplayer uses portraits 0 and
                     // 2 with defeat marks at 3 and 5, so playerUI needs six entries.
-                    playerUI[nbPorag].GetComponentsInChildren<Image>()[2].fillAmount = healthMage;
-                    playerUI[nbPorag].GetComponent<Image>().sprite = protraitSprites[0];
+                    playerUI[nbPortraitMage].GetComponentsInChildren<Image>()[2].fillAmount = healthMage;
+                    playerUI[nbPortraitMage].GetComponent<Image>().sprite = protraitSprites[0];
 
-                    playerUI[nbPorag2].GetComponentsInChildren<Image>()[2].fillAmount = healthWarr;
-                    playerUI[nbPorag2].GetComponent<Image>().sprite = protraitSprites[1];
+                    playerUI[nbPortraitWarrior].GetComponentsInChildren<Image>()[2].fillAmount = healthWarr;
+                    playerUI[nbPortraitWarrior].GetComponent<Image>().sprite = protraitSprites[1];
 
                     if (ValueManager.instance.healthMage <= 0)
                     {
-                        playerUI[3+nbPorag].SetActive(true);
+                        playerUI[3+nbPortraitMage].SetActive(true);
                     }
                     else
                     {
-                        playerUI[3+nbPorag].SetActive(false);
+                        playerUI[3+nbPortraitMage].SetActive(false);
                     }
 
                     if (ValueManager.instance.healthWarrior <= 0)
                     {
-                        playerUI[3+nbPorag2].SetActive(true);
+                        playerUI[3+nbPortraitWarrior].SetActive(true);
                     }
                     else
                     {
-                        playerUI[3+nbPorag2].SetActive(false);
+                        playerUI[3+nbPortraitWarrior].SetActive(false);
                     }
                 }
                 
@@ -1943,10 +1943,10 @@ public class PauseCanvas_Script : MonoBehaviour
                             GameManager.instance.startAsMage = true;
                         }
 
-                        float healthMage = ValueManager.instance.healthMage * 0.008f;
-                        playerUI[0].GetComponentsInChildren<Image>()[2].fillAmount = healthMage;
-                        healthMage = ValueManager.instance.healthWarrior * 0.008f;
-                        playerUI[1].GetComponentsInChildren<Image>()[2].fillAmount = healthMage;
+                        float healthFill = ValueManager.instance.healthMage * 0.008f;
+                        playerUI[0].GetComponentsInChildren<Image>()[2].fillAmount = healthFill;
+                        healthFill = ValueManager.instance.healthWarrior * 0.008f;
+                        playerUI[1].GetComponentsInChildren<Image>()[2].fillAmount = healthFill;
                         playerUI[0].GetComponent<Image>().sprite = protraitSprites[0];
                         playerUI[1].GetComponent<Image>().sprite = protraitSprites[1];
 
@@ -1981,10 +1981,10 @@ public class PauseCanvas_Script : MonoBehaviour
                             GameManager.instance.startAsMage = false;
                         }
 
-                        float healthMage = ValueManager.instance.healthMage * 0.008f;
-                        playerUI[1].GetComponentsInChildren<Image>()[2].fillAmount = healthMage;
-                        healthMage = ValueManager.instance.healthWarrior * 0.008f;
-                        playerUI[0].GetComponentsInChildren<Image>()[2].fillAmount = healthMage;
+                        float healthFill = ValueManager.instance.healthMage * 0.008f;
+                        playerUI[1].GetComponentsInChildren<Image>()[2].fillAmount = healthFill;
+                        healthFill = ValueManager.instance.healthWarrior * 0.008f;
+                        playerUI[0].GetComponentsInChildren<Image>()[2].fillAmount = healthFill;
                         playerUI[1].GetComponent<Image>().sprite = protraitSprites[0];
                         playerUI[0].GetComponent<Image>().sprite = protraitSprites[1];
 
