@@ -459,7 +459,7 @@ public class PauseCanvas_Script : MonoBehaviour
                 // skipped, and a skip jumps straight to the final text below.
                 while (timeText <= timeTaken)
                 {
-                    eol_fields[1].GetComponent<Text>().text = CalculateTimeIntoHMS((float)timeText) + " + " + CalculateTimeIntoHMS((float)GameManager.instance.levelStartTime);
+                    eol_fields[1].GetComponent<Text>().text = CalculateTimeIntoHMS(timeText) + " + " + CalculateTimeIntoHMS(GameManager.instance.levelStartTime);
                     timeText++;
                     if(!skipStamp)
                     {
